@@ -1,0 +1,12 @@
+using System;
+
+namespace Interfaces.ProtectionSchema
+{
+    public class OperationAbortedException : ApplicationException
+    {
+        public OperationAbortedException()
+        {
+        }
+    }
+
+}

@@ -1,0 +1,208 @@
+#region Directives
+using System;
+using System.Xml;
+using Interfaces.ProtectionSchema;
+using Interfaces.ProtectionStudio.Client;
+using ProtectionStudio.Services.DiscManager;
+using TeltaTix.DataAccessLayer;
+using System.Threading;
+using CommonLibrary.Gui;
+#endregion
+
+namespace ProtectionStudio.Services.DiscPreparationServices
+{
+	internal class KeyExtractionService : ServiceBase
+	{
+		private DriveDescriptor m_ActiveDriver;
+
+		public KeyExtractionService(DriveInformation inf, string id)
+			: base(id)
+		{
+			m_ActiveDriver = new DriveDescriptor(inf);
+		}
+
+
+
+		public void Dispose()
+		{
+			m_ActiveDriver.Dispose();
+			System.GC.SuppressFinalize(this);
+		}
+
+		~KeyExtractionService()
+		{
+			Dispose();
+		}
+
+		public string ExecuteExtract()
+		{
+			string xml = string.Empty;
+			RemoteServer remserver = GetRemoteServer();
+
+			try
+			{
+				DiscKeyExtractionJob keyext = new DiscKeyExtractionJob(ServiceBase.m_WorkspaceId);
+				keyext.BuilderMessage += new GenericBuilderServiceClient.OnBuilderMessage(BuilderMessageFunc);
+				keyext.BuilderOneWayMessage += new GenericBuilderServiceClient.OnBuilderOneWayMessage(BuilderOneWayMessageFunc);
+
+				keyext.ConnectionEstablished += new EventHandler(ConnectionEstablishedFunc);
+				keyext.ResolveUploadedFilename += new RemotedServiceClient.OnResolveFilename(ResolveUploadedFilenameFunc);
+				keyext.UploadEnd += new RemotedServiceClient.OnFileOperationEnd(UploadEndFunc);
+				keyext.UploadStart += new RemotedServiceClient.OnFileOperationStart(UploadStartFunc);
+
+				xml = (string)remserver.Execute(keyext);
+			}
+			catch (ThreadAbortException)
+			{
+				remserver.Abort();
+			}
+
+			return xml;
+		}
+
+		private BuilderRequestMessage BuilderMessageFunc(BuilderRequestMessage msg)
+		{
+			XmlDocument doc = new XmlDocument();
+			doc.LoadXml(msg.Xml);
+			XmlNode root = doc.FirstChild;
+			XmlNode mode = root.SelectSingleNode("Type");
+			if (mode != null)
+			{
+				if (mode.InnerXml == "Message")
+				{
+					ParseMessage(doc.FirstChild);
+				}
+				else if (mode.InnerXml == "Request")
+				{
+					ProcessRequest(ref doc);
+				}
+			}
+
+			msg.Xml = doc.InnerXml;
+			return msg;
+		}
+
+		private void BuilderOneWayMessageFunc(BuilderOneWayMessage msg)
+		{
+			XmlDocument doc = new XmlDocument();
+			doc.LoadXml(msg.Xml);
+			ParseMessage(doc.FirstChild);
+		}
+
+		private void ConnectionEstablishedFunc(object sender, EventArgs e)
+		{
+			SetSimpleMessage("ConnectionEstablishedMsg");
+		}
+
+		private string ResolveUploadedFilenameFunc(string token)
+		{
+			if (token == ServiceBase.ProjectTag)
+			{
+				return ServiceBase.m_ProjectFilePath;
+			}
+
+			return string.Empty;
+		}
+
+		private void UploadStartFunc(string token, string filename, int size)
+		{
+		}
+
+		private void UploadEndFunc(string token, string filename)
+		{
+		}
+
+		private void ProcessRequest(ref XmlDocument doc)
+		{
+			XmlNode root = doc.FirstChild;
+
+			XmlNode setts = root.SelectSingleNode("Settings");
+			XmlNode Io = root.SelectSingleNode("DiscIo");
+
+			if (setts != null) throw new NotSupportedException("ProcessSettingsRequest");
+			if (Io != null) doc = ProcessIoRequest(doc);
+
+			root["Type"].InnerXml = "Response";
+		}
+
+		private XmlDocument ProcessIoRequest(XmlDocument doc)
+		{
+			XmlDocument retdoc = null;
+			XmlNode requset = doc.FirstChild.SelectSingleNode("DiscIo/request");
+			XmlNode type = requset.SelectSingleNode("Type");
+			XmlNode cdb = requset.SelectSingleNode("Cdb");
+			XmlNode size = requset.SelectSingleNode("Size");
+			byte[] arr;
+
+			if (type.InnerXml == "In")
+			{
+				arr = Convert.FromBase64String(cdb.InnerXml);
+				int bsize = Convert.ToInt32(size.InnerXml, 10);
+				retdoc = ProcessIoRequestInOut(arr, bsize, true);
+			}
+			else if (type.InnerXml == "Out")
+			{
+				arr = Convert.FromBase64String(cdb.InnerXml);
+				retdoc = ProcessIoRequestInOut(arr, 0, false);
+			}
+			else if (type.InnerXml == "Sequence")
+			{
+				XmlNode readCount = requset.SelectSingleNode("ReadCount");
+				int rc = Convert.ToInt32(readCount.InnerXml);
+				retdoc = ProcessSectorSequence(ref doc, rc);
+			}
+
+			return retdoc;
+		}
+
+		private XmlDocument ProcessSectorSequence(ref XmlDocument doc, int readcount)
+		{
+			XmlDocument retdoc = new XmlDocument();
+			retdoc.LoadXml("<Packet><Type>Response</Type><DiscIo><response><Type>Sequence</Type><Status>0</Status><Sectors></Sectors></response></DiscIo></Packet>");
+			XmlNode sectors = retdoc.FirstChild.SelectSingleNode("DiscIo/response/Sectors");
+
+			XmlNode lstsectors = doc.FirstChild.SelectSingleNode("DiscIo/request/Sectors");
+			foreach (XmlNode sector in lstsectors.ChildNodes)
+			{
+				uint len = Convert.ToUInt32(sector.InnerXml);
+				m_ActiveDriver.ReadSector(len, readcount);
+				ulong ticks = WinApi.PerformanceCounter; ;
+				XmlNode sec = retdoc.CreateElement("sector");
+				sec.InnerXml = ticks.ToString();
+				sectors.AppendChild(sec);
+			}
+
+			return retdoc;
+		}
+
+		private XmlDocument ProcessIoRequestInOut(byte[] arr, int size, bool IsIn)
+		{
+			byte err;
+			uint lastsense;
+
+			XmlDocument retdoc = new XmlDocument();
+			if (IsIn) retdoc.LoadXml("<Packet><Type>Response</Type><DiscIo><response><Type>In</Type><Status></Status><Data></Data></response></DiscIo></Packet>"); else retdoc.LoadXml("<Packet><Type>Response</Type><DiscIo><response><Type>Out</Type><Status></Status></response></DiscIo></Packet>");
+
+			byte[] ret;
+			string encoded;
+			if (IsIn)
+			{
+				ret = m_ActiveDriver.ExecuteSCSICommandUnsafe(arr, size, IsIn, out err, out lastsense);
+				encoded = Convert.ToBase64String(ret);
+
+				XmlNode node = retdoc.FirstChild.SelectSingleNode("DiscIo/response/Data");
+				node.InnerXml = encoded;
+			}
+			else
+			{
+				m_ActiveDriver.ExecuteSCSICommandUnsafe(arr, size, IsIn, out err, out lastsense);
+			}
+
+			XmlNode error = retdoc.FirstChild.SelectSingleNode("DiscIo/response/Status");
+			error.InnerXml = err.ToString();
+			return retdoc;
+		}
+	}
+
+
+}
