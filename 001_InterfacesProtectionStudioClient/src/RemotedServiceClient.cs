@@ -411,7 +411,7 @@ namespace Interfaces.ProtectionStudio.Client
 
 			info.ClientPath = TeltaTixFolders.GetPSFolder(PSFolders.PSFolder);
 			info.AutoupdateEnabled = false;
-			info.WorkspaceTypes = new int[] { (int) WorkspaceType.WS_FILESYSTEM };
+			info.WorkspaceTypes = new int[] { (int) Interfaces.Common.WorkspaceType.WS_FILESYSTEM };
 			info.NeedProjectSchema = false;
 			info.SendAdditionalInfo = false;
 			info.SendAllSchemas = false;

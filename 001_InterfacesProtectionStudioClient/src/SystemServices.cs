@@ -12,7 +12,7 @@ namespace Interfaces.ProtectionStudio.Client
 		{
 			base.OnFillConnectionInfo(info);
 			info.DefaultWorkspaceId = 1;
-			info.WorkspaceTypes = new int[] {(int)WorkspaceType.WS_SYSTEM};
+			info.WorkspaceTypes = new int[] {(int)Interfaces.Common.WorkspaceType.WS_SYSTEM};
 		}
 		protected override ProgressType2 ProgressType
 		{

@@ -1,7 +1,6 @@
 using System;
 using DataAccessLayer.Objects;
 using DataAccessLayer.Connections;
-using TeltaTix.SharedData.Protection;
 using DataAccessLayer.Query;
 using DataAccessLayer.Common;
 using DataAccessLayer.Metadata;
@@ -35,9 +34,9 @@ namespace TeltaTix.SharedData
 		/// × 1440 = 43200 minutes.
 		/// </summary>
 		private int m_TestSnLifetimeMinutes = (int)TimeSpan.FromDays(TestSNLifetimeDays).TotalMinutes;
-		private LicensingModel.ChangeFlags m_HiddenFields = LicensingModel.ChangeFlags.Nothing;
+		private LicensingModel.ChangeFlags m_HiddenFields = LicensingModel.ChangeFlags.None;
 		private string m_ProtectionVersion = string.Empty;
-		private LicensingModel.ChangeFlags m_DisabledFields = LicensingModel.ChangeFlags.Nothing;
+		private LicensingModel.ChangeFlags m_DisabledFields = LicensingModel.ChangeFlags.None;
 		private SerialNumberGenerationAlgorithm m_SerialNumberGenerationAlgorithm = SerialNumberGenerationAlgorithm.WithDigitalSignature;
 		private int m_MaxSerialNumbersInGeneration = MaxSerialNumbersInGenerationDefault;
 		private bool m_EnableSmsActivation = false;

@@ -155,11 +155,12 @@ namespace ProtectionStudio.MessageEditor
 				dlc.Retrieve(tran);
 				if (0 == dlc.Count) throw new ApplicationException(ResManager.GetString("languagesTableError"));
 				tsc.Retrieve(tran);
-				if (0 == dlc.Count) throw new ApplicationException(ResManager.GetString("translatedStringsTableError"));
+				if (0 == tsc.Count) throw new ApplicationException(ResManager.GetString("translatedStringsTableError"));
 
 				UpdateLanguages(dlc, languagesNode);
 				UpdateMessages(tsc, messagesNode);
 				UpdateMessagesComments(dc, messagesNode);
+				dlc.Update(tran);
 				dc.Update(tran);
 				tsc.Update(tran);
 				tran.Commit();
@@ -244,6 +245,7 @@ namespace ProtectionStudio.MessageEditor
 				if (htDbLng.ContainsKey(l.Id)) continue;
 
 				DbLanguage dbLanguage = new DbLanguage();
+				dbLanguage.Id = l.Id;
 				dbLanguage.Description = l.EnglishName;
 				dbLanguageCollection.Add(dbLanguage);
 			}

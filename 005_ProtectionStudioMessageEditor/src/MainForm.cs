@@ -801,6 +801,9 @@ namespace ProtectionStudio.MessageEditor
             XmlDocument xmlDocument = new XmlDocument();
             xmlDocument.XmlResolver = null;
             xmlDocument.Load(filename);
+            // A cancelled save prompt keeps the open document, and with it its file name.
+            if (!TryCloseDocument())
+                return;
             Open(xmlDocument);
             if (!SimpleMode)
                 m_Filename = filename;

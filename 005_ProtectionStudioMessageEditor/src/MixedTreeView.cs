@@ -67,7 +67,7 @@ namespace ProtectionStudio.MessageEditor
 		/// Answering CDRF_NOTIFYITEMDRAW at prepaint is what makes the control send the per-item
 		/// stages handled below.
 		/// </summary>
-		protected override void WndProc(ref Message m)
+		protected override void WndProc(ref System.Windows.Forms.Message m)
     {
       if( m.Msg == OCM_NOTIFY )
       {
@@ -89,7 +89,7 @@ namespace ProtectionStudio.MessageEditor
     /// Clears the check box of any drawn node not listed in m_CheckableNodes; the result is always
     /// CDRF_DODEFAULT, even when an exception escapes.
     /// </summary>
-    private void TreeViewCustomDraw( ref Message msg, WinApi.NMTVCUSTOMDRAW tvDraw )
+    private void TreeViewCustomDraw( ref System.Windows.Forms.Message msg, WinApi.NMTVCUSTOMDRAW tvDraw )
     {
       try
       {

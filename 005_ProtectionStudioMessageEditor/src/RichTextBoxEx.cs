@@ -5,7 +5,7 @@ namespace ProtectionStudio.MessageEditor {
     class RichTextBoxEx : RichTextBox{
         private const int WM_MOUSEWHEEL = 0x020A;
 
-        protected override void WndProc(ref Message m)
+        protected override void WndProc(ref System.Windows.Forms.Message m)
         {
             // Only wheel messages with Ctrl held are forwarded to the parent, which handles them;
             // the text box does not see them.
