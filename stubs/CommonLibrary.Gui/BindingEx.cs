@@ -78,6 +78,15 @@ namespace CommonLibrary.Gui
 		public event EventHandler ValidityChanged;
 
 		/// <summary>
+		/// Drops the handlers hooked to this binding once it is taken off its control.
+		/// </summary>
+		public void ReleaseBinding()
+		{
+			ValidateDataSourceValue = null;
+			ValidityChanged = null;
+		}
+
+		/// <summary>
 		/// A rejected value is replaced with the source's current one, so the source keeps it.
 		/// </summary>
 		protected override void OnParse(ConvertEventArgs cevent)

@@ -109,8 +109,8 @@ namespace ProtectionSystem.Activator
 			// The decode action catches format and time errors itself and only reports them as
 			// tags, so PerformOperation returns 0. These tags restore the failure code. If both
 			// tags appear, KeyTimeError wins.
-			if ((value = GetTagValue(log.ToString(), "KeyFormatError")) != null && value.Length > 0) rs = (uint)ActivatorResult.KeyFormatError;
-			if ((value = GetTagValue(log.ToString(), "KeyTimeError")) != null && value.Length > 0) rs = (uint)ActivatorResult.KeyTimeError;
+			if ((value = GetTagValue(log.ToString(), "KeyFormatError")) != null && value.Length > 0) rs = (uint)ActivatorResult.ActivatorResultKeyFormatException;
+			if ((value = GetTagValue(log.ToString(), "KeyTimeError")) != null && value.Length > 0) rs = (uint)ActivatorResult.ActivatorResultKeyTimeException;
 
 			// An empty value counts as absent. Malformed numbers make UInt64.Parse throw to the
 			// caller.
@@ -344,37 +344,37 @@ namespace ProtectionSystem.Activator
 					catch(System.IO.FileNotFoundException exFNF)
 					{
 						Communicator.Instance.SendClientMessage("FileNotFoundException", exFNF.Message);
-						rs = (uint)ActivatorResult.FileNotFoundException;
+						rs = (uint)ActivatorResult.ActivatorResultFileNotFoundException;
 					}
 					catch(System.IO.DirectoryNotFoundException exDNF)
 					{
 						Communicator.Instance.SendClientMessage("DirectoryNotFoundException", exDNF.Message);
-						rs = (uint)ActivatorResult.DirectoryNotFoundException;
+						rs = (uint)ActivatorResult.ActivatorResultDirectoryNotFoundException;
 					}
 					catch(System.IO.DriveNotFoundException exDrNF)
 					{
 						Communicator.Instance.SendClientMessage("DriveNotFoundException", exDrNF.Message);
-						rs = (uint)ActivatorResult.DriveNotFoundException;
+						rs = (uint)ActivatorResult.ActivatorResultDriveNotFoundException;
 					}
 					catch(System.IO.PathTooLongException exPL)
 					{
 						Communicator.Instance.SendClientMessage("PathTooLongException", exPL.Message);
-						rs = (uint)ActivatorResult.PathTooLongException;
+						rs = (uint)ActivatorResult.ActivatorResultPathTooLongException;
 					}
 					catch(System.IO.IOException exIO)
 					{
 						Communicator.Instance.SendClientMessage("IOException", exIO.Message);
-						rs = (uint)ActivatorResult.IOException;
+						rs = (uint)ActivatorResult.ActivatorResultIOException;
 					}
 					catch(SecurityException exS)
 					{
 						Communicator.Instance.SendClientMessage("SecurityException", exS.Message);
-						rs = (uint)ActivatorResult.SecurityException;
+						rs = (uint)ActivatorResult.ActivatorResultSecurityException;
 					}
 					catch(UnauthorizedAccessException exUA)
 					{
 						Communicator.Instance.SendClientMessage("UnauthorizedAccessException", exUA.Message);
-						rs = (uint)ActivatorResult.UnauthorizedAccessException;
+						rs = (uint)ActivatorResult.ActivatorResultUnauthorizedAccessException;
 					}
 					catch(Exception exOther)
 					{
@@ -385,7 +385,7 @@ namespace ProtectionSystem.Activator
 
 						Output.Client.Fatal(exceptionText, string.Empty);
 
-						rs = (uint)ActivatorResult.Exception;
+						rs = (uint)ActivatorResult.ActivatorResultException;
 					}
 
 					string sLog = internalLog.ToString();
