@@ -11,6 +11,12 @@ namespace CommonLibrary.Gui
 	{
 		public const int NM_CUSTOMDRAW = -12;
 
+		/// <summary>The high-resolution performance counter (QueryPerformanceCounter).</summary>
+		public static ulong PerformanceCounter
+		{
+			get { return (ulong)System.Diagnostics.Stopwatch.GetTimestamp(); }
+		}
+
 		public static IntPtr SendMessage(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam)
 		{
 			Control ctrl = Control.FromHandle(hWnd);
