@@ -3,13 +3,12 @@ using System.Collections.Generic;
 using System.Text;
 using CommonLibrary;
 using Interfaces.Common;
-using ProtectionStudio.WorkspaceToolkit;
+using WorkspaceType = Interfaces.Common.WorkspaceType;
 using System.Diagnostics;
 using System.Windows.Forms;
 using System.Threading;
 using System.IO;
 using TeltaTix.SharedData;
-using ProtectionSystem.WorkspaceFiles;
 using ProtectionStudio.Services;
 
 

@@ -3,7 +3,7 @@ using TeltaTix.SharedData;
 using System.Globalization;
 using Interfaces.Common;
 using Interfaces.ProtectionStudio.Client;
-using CommonLibrary.Log;
+using static CommonLibrary.Log;
 
 namespace ProtectionStudio
 {

@@ -3,7 +3,7 @@ using System;
 using TeltaTix.SharedData;
 using Interfaces.Common;
 using Interfaces.ProtectionStudio.Client;
-using CommonLibrary.Log;
+using static CommonLibrary.Log;
 
 
 namespace ProtectionStudio

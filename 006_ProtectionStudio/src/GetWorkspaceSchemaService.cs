@@ -1,7 +1,7 @@
 using System;
 using TeltaTix.SharedData;
 using Interfaces.Common;
-using CommonLibrary.Log;
+using static CommonLibrary.Log;
 using Interfaces.ProtectionStudio.Client;
 
 namespace ProtectionStudio

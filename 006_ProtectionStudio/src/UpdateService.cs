@@ -1,6 +1,6 @@
 using TeltaTix.SharedData;
 using Interfaces.Common;
-using CommonLibrary.Log;
+using static CommonLibrary.Log;
 using Interfaces.ProtectionStudio.Client;
 
 namespace ProtectionStudio
@@ -36,7 +36,7 @@ namespace ProtectionStudio
                 uj.DownloadStart += new RemotedServiceClient.OnFileOperationStart(uj_DownloadStart);
                 uj.ProgressBytes += new RemotedServiceClient.DoProgressBytes(uj_DownloadProgress);
                 uj.DownloadEnd += new RemotedServiceClient.OnFileOperationEnd(uj_DownloadEnd);
-                uj.UpdateStart += new OnUpdateStart(uj_UpdateStart);
+                uj.UpdateStart += uj_UpdateStart;
                 rs.Execute(uj);
             }
             catch (System.Threading.ThreadAbortException)

@@ -1,20 +1,9 @@
 using System;
 using System.Collections.Generic;
+using Interfaces.Common;
 
 namespace ProtectionStudio
 {
-	enum WorkspaceState
-	{		
-		WrongState,
-		WrongSchema,
-		WrongVesion,
-		/// <summary>
-		/// Default state of a node until SetWorkspaceState runs. Folder nodes keep it.
-		/// </summary>
-		NotAssignment,
-		Normal
-	}
-
 	class WorkspaceItem
 	{
 		//common

@@ -31,9 +31,9 @@ namespace CommonLibrary.Gui
 			if (control != null)
 			{
 				control.DataBindings.Remove(binding);
-				// A removed binding may still be hooked to the control (Mono): it writes back
-				// the source's own value.
-				binding.Parse += delegate(object sender, ConvertEventArgs e) { e.Value = SourceValue(binding); };
+				// A removed binding may still be hooked to the control (Mono): it moves no data.
+				binding.DataSourceUpdateMode = DataSourceUpdateMode.Never;
+				binding.ControlUpdateMode = ControlUpdateMode.Never;
 				control.DataBindings.Add(this);
 				m_ErrorMessageTag = control.Tag as string;
 			}

@@ -6,6 +6,7 @@ using System.IO;
 using System.Net;
 using System.Xml;
 using DataAccessLayer.Connections;
+using DataAccessLayer.Objects;
 using DataAccessLayer.Query;
 using Interfaces.ProtectionStudio.Client;
 using TeltaTix.SharedData;
@@ -63,7 +64,12 @@ namespace RemoteServer
 		public Account MyAccount
 		{
 			get { return Account; }
-			set { throw new NotSupportedException("Accounts are changed in the database"); }
+			set
+			{
+				value.Id = Account.Id;
+				value.Impersonate(Account.Id, WorkspaceId, Info.CultureInfo.LCID);
+				value.IRecordDataProvider.Update(value, null);
+			}
 		}
 
 		public FeatureCollection Features
@@ -117,7 +123,14 @@ namespace RemoteServer
 			set
 			{
 				foreach (LicensingModel model in value)
+				{
+					if (model.CurrentState == RecordState.New)
+					{
+						model.fkWorkspace = WorkspaceId;
+						model.fkAccount = Account.Id;
+					}
 					model.Impersonate(Account.Id, WorkspaceId, Info.CultureInfo.LCID);
+				}
 				value.Update(null);
 			}
 		}

@@ -4,7 +4,6 @@ using System.Xml;
 using Interfaces.ProtectionSchema;
 using Interfaces.ProtectionStudio.Client;
 using ProtectionStudio.Services.DiscManager;
-using TeltaTix.DataAccessLayer;
 using System.Threading;
 using CommonLibrary.Gui;
 #endregion

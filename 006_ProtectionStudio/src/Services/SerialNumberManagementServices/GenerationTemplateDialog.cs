@@ -8,7 +8,7 @@ using CommonLibrary.Gui;
 
 using CommonLibrary.Gui.Controls;
 
-using TeltaTix.DataAccessLayer;
+using DataAccessLayer;
 using TeltaTix.SharedData;
 
 namespace ProtectionStudio.Services.SerialNumberManagementServices
@@ -212,16 +212,16 @@ namespace ProtectionStudio.Services.SerialNumberManagementServices
 			// A level not listed here leaves the combo box's selection unchanged.
 			switch( m_Model.SerialNumberParams.BindingLevel )
 			{
-				case HardwareBindingLevel.BindingLevelNone:
+				case HardwareBindingLevel.Light:
 					cbBindingLevel.SelectedIndex = 0;
 					break;
-				case HardwareBindingLevel.BindingLevelSoft:
+				case HardwareBindingLevel.Medium:
 					cbBindingLevel.SelectedIndex = 1;
 					break;
-				case HardwareBindingLevel.BindingLevelMedium:
+				case HardwareBindingLevel.Strong:
 					cbBindingLevel.SelectedIndex = 2;
 					break;
-				case HardwareBindingLevel.BindingLevelHard:
+				case HardwareBindingLevel.ExtraStrong:
 					cbBindingLevel.SelectedIndex = 3;
 					break;
 			}
@@ -232,7 +232,7 @@ namespace ProtectionStudio.Services.SerialNumberManagementServices
 			m_ChagedFields.Add( LicensingModel.ChangeFlags.BindingLevel, new ControlsInformation( 
 				ckbBindingLevel, new System.Windows.Forms.Control[] { cbBindingLevel } ) );
 			// 1
-			m_ChagedFields.Add( LicensingModel.ChangeFlags.ExecutionTimeMinutes, new ControlsInformation( 
+			m_ChagedFields.Add( LicensingModel.ChangeFlags.ExecutionTime, new ControlsInformation( 
 				ckbExecutionTime, new System.Windows.Forms.Control[] { editConOperations } ) );
 			// 2
 			m_ChagedFields.Add( LicensingModel.ChangeFlags.FeatureMask, new ControlsInformation( 
@@ -258,7 +258,7 @@ namespace ProtectionStudio.Services.SerialNumberManagementServices
 			m_ChagedFields.Add( LicensingModel.ChangeFlags.MachineCount, new ControlsInformation( 
 				ckbMaxMachines, new System.Windows.Forms.Control[] { editMaxMachines } ) );
 			// 9
-			m_ChagedFields.Add( LicensingModel.ChangeFlags.MaxActivation, new ControlsInformation( 
+			m_ChagedFields.Add( LicensingModel.ChangeFlags.MaxActivations, new ControlsInformation( 
 				ckbMaxActivation, new System.Windows.Forms.Control[] { editMaxActivation } ) );
 			// 10
 			m_ChagedFields.Add( LicensingModel.ChangeFlags.RunCount, new ControlsInformation( 
@@ -372,16 +372,16 @@ namespace ProtectionStudio.Services.SerialNumberManagementServices
 			switch( cbBindingLevel.SelectedIndex )
 			{
 				case 0:
-					m_Model.SerialNumberParams.BindingLevel = HardwareBindingLevel.BindingLevelNone;
+					m_Model.SerialNumberParams.BindingLevel = HardwareBindingLevel.Light;
 					break;
 				case 1:
-					m_Model.SerialNumberParams.BindingLevel = HardwareBindingLevel.BindingLevelSoft;
+					m_Model.SerialNumberParams.BindingLevel = HardwareBindingLevel.Medium;
 					break;
 				case 2:
-					m_Model.SerialNumberParams.BindingLevel = HardwareBindingLevel.BindingLevelMedium;
+					m_Model.SerialNumberParams.BindingLevel = HardwareBindingLevel.Strong;
 					break;
 				case 3:
-					m_Model.SerialNumberParams.BindingLevel = HardwareBindingLevel.BindingLevelHard;
+					m_Model.SerialNumberParams.BindingLevel = HardwareBindingLevel.ExtraStrong;
 					break;
 			}
 
