@@ -10,6 +10,9 @@ INSERT INTO Accounts_View (pkAccount, Login, Password, UserName, Published, Comp
 	VALUES (9001, 'client.test', 'secret', 'Client Test', true, 'Test Co');
 INSERT INTO Workspaces_View (pkWorkspace, fkParentWorkspace, fkTopLevelWorkspace, fkWorkspaceType, Name, FullPath, AllowConnect)
 	VALUES (1, 0, 1, 1, 'Root', 'Root', true) ON CONFLICT DO NOTHING;
+-- new workspaces of other tests take ids after the root
+SELECT setval(pg_get_serial_sequence('workspaces_view', 'pkworkspace'),
+	GREATEST(1, (SELECT last_value FROM workspaces_view_pkworkspace_seq)));
 INSERT INTO WorkspacesOptions_View (pkWorkspacesOptions, InternalOverrides)
 	VALUES (9002, '<Overrides><LicensingRestrictions><MaxActivationsCount>7</MaxActivationsCount></LicensingRestrictions></Overrides>');
 INSERT INTO Workspaces_View (pkWorkspace, fkParentWorkspace, fkTopLevelWorkspace, fkWorkspaceType, Name, FullPath,
