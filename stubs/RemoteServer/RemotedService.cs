@@ -20,7 +20,8 @@ namespace RemoteServer
 			{ typeof(IResourceFileService), typeof(ResourceFileService) },
 			{ typeof(IUpdateService), typeof(UpdateService) },
 			{ typeof(ISupportService), typeof(SupportService) },
-			{ typeof(ISrvManagementService), typeof(SrvManagementService) }
+			{ typeof(ISrvManagementService), typeof(SrvManagementService) },
+			{ typeof(IDiscKeyExtractionService), typeof(DiscKeyExtractionService) }
 		};
 
 		public IRemotedService CreateService(Type interfaceType, int langId)

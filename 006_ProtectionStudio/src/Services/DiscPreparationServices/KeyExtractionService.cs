@@ -88,6 +88,21 @@ namespace ProtectionStudio.Services.DiscPreparationServices
 			ParseMessage(doc.FirstChild);
 		}
 
+		/// <summary>
+		/// Logs the builder's message (Message/Type names the category, Message/Value the text)
+		/// under this service's id.
+		/// </summary>
+		private void ParseMessage(XmlNode root)
+		{
+			XmlNode type = root.SelectSingleNode("Message/Type");
+			XmlNode value = root.SelectSingleNode("Message/Value");
+			if (value == null) return;
+			CommonLibrary.Log.MessageCategory category = CommonLibrary.Log.MessageCategory.Information;
+			if (type != null && Enum.IsDefined(typeof(CommonLibrary.Log.MessageCategory), type.InnerText))
+				category = (CommonLibrary.Log.MessageCategory)Enum.Parse(typeof(CommonLibrary.Log.MessageCategory), type.InnerText);
+			InformationManager.AddMessage(value.InnerText, m_ServiceId, category);
+		}
+
 		private void ConnectionEstablishedFunc(object sender, EventArgs e)
 		{
 			SetSimpleMessage("ConnectionEstablishedMsg");
