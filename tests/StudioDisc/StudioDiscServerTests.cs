@@ -17,11 +17,7 @@ namespace ProtectionStudio.Tests.StudioDisc
 		public StudioDiscServerTests(ServerFixture fixture)
 		{
 			m_Fixture = fixture;
-			PSSettings.Port = fixture.Port;
-			ServiceBase.m_Host = "localhost";
-			ServiceBase.m_Login = "client.test";
-			ServiceBase.m_Password = "secret";
-			ServiceBase.m_WorkspaceId = 9002;
+			StudioPages.StudioPagesFixture.SignIn(fixture.Port);
 		}
 
 		[Fact]

@@ -15,6 +15,19 @@ namespace ProtectionStudio.Tests.StudioPages
 	{
 		internal static readonly string Data = Path.Combine(Path.GetDirectoryName(typeof(StudioPagesFixture).Assembly.Location), "StudioPages", "Data");
 
+		/// <summary>
+		/// The studio's services connect to the stand-in on port as the seed's account, on its
+		/// project workspace.
+		/// </summary>
+		internal static void SignIn(int port)
+		{
+			PSSettings.Port = port;
+			ServiceBase.m_Host = "localhost";
+			ServiceBase.m_Login = "client.test";
+			ServiceBase.m_Password = "secret";
+			ServiceBase.m_WorkspaceId = 9002;
+		}
+
 		internal static T Get<T>(object owner, string name)
 		{
 			return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);

@@ -21,11 +21,7 @@ namespace ProtectionStudio.Tests.StudioPages
 		public StudioPagesServerTests(ServerFixture fixture)
 		{
 			m_Fixture = fixture;
-			PSSettings.Port = fixture.Port;
-			ServiceBase.m_Host = "localhost";
-			ServiceBase.m_Login = "client.test";
-			ServiceBase.m_Password = "secret";
-			ServiceBase.m_WorkspaceId = 9002;
+			F.SignIn(fixture.Port);
 		}
 
 		private GetWorkspaceInfoJob ServerInfo()
