@@ -12,7 +12,7 @@ namespace ProtectionStudio.Tests.ProtectionSchema
     /// The schema library's jobs through its own classes, on small schema, project, groups and
     /// config files written by each test into its own folder.
     /// </summary>
-    public class ProtectionSchemaTests
+    public class ProtectionSchemaTests : IDisposable
     {
         const string SchemaXml =
             "<Schema><Type Name=\"TSettings\">" +
@@ -41,6 +41,11 @@ namespace ProtectionStudio.Tests.ProtectionSchema
         {
             Directory.CreateDirectory(m_Dir);
             DefaultLocalizerImpl.CurrentLanguage = new CultureInfo(1033);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(m_Dir, true);
         }
 
         string Write(string name, string text)
