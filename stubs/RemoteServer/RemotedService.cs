@@ -96,6 +96,10 @@ namespace RemoteServer
 				new DownloadEngine2(reader, writer, null).Execute();
 			}
 			Proxy.DownloadFileEndProxy(token);
+			// The end notice is one-way: the service returns (and the client disconnects) only
+			// once the client has closed the file, after which its writer reads no hash.
+			for (int waited = 0; waited < 30000 && writer.GetHash(-1) != 0; waited += 10)
+				System.Threading.Thread.Sleep(10);
 		}
 
 		internal string ServiceName { get { return GetType().Name; } }

@@ -29,10 +29,12 @@ namespace ProtectionStudio.Tests.MessageEditorDb
         const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
         readonly string m_Settings = Path.Combine(Application.StartupPath, "settings.xml");
         readonly string m_File = Path.GetTempFileName();
+        readonly string m_ShippedSettings;
         MainForm m_Form;
 
         public MessageEditorDbTests()
         {
+            m_ShippedSettings = File.ReadAllText(m_Settings);
             File.WriteAllText(m_Settings, "<Settings><ConnectionString>" + SecurityElement.Escape(TestDb.ConnectionString) + "</ConnectionString></Settings>");
             File.WriteAllText(m_File, Document);
             // The strings and languages come from the database; the editor writes the translations.
@@ -49,7 +51,7 @@ namespace ProtectionStudio.Tests.MessageEditorDb
                 m_Form.Changed = false;
                 m_Form.Dispose();
             }
-            File.Delete(m_Settings);
+            File.WriteAllText(m_Settings, m_ShippedSettings);
             File.Delete(m_File);
         }
 

@@ -49,11 +49,6 @@ namespace ProtectionStudio.Tests.StudioPages
 			IWorkspaceDescriptor wd = F.Workspace((int)DefaultRolesId.TemplatesGenerationService);
 			wd.ParseModelInfo(models);
 			wd.ParseRestrictionsInfo(new LicensingRestrictions());
-			// The page reads the studio's GeoRestrictions.xml beside the running program, here the
-			// test runner.
-			string settings = System.IO.Path.Combine(Application.StartupPath, "Settings");
-			System.IO.Directory.CreateDirectory(settings);
-			System.IO.File.Copy(System.IO.Path.Combine(F.Data, "../../Settings/GeoRestrictions.xml"), System.IO.Path.Combine(settings, "GeoRestrictions.xml"), true);
 			GenerationTemplatesEditorServicePage page = new GenerationTemplatesEditorServicePage();
 			page.Initialize(wd, false);
 			return page;
