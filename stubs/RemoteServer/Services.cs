@@ -154,7 +154,7 @@ namespace RemoteServer
 
 		/// <summary>
 		/// Files of the Update folder that the client lacks, or holds with another checksum, go to
-		/// the Update folder under the client's path.
+		/// the Update folder under the client's path, each under its own name.
 		/// </summary>
 		protected override void OnInitialize()
 		{
@@ -169,7 +169,7 @@ namespace RemoteServer
 			proxy.UpdateStartProxy(missing.Count > 0);
 			foreach (ProgramUnit unit in missing)
 			{
-				string name = unit.Name.TrimStart('\\', '/');
+				string name = unit.GetRelativeTo("").TrimStart('\\', '/');
 				SendFile(Info.ClientPath + "\\Update\\" + name, Path.Combine(folder, name));
 			}
 			proxy.UpdateEndProxy();
@@ -202,8 +202,13 @@ namespace RemoteServer
 			return Path.Combine(Program.Files, "Workdir", workspaceId.ToString());
 		}
 
+		/// <summary>
+		/// A workspace without a folder under Workdir has an empty one.
+		/// </summary>
 		public WorkdirFolder GetWorkdirFolder(int workspaceId)
 		{
+			if (!Directory.Exists(Workdir(workspaceId)))
+				return new WorkdirFolder(Workdir(workspaceId), Workdir(workspaceId));
 			return ReadFolder(new DirectoryInfo(Workdir(workspaceId)), Workdir(workspaceId));
 		}
 

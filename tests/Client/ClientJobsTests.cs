@@ -174,10 +174,13 @@ namespace ProtectionStudio.Tests.Client
 		{
 			UpdateJob job = new UpdateJob(9002);
 			bool required = false;
+			string written = null;
 			job.UpdateStart += r => required = r;
+			job.DownloadEnd += (token, filename) => written = filename;
 			string text = Download(job, null);
 			Assert.True(required);
 			Assert.Equal("update 2", text);
+			Assert.EndsWith("ClientUpdate.txt", written);
 		}
 
 		[Fact]
@@ -187,6 +190,7 @@ namespace ProtectionStudio.Tests.Client
 			Assert.Equal("built", Download(new GetWorkdirFileJob("9002\\build.log", local), null));
 			WorkdirFolder folder = (WorkdirFolder)Execute(new GetWorkdirFolderJob(9002));
 			Assert.Equal(1, folder.Files.Count);
+			Assert.Empty(((WorkdirFolder)Execute(new GetWorkdirFolderJob(424242))).Files);
 		}
 
 		[Fact]

@@ -68,6 +68,10 @@ namespace ProtectionStudio.Tests.ProtectionSystem
             Assert.Equal(ActivatorResult.ActivatorResultKeyFormatException,
                 ActivatorServiceInterface.DecodeHardwareCode(mistyped, Seed, out hash, out runs, out spent, out creation, log));
             Assert.Null(hash);
+            byte[] otherSeed = (byte[])Seed.Clone();
+            otherSeed[0] ^= 1;
+            Assert.Equal(ActivatorResult.ActivatorResultKeyFormatException,
+                ActivatorServiceInterface.DecodeHardwareCode(code, otherSeed, out hash, out runs, out spent, out creation, log));
             Assert.Equal(ActivatorResult.ActivatorResultKeyTimeException,
                 ActivatorServiceInterface.DecodeHardwareCode(future, Seed, out hash, out runs, out spent, out creation, log));
             Assert.Equal(ActivatorResult.ActivatorResultSuccess,
@@ -128,7 +132,7 @@ namespace ProtectionStudio.Tests.ProtectionSystem
         }
 
         [Fact]
-        public void CreateActivationKeyFailsWithoutAKey()
+        public void CreateActivationKeyFailsWithoutAKeyOrWithAValueTooLargeForItsField()
         {
             string activationKey;
             StringBuilder log = new StringBuilder();
@@ -139,6 +143,10 @@ namespace ProtectionStudio.Tests.ProtectionSystem
             Assert.Equal(ActivatorResult.ActivatorResultException, result);
             Assert.Null(activationKey);
             Assert.Contains("<Fatal> EXCEPTION", log.ToString());
+            // 1,048,576 runs do not fit the 20-bit field; the check comes before the signature.
+            Assert.Equal(ActivatorResult.ActivatorResultKeyFormatException, ActivatorServiceInterface.CreateActivationKey(Seed, new byte[0], new byte[0], new byte[0],
+                1, 0, false, null, null, null, 1048576, null, null, out activationKey, log));
+            Assert.Null(activationKey);
         }
 
         static void LoadKeyIntoConfig(RSAParameters rsa)

@@ -89,6 +89,14 @@ namespace ProtectionStudio.Tests.StudioDisc
 			File.WriteAllBytes(Path.Combine(m_Dir, "odd.iso"), new byte[3000]);
 			Assert.Throws<ImageProtector.ImageSizeNotMultipleOfSectorException>(() => ip.ExpandImage(Path.Combine(m_Dir, "odd.iso"), 0, true));
 			Assert.Throws<ImageProtector.ImageVolumeDescriptorNotFoundException>(() => ip.ExpandImage(Image("plain.iso", 18, false), 0, true));
+			// An image shorter than the 40 sectors its primary descriptor records.
+			string cut = Image("cut.iso", 18, true);
+			using (FileStream fs = new FileStream(cut, FileMode.Open))
+			{
+				fs.Position = 16 * 2048 + 87;
+				fs.WriteByte(40);
+			}
+			Assert.Throws<ImageProtector.ImageSizeException>(() => ip.ExpandImage(cut, 0, true));
 			Assert.Throws<ImageProtector.DiscKeyEmptyException>(() => ip.WriteDiscKeyToImage(Image("key.iso", 18, true), ""));
 			Assert.Throws<ImageProtector.VersionNotSupportedException>(() => ImageProtector.CreateProtector(3));
 		}

@@ -255,6 +255,8 @@ namespace ProtectionSystem.Activator
 			string value;
 
 			if ((value = GetTagValue(log.ToString(), "ActivationKey")) != null && value.Length > 0) activationKey = value; else activationKey = null;
+			// A value too large for its field is reported as a tag, as in DecodeHardwareCode.
+			if ((value = GetTagValue(log.ToString(), "KeyFormatError")) != null && value.Length > 0) rs = (uint)ActivatorResult.ActivatorResultKeyFormatException;
 
 			return (ActivatorResult)rs;
 		}
@@ -292,7 +294,16 @@ namespace ProtectionSystem.Activator
 			Output.Console.Message("Starting new action: ACTIVATION KEY CREATION");
 
 			KeyGeneratorComputerV7 keyGeneratorComputer = new KeyGeneratorComputerV7();
-			string activationKeyString = keyGeneratorComputer.GenerateActivationKey(true);
+			string activationKeyString;
+			try
+			{
+				activationKeyString = keyGeneratorComputer.GenerateActivationKey(true);
+			}
+			catch(KeyFormatException)
+			{
+				Communicator.Instance.SendClientMessage("KeyFormatError", "Invalid key format");
+				return;
+			}
 
 			Output.Console.Message("Activation key: " + activationKeyString);
 			// This client message becomes the log line that the public CreateActivationKey reads

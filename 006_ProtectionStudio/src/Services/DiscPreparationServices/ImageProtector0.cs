@@ -62,7 +62,9 @@ namespace ProtectionStudio.Services.DiscPreparationServices
                 SectorFormat.PrimaryVolumeDescriptor pvd = SectorFormat.PrimaryVolumeDescriptor.DeserializeFromBytes(buffer);
                 if (pvd.ImageSignatureLocation != 0) throw new ImageAlreadyProtectedException();
 
+                // An image cut short of the size its descriptor records is refused, not padded.
                 uint sectors = GetImageSizeInSectors();
+                if (sectors < pvd.VolumeSpaceSize) throw new ImageSizeException();
                 uint finalSectors = Math.Max(sectors + (signImage ? 1u : 0u), SectorsOf(desiredImageSize));
                 WritePadding(sectors, finalSectors - sectors);
                 UpdateVolumeSpaceSizeFieldInImage(finalSectors);

@@ -9,8 +9,8 @@ namespace ProtectionSystem.Builder.KeyGenerators.ComputerKey
     /// <summary>
     /// Text form of hardware codes and activation keys: hex digits in groups of four joined by '-',
     /// holding a version byte, the body masked with the 256-bit random seed, and a two-byte
-    /// checksum of both. Malformed text raises KeyFormatException after the reason is written to
-    /// the console.
+    /// checksum of the version byte and the unmasked body, so a code read with another seed fails
+    /// it. Malformed text raises KeyFormatException after the reason is written to the console.
     /// </summary>
     public class KeyCodecNewV7
     {
@@ -20,8 +20,9 @@ namespace ProtectionSystem.Builder.KeyGenerators.ComputerKey
         {
             byte[] data = new byte[body.Length + 3];
             data[0] = (byte)Version;
-            Mask(body, seed).CopyTo(data, 1);
+            body.CopyTo(data, 1);
             Array.Copy(Checksum(data), 0, data, data.Length - 2, 2);
+            Mask(body, seed).CopyTo(data, 1);
 
             string hex = Hex.Encode(data);
             string result = hex.Substring(0, 4);
@@ -42,7 +43,11 @@ namespace ProtectionSystem.Builder.KeyGenerators.ComputerKey
 
             byte[] body = new byte[data.Length - 3];
             Array.Copy(data, 1, body, 0, body.Length);
-            return Mask(body, seed);
+            body = Mask(body, seed);
+            body.CopyTo(data, 1);
+            byte[] sum = Checksum(data);
+            if (sum[0] != data[data.Length - 2] || sum[1] != data[data.Length - 1]) Fail(Messages.msgKeyChecksumOfHardwareCodeIsInvalid);
+            return body;
         }
 
         private static byte[] Read(string code)
@@ -54,10 +59,7 @@ namespace ProtectionSystem.Builder.KeyGenerators.ComputerKey
                 if (Uri.IsHexDigit(c) == false) Fail(Messages.msgKeyInvalidCharacter);
             if (hex.Length < 6 || hex.Length % 2 != 0) Fail(Messages.msgKeyLengthOfHardwareCodeIsInvalid);
 
-            byte[] data = Hex.Decode(hex);
-            byte[] sum = Checksum(data);
-            if (sum[0] != data[data.Length - 2] || sum[1] != data[data.Length - 1]) Fail(Messages.msgKeyChecksumOfHardwareCodeIsInvalid);
-            return data;
+            return Hex.Decode(hex);
         }
 
         private static byte[] Checksum(byte[] data)

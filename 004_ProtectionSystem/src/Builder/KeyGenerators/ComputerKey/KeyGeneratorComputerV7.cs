@@ -109,9 +109,17 @@ namespace ProtectionSystem.Builder.KeyGenerators.ComputerKey
             if (present) Put(Config.Get(KeyPath + name), bits);
         }
 
+        /// <summary>
+        /// A value that does not fit its bits ends the key with KeyFormatException.
+        /// </summary>
         private void Put(object value, int bits)
         {
             ulong v = Convert.ToUInt64(value);
+            if (bits < 64 && v >> bits != 0)
+            {
+                Output.Console.Message(Messages.msgKeyInvalidValue);
+                throw new KeyFormatException();
+            }
 
             for (int i = 0; i < bits; i++, m_bitCount++)
             {
