@@ -16,6 +16,14 @@ namespace RemoteServer
 		private static readonly Dictionary<Type, Type> Services = new Dictionary<Type, Type>
 		{
 			{ typeof(IListAssignedWorkspacesService), typeof(ListAssignedWorkspacesService) },
+			{ typeof(IExecutableFilesProtectionService), typeof(ExecutableFilesProtectionService) },
+			{ typeof(ISdkGenerationService), typeof(SdkGenerationService) },
+			{ typeof(IHiddenInfoRemoverGenerationService), typeof(HiddenInfoRemoverGenerationService) },
+			{ typeof(IRescueCodeGenerationService), typeof(RescueCodeGenerationService) },
+			{ typeof(IBuildDriverUpdateService), typeof(BuildDriverUpdateService) },
+			{ typeof(IErrorReportValidationService), typeof(ErrorReportValidationService) },
+			{ typeof(IDiscKeyConversionService), typeof(DiscKeyConversionService) },
+			{ typeof(IInfoBufferParserService), typeof(InfoBufferParserService) },
 			{ typeof(IWorkspaceInformationService), typeof(WorkspaceInformationService) },
 			{ typeof(IResourceFileService), typeof(ResourceFileService) },
 			{ typeof(IUpdateService), typeof(UpdateService) },
@@ -79,7 +87,7 @@ namespace RemoteServer
 
 		protected virtual void OnInitialize() { }
 
-		private bool IsAssigned(int workspaceId)
+		protected bool IsAssigned(int workspaceId)
 		{
 			foreach (WorkspaceInfoShort ws in WorkspaceInfoShort.GetWorkspacesInfoShort(Account.Id, Info.CultureInfo))
 				if (ws.Id == workspaceId)

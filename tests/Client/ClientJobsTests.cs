@@ -130,7 +130,7 @@ namespace ProtectionStudio.Tests.Client
 		[Fact]
 		public void JobOfAServiceTheServerLacks_FailsWithUnknownService()
 		{
-			InternalException ex = Assert.ThrowsAny<InternalException>(() => Execute(new FilesProtectionJob(9002)));
+			InternalException ex = Assert.ThrowsAny<InternalException>(() => Execute(new ReplicationServiceClient()));
 			Assert.Equal(Messages.UnknownService, ex.StringId);
 		}
 

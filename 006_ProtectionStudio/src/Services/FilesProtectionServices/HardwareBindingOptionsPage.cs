@@ -51,6 +51,7 @@ namespace ProtectionStudio.Services.FilesProtectionServices {
     private TextBox eActivationServiceName;
     private TextBox eActivationServer;
     private Label labActivationServer;
+    private Button btnActivationPages;
     private GroupBox gbDemoMode;
     private CheckBox ckbDemoMode;
     private Panel panel1;
@@ -126,6 +127,7 @@ namespace ProtectionStudio.Services.FilesProtectionServices {
       this.eActivationServiceName = new System.Windows.Forms.TextBox();
       this.eActivationServer = new System.Windows.Forms.TextBox();
       this.labActivationServer = new System.Windows.Forms.Label();
+      this.btnActivationPages = new System.Windows.Forms.Button();
       this.gbDemoMode = new System.Windows.Forms.GroupBox();
       this.ckbDemoMode = new System.Windows.Forms.CheckBox();
       this.panel1 = new System.Windows.Forms.Panel();
@@ -290,6 +292,7 @@ namespace ProtectionStudio.Services.FilesProtectionServices {
       this.gbActivationServiceProxy.Controls.Add(this.eActivationServiceName);
       this.gbActivationServiceProxy.Controls.Add(this.eActivationServer);
       this.gbActivationServiceProxy.Controls.Add(this.labActivationServer);
+      this.gbActivationServiceProxy.Controls.Add(this.btnActivationPages);
       resources.ApplyResources(this.gbActivationServiceProxy, "gbActivationServiceProxy");
       this.gbActivationServiceProxy.Name = "gbActivationServiceProxy";
       this.gbActivationServiceProxy.TabStop = false;
@@ -323,6 +326,12 @@ namespace ProtectionStudio.Services.FilesProtectionServices {
       // 
       resources.ApplyResources(this.labActivationServer, "labActivationServer");
       this.labActivationServer.Name = "labActivationServer";
+      // 
+      // btnActivationPages
+      // 
+      resources.ApplyResources(this.btnActivationPages, "btnActivationPages");
+      this.btnActivationPages.Name = "btnActivationPages";
+      this.btnActivationPages.Click += new System.EventHandler(this.btnActivationPages_Click);
       // 
       // gbDemoMode
       // 
@@ -721,6 +730,16 @@ namespace ProtectionStudio.Services.FilesProtectionServices {
       if (kod.ShowDialog() == DialogResult.OK) {
         m_TrialPeriod.CopyValueFrom(cf, false);
       }
+    }
+
+    private void btnActivationPages_Click(object sender, EventArgs e) {
+      // As with the key options, the dialog edits a clone and only OK copies the pages back.
+      ComplexField autoActivation = this._proj.GetComplexField("Settings/Binding/Hardware/AutoActivation");
+      ComplexField cf = autoActivation.Clone() as ComplexField;
+      ActivationPagePropertiesDialog dlg = new ActivationPagePropertiesDialog();
+      dlg.ManualField = cf;
+      if (dlg.ShowDialog() == DialogResult.OK)
+        autoActivation.CopyValueFrom(cf, false);
     }
 
     private void SetItemParams(ListViewItem item, BooleanField bf, UInt32Field uf) {

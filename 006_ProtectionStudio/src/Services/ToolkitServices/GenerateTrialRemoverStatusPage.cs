@@ -10,13 +10,24 @@ namespace ProtectionStudio.Services.ToolkitServices
 	/// <summary>
 	/// 生成Trial清除工具服务状态视图。
 	/// </summary>
-	public class GenerateTrialRemoverStatusPage : System.Windows.Forms.UserControl
+	public class GenerateTrialRemoverStatusPage : System.Windows.Forms.UserControl, IService
 	{
 		private System.Windows.Forms.Label labProcess;
 		private System.Windows.Forms.ProgressBar pbProcess;
 		private System.ComponentModel.IContainer components = null;
 		private string m_id = String.Empty;
         private System.Windows.Forms.RichTextBox rtbInformation;
+		private bool m_ServiceVisible = false;
+		private int m_Run = 0;
+
+		/// <summary>
+		/// The page of the Toolkit folder; each run gets its own process id.
+		/// </summary>
+		public GenerateTrialRemoverStatusPage()
+			: this(ResManager.GetProcessFormat(PageType.GenerateSFRemover))
+		{
+		}
+
 		public GenerateTrialRemoverStatusPage(string id)
 		{
 			System.Threading.Thread.CurrentThread.CurrentUICulture =  Application.CurrentCulture;
@@ -78,6 +89,60 @@ namespace ProtectionStudio.Services.ToolkitServices
 			if (val >= 0 && val <= 100)
 				pbProcess.Value = val;
 		}
+		#region IService Members
+
+		public bool ServiceVisible { get { return m_ServiceVisible; } }
+		public int ImageIndex { get { return 0; } }
+		public int PagePosition { get { return 0; } }
+		public int MenuItemPosition { get { return -1; } }
+		public PageType GUID { get { return PageType.GenerateSFRemover; } }
+		public PageType ParentGUID { get { return PageType.Toolkit; } }
+		public UserControl Page { get { return this; } }
+		public ExitCodes ExitCode { get { return ExitCodes.None; } }
+
+		public event OnBuildProject BuildProject;
+		public event OnServiceVisibleChanged ServiceVisibleChanged;
+
+		/// <summary>
+		/// Offered to developers only.
+		/// </summary>
+		public void Initialize(IWorkspaceDescriptor info, bool commandLineSupport)
+		{
+			m_ServiceVisible = info.RolesId.Contains((int)RoleId.Developer);
+		}
+
+		public void LoadProject(IProjectDescriptor proj) { }
+		public void CloseProject() { }
+
+		public void Activate()
+		{
+			Controller.HelpFileName = "GenerateSFRemover.htm";
+		}
+
+		/// <summary>
+		/// Runs the generation on the server; its messages and progress show on this page.
+		/// </summary>
+		public void ExecuteProcess()
+		{
+			m_id = String.Format(ResManager.GetProcessFormat(PageType.GenerateSFRemover), ++m_Run);
+			rtbInformation.Clear();
+			pbProcess.Value = 0;
+			try
+			{
+				new GenerateTrialRemoverService(m_id).Execute();
+				InformationManager.AddResourceMessage("GenerateRemoverCompleteMsg", m_id, Log.MessageCategory.Information);
+			}
+			catch (Exception ex)
+			{
+				InformationManager.AddMessage(ResManager.GetTextByException(ex), m_id, Log.MessageCategory.Error);
+			}
+		}
+
+		public bool ExecuteProcessByCommandLine(CommandLineArgs args) { return false; }
+		public ErrorInformation[] CheckForErrors(ServiceType type) { return new ErrorInformation[0]; }
+		public void StopService() { }
+		#endregion
+
 		/// <summary> 
 		/// 清理所有正在使用的资源。
 		/// </summary>
