@@ -534,12 +534,12 @@ namespace ProtectionStudio.MessageEditor
             }
         }
 
-        private void Tree_NodeMouseClick(object sender, TreeNodeMouseClickEventArgs e)
+        private void Tree_MouseDown(object sender, MouseEventArgs e)
         {
-            // A right-click selects the node because the context menu and the remove handlers all
-            // act on SelectedNode.
-            if (e.Button == MouseButtons.Right)
-                Tree.SelectedNode = e.Node;
+            // The right button selects the node under it when it goes down, before the context
+            // menu opens, because the menu and the remove handlers all act on SelectedNode.
+            if (e.Button == MouseButtons.Right && Tree.GetNodeAt(e.X, e.Y) != null)
+                Tree.SelectedNode = Tree.GetNodeAt(e.X, e.Y);
         }
 
         private void Tree_AfterSelect(object sender, TreeViewEventArgs e)
@@ -664,6 +664,8 @@ namespace ProtectionStudio.MessageEditor
                 if (m_MessagePanel.ContainLanguage(language.CompactName))
                     m_MessagePanel.RemoveMessageBlock(language);
                 Tree.SelectedNode.Remove();
+                // Mono selects no neighbour after a removal, so the parent is selected.
+                Tree.SelectedNode = m_LanguagesNode;
                 Changed = true;
             }
         }
@@ -728,7 +730,9 @@ namespace ProtectionStudio.MessageEditor
 
         private void miRemoveMessage_Click(object sender, EventArgs e)
         {
+            TreeNode parent = Tree.SelectedNode.Parent;
             RemoveMessage((Message)Tree.SelectedNode.Tag);
+            Tree.SelectedNode = parent;
             RefreshLanguageNodes();
             Changed = true;
         }
@@ -759,7 +763,9 @@ namespace ProtectionStudio.MessageEditor
 
         private void miRemoveMessageGroup_Click(object sender, EventArgs e)
         {
+            TreeNode parent = Tree.SelectedNode.Parent;
             RemoveMessageGroup(Tree.SelectedNode);
+            Tree.SelectedNode = parent;
             RefreshLanguageNodes();
             Changed = true;
         }

@@ -144,7 +144,8 @@ namespace ProtectionStudio.MessageEditor
             
             foreach(MessageBlock mb in splitContainer.Panel2.Controls)
             {
-                if( (pos=mb.Message.ToLower().IndexOf(text)) != -1 )
+                // The box's own text, where the selection counts, not Message with its \r\n escapes.
+                if( (pos=mb.Controls["tbMessage"].Text.ToLower().IndexOf(text)) != -1 )
                     mb.SelectText(pos, text.Length);
                 else
                     mb.SelectText(0, 0);

@@ -69,7 +69,7 @@ namespace ProtectionStudio.MessageEditor {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to This string is not translated yet.
+        ///   Looks up a localized string similar to Every language is already used; there is none left to add..
         /// </summary>
         internal static string allLanguageUsing {
             get {
@@ -78,7 +78,7 @@ namespace ProtectionStudio.MessageEditor {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to This language cannot be deleted while is used!.
+        ///   Looks up a localized string similar to An English language cannot be removed..
         /// </summary>
         internal static string CannotDelete {
             get {
@@ -150,7 +150,7 @@ namespace ProtectionStudio.MessageEditor {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Error while load language table. Table is being recreated. .
+        ///   Looks up a localized string similar to The database has no languages..
         /// </summary>
         internal static string languagesTableError {
             get {
@@ -177,7 +177,7 @@ namespace ProtectionStudio.MessageEditor {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Save data to database?.
+        ///   Looks up a localized string similar to Save the changes to the file?.
         /// </summary>
         internal static string saveChanges {
             get {
@@ -186,7 +186,7 @@ namespace ProtectionStudio.MessageEditor {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Unable to read settings of MessageEditor. MessageEditor have to be terminated. Do you want to open help files?.
+        ///   Looks up a localized string similar to Cannot read the database connection string from settings.xml: .
         /// </summary>
         internal static string settingsReadingError {
             get {
@@ -195,7 +195,7 @@ namespace ProtectionStudio.MessageEditor {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Error while load strings table. Table is being recreated...
+        ///   Looks up a localized string similar to The database has no strings..
         /// </summary>
         internal static string stringsTableError {
             get {
@@ -204,7 +204,7 @@ namespace ProtectionStudio.MessageEditor {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Error while load translation table. Table is being recreated...
+        ///   Looks up a localized string similar to The database has no translated strings..
         /// </summary>
         internal static string translatedStringsTableError {
             get {
@@ -213,7 +213,7 @@ namespace ProtectionStudio.MessageEditor {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Поле вне дерева.
+        ///   Looks up a localized string similar to Messages in groups cannot be exported to the database..
         /// </summary>
         internal static string treeStructureNAForExport {
             get {

@@ -169,6 +169,25 @@ namespace ProtectionStudio.Tests.MessageEditor
         }
 
         [Fact]
+        public void RightClickedGroupIsRemovedAndFindHighlightsPastALineBreak()
+        {
+            OpenSample();
+            TreeNode errors = Node("Errors");
+            errors.EnsureVisible();
+            typeof(Control).GetMethod("OnMouseDown", Private).Invoke(Tree, new object[] {
+                new MouseEventArgs(MouseButtons.Right, 1, errors.Bounds.X + 2, errors.Bounds.Y + 2, 0) });
+            Assert.Same(errors, Tree.SelectedNode);
+
+            Click("miRemoveMessageGroup_Click");
+            Assert.Equal("Messages", Tree.SelectedNode.Text);
+            Assert.True(m_Form.FindNext("world", false));
+            MessagePanel panel = Field<MessagePanel>(m_Form, "m_MessagePanel");
+            Control english = Field<SplitContainer>(panel, "splitContainer").Panel2.Controls.Cast<MessageBlock>()
+                .Single(b => b.LanguageCompactName == "L_EN_US").Controls["tbMessage"];
+            Assert.Equal("world", ((TextBoxBase)english).SelectedText);
+        }
+
+        [Fact]
         public void GroupPanelRenamesTheGroupAndLocksOnAnInvalidCondition()
         {
             OpenSample();
