@@ -22,6 +22,10 @@ namespace ProtectionStudio
 		void SelectFirstNode();
 		void ClearErrorList();
 		void FillErrorList( ErrorInformation[] errors );
+		/// <summary>
+		/// Runs the service's process unless its CheckForErrors(type) finds an error.
+		/// </summary>
+		void RunProcess( IService service, ServiceType type );
 	}
 
 	public interface IProjectDescriptor

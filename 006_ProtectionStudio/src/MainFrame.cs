@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using CommonLibrary;
@@ -16,7 +17,18 @@ namespace ProtectionStudio
 		private RichTextBox rtbLog = new RichTextBox();
 		private ListView lvErrors = new ListView();
 		private ToolStripMenuItem miSave;
+		private ToolStripMenuItem miRun;
 		private string m_ProjectFileName = string.Empty;
+
+		/// <summary>
+		/// The work each page's process does; Run is enabled on these pages.
+		/// </summary>
+		private static readonly Dictionary<PageType, ServiceType> ProcessTypes = new Dictionary<PageType, ServiceType>
+		{
+			{ PageType.SDK, ServiceType.GenerateSDK }, { PageType.GenerateSFRemover, ServiceType.GenerateRemover },
+			{ PageType.ProtectFiles, ServiceType.ProtectFiles }, { PageType.PrepareIsoImage, ServiceType.PrepareISOImage },
+			{ PageType.ExtractKey, ServiceType.ExtractKey_or_ValidateKey }, { PageType.ValidateKey, ServiceType.ExtractKey_or_ValidateKey }
+		};
 
 		public MainFrame()
 		{
@@ -28,6 +40,11 @@ namespace ProtectionStudio
 			miSave.Enabled = false;
 			file.DropDownItems.Add(miSave);
 			menu.Items.Add(file);
+			ToolStripMenuItem process = new ToolStripMenuItem("&Process");
+			miRun = new ToolStripMenuItem("&Run", null, new EventHandler(OnRun));
+			miRun.Enabled = false;
+			process.DropDownItems.Add(miRun);
+			menu.Items.Add(process);
 
 			tvPages.Dock = DockStyle.Left;
 			tvPages.Width = 240;
@@ -142,10 +159,38 @@ namespace ProtectionStudio
 		}
 
 		/// <summary>
+		/// The check's result, or the failure of the process, shows in the error list.
+		/// </summary>
+		public void RunProcess(IService service, ServiceType type)
+		{
+			ErrorInformation[] errors = service.CheckForErrors(type) ?? new ErrorInformation[0];
+			FillErrorList(errors);
+			foreach (ErrorInformation error in errors)
+				if (error.Severity == Severity.Error)
+					return;
+			try
+			{
+				service.ExecuteProcess();
+			}
+			catch (ServiceException ex)
+			{
+				FillErrorList(new ErrorInformation[] { new ErrorInformation(ex.Message, Severity.Error, service.GUID) });
+			}
+		}
+
+		private void OnRun(object sender, EventArgs e)
+		{
+			foreach (IService service in Controller.Services)
+				if (service.Page.Tag == tvPages.SelectedNode)
+					RunProcess(service, ProcessTypes[service.GUID]);
+		}
+
+		/// <summary>
 		/// Shows the page of the selected node and activates its service; a folder shows none.
 		/// </summary>
 		private void OnPageSelect(object sender, TreeViewEventArgs e)
 		{
+			miRun.Enabled = ProcessTypes.ContainsKey((PageType)e.Node.Tag);
 			foreach (Control page in pnlPage.Controls)
 			{
 				page.Visible = page.Tag == e.Node;

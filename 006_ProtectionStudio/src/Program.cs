@@ -62,7 +62,7 @@ namespace ProtectionStudio
 
 		/// <summary>
 		/// Shows the visible services' pages in the window's tree, following their visibility,
-		/// and loads the project.
+		/// runs the processes they ask for, and loads the project.
 		/// </summary>
 		internal static void Open(IMainWnd wnd, string projectFilePath)
 		{
@@ -75,6 +75,7 @@ namespace ProtectionStudio
 					else
 						wnd.RemoveTreeNode(s.GUID, s.Page);
 				};
+				service.BuildProject += delegate(ServiceType type, object[] args) { wnd.RunProcess(service, type); };
 				if (service.ServiceVisible)
 					wnd.AddTreeNode(service.ParentGUID, service.GUID, service.ImageIndex, service.PagePosition, service.MenuItemPosition, service.Page);
 			}

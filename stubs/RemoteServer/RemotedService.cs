@@ -21,7 +21,8 @@ namespace RemoteServer
 			{ typeof(IUpdateService), typeof(UpdateService) },
 			{ typeof(ISupportService), typeof(SupportService) },
 			{ typeof(ISrvManagementService), typeof(SrvManagementService) },
-			{ typeof(IDiscKeyExtractionService), typeof(DiscKeyExtractionService) }
+			{ typeof(IDiscKeyExtractionService), typeof(DiscKeyExtractionService) },
+			{ typeof(IDiscImageProtectionService), typeof(DiscImageProtectionService) }
 		};
 
 		public IRemotedService CreateService(Type interfaceType, int langId)

@@ -57,8 +57,8 @@ namespace ProtectionStudio
 	}
 
 	/// <summary>
-	/// Thrown by IService.StopService when the page has work that closing would lose; the message
-	/// is a resource key.
+	/// Thrown by IService.StopService when the page has work that closing would lose, and by
+	/// IService.ExecuteProcess when its process fails; the message is a resource key or the text.
 	/// </summary>
 	public class ServiceException : System.Exception
 	{
