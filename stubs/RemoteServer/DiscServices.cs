@@ -1,14 +1,16 @@
-// Stand-in for the studio's remote server (see Program.cs): the disc key extraction service. It
-// reads the disc's primary volume descriptor through the client's drive (a READ(10) sent as a
-// DiscIo builder request) and answers the key stored in the descriptor's protection extra.
+// Stand-in for the studio's remote server (see Program.cs): the disc key extraction and key
+// validation services. They read the disc's primary volume descriptor through the client's drive
+// (a READ(10) sent as a DiscIo builder request) and answer from the key stored in the descriptor's
+// protection extra.
 using System;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Xml;
 using Interfaces.ProtectionStudio.Client;
 
 namespace RemoteServer
 {
-	public class DiscKeyExtractionService : RemotedService, IDiscKeyExtractionService
+	public abstract class DiscService : RemotedService
 	{
 		public event OnProcessMessageOneWay ProcessMessageOneWay;
 		public event OnProcessMessage ProcessMessage;
@@ -16,10 +18,9 @@ namespace RemoteServer
 		private BuilderServiceEventProxy Builder { get { return (BuilderServiceEventProxy)Proxy; } }
 
 		/// <summary>
-		/// The key after "DKEY" (its record: offset at byte 1400, size at 1402, both little
-		/// endian), or null when the disc carries none.
+		/// Sector 16 of the client's drive, or null when the drive fails.
 		/// </summary>
-		public string ExtractKey()
+		protected byte[] ReadDescriptor()
 		{
 			byte[] cdb = { 0x28, 0, 0, 0, 0, 16, 0, 0, 1, 0 };
 			XmlDocument doc = new XmlDocument();
@@ -27,14 +28,54 @@ namespace RemoteServer
 				+ Convert.ToBase64String(cdb) + "</Cdb><Size>2048</Size></request></DiscIo></Packet>"));
 			if (doc.SelectSingleNode("Packet/DiscIo/response/Status").InnerText != "0")
 				return null;
-			byte[] sector = Convert.FromBase64String(doc.SelectSingleNode("Packet/DiscIo/response/Data").InnerText);
+			return Convert.FromBase64String(doc.SelectSingleNode("Packet/DiscIo/response/Data").InnerText);
+		}
+
+		/// <summary>
+		/// The key after "DKEY" (its record: offset at byte 1400, size at 1402, both little
+		/// endian), or null when the descriptor carries none.
+		/// </summary>
+		protected static string KeyOf(byte[] sector)
+		{
+			if (sector == null)
+				return null;
 			int offset = BitConverter.ToUInt16(sector, 1400), size = BitConverter.ToUInt16(sector, 1402);
-			string key = null;
 			if (offset >= 1404 && size > 4 && offset + size <= sector.Length && Encoding.ASCII.GetString(sector, offset, 4) == "DKEY")
-				key = Encoding.ASCII.GetString(sector, offset + 4, size - 4);
+				return Encoding.ASCII.GetString(sector, offset + 4, size - 4);
+			return null;
+		}
+
+		protected void Tell(string text)
+		{
 			Builder.OnProcessMessageOneWayProxy("<Packet><Type>Message</Type><Message><Type>Information</Type><Value>"
-				+ (key == null ? "The disc carries no key." : "Disc key extracted.") + "</Value></Message></Packet>");
+				+ text + "</Value></Message></Packet>");
+		}
+	}
+
+	public class DiscKeyExtractionService : DiscService, IDiscKeyExtractionService
+	{
+		public string ExtractKey()
+		{
+			string key = KeyOf(ReadDescriptor());
+			Tell(key == null ? "The disc carries no key." : "Disc key extracted.");
 			return key;
+		}
+	}
+
+	public class DiscKeyValidationService : DiscService, IDiscKeyValidationService
+	{
+		/// <summary>
+		/// A well formed key is printable ASCII without spaces and, when it fits the descriptor's
+		/// 128-byte data preparer identifier (byte 446), is the identifier's copy too.
+		/// </summary>
+		public bool ValidateKey()
+		{
+			byte[] sector = ReadDescriptor();
+			string key = KeyOf(sector);
+			bool valid = key != null && Regex.IsMatch(key, "^[!-~]+$")
+				&& (key.Length > 128 || Encoding.ASCII.GetString(sector, 446, 128).Trim() == key);
+			Tell(key == null ? "The disc carries no key." : valid ? "The disc key is valid." : "The disc key is not well formed.");
+			return valid;
 		}
 	}
 }

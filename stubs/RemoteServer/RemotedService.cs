@@ -21,6 +21,7 @@ namespace RemoteServer
 			{ typeof(IUpdateService), typeof(UpdateService) },
 			{ typeof(ISupportService), typeof(SupportService) },
 			{ typeof(ISrvManagementService), typeof(SrvManagementService) },
+			{ typeof(IDiscKeyValidationService), typeof(DiscKeyValidationService) },
 			{ typeof(IDiscKeyExtractionService), typeof(DiscKeyExtractionService) }
 		};
 

@@ -35,12 +35,24 @@ namespace ProtectionStudio.Services.DiscPreparationServices
 
 		public string ExecuteExtract()
 		{
-			string xml = string.Empty;
+			return (string)Execute(new DiscKeyExtractionJob(ServiceBase.m_WorkspaceId));
+		}
+
+		/// <summary>
+		/// Runs the key validation, which reads the disc through the same requests.
+		/// </summary>
+		public bool ExecuteValidate()
+		{
+			return (bool)Execute(new DiscKeyValidationJob(ServiceBase.m_WorkspaceId));
+		}
+
+		private object Execute(GenericBuilderServiceClient keyext)
+		{
+			object xml = string.Empty;
 			RemoteServer remserver = GetRemoteServer();
 
 			try
 			{
-				DiscKeyExtractionJob keyext = new DiscKeyExtractionJob(ServiceBase.m_WorkspaceId);
 				keyext.BuilderMessage += new GenericBuilderServiceClient.OnBuilderMessage(BuilderMessageFunc);
 				keyext.BuilderOneWayMessage += new GenericBuilderServiceClient.OnBuilderOneWayMessage(BuilderOneWayMessageFunc);
 
@@ -49,7 +61,7 @@ namespace ProtectionStudio.Services.DiscPreparationServices
 				keyext.UploadEnd += new RemotedServiceClient.OnFileOperationEnd(UploadEndFunc);
 				keyext.UploadStart += new RemotedServiceClient.OnFileOperationStart(UploadStartFunc);
 
-				xml = (string)remserver.Execute(keyext);
+				xml = remserver.Execute(keyext);
 			}
 			catch (ThreadAbortException)
 			{
