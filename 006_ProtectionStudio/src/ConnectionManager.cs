@@ -337,9 +337,16 @@ namespace ProtectionStudio
 			{
 				if (!(exc is ThreadAbortException))
 					InformationManager.AddMessage(exc.Message, serviceId, Log.MessageCategory.Error);
+				m_ExitCode = ExitCodes.ServerError;
 				return string.Empty;
 			}
-			if (host == string.Empty) return string.Empty;
+			if (host == string.Empty)
+			{
+				// No server answered (the session sets a code only for a busy server or an account).
+				if (m_ExitCode == ExitCodes.None)
+					m_ExitCode = ExitCodes.ServerError;
+				return string.Empty;
+			}
 			
 			// Quota names must be loaded before the tree is built, because SetQuotas looks them up
 			// by type id.

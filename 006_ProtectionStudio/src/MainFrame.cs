@@ -171,6 +171,36 @@ namespace ProtectionStudio
 			return null;
 		}
 
+		/// <summary>
+		/// A service with work that closing would lose names the question (ServiceException), and
+		/// No keeps the window; a changed project is offered for saving; then the services close it.
+		/// </summary>
+		protected override void OnFormClosing(FormClosingEventArgs e)
+		{
+			base.OnFormClosing(e);
+			foreach (IService service in Controller.Services)
+			{
+				try { service.StopService(); }
+				catch (ServiceException ex)
+				{
+					e.Cancel = MessageBox.Show(this, ResManager.GetString(ex.Message), ResManager.MessageBoxDefault, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No;
+					if (e.Cancel)
+						return;
+				}
+			}
+			if (Controller.Project.Project.DirtyFlag)
+			{
+				DialogResult answer = MessageBox.Show(this, ResManager.ConfirmCloseProjectText, ResManager.ConfirmCloseProjectTitle, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
+				if (answer == DialogResult.Yes)
+					OnSave(this, e);
+				e.Cancel = answer == DialogResult.Cancel || answer == DialogResult.Yes && Controller.Project.Project.DirtyFlag;
+				if (e.Cancel)
+					return;
+			}
+			foreach (IService service in Controller.Services)
+				service.CloseProject();
+		}
+
 		private void OnSave(object sender, EventArgs e)
 		{
 			if (m_ProjectFileName == string.Empty)

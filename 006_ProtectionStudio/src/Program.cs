@@ -79,6 +79,8 @@ namespace ProtectionStudio
 					wnd.AddTreeNode(service.ParentGUID, service.GUID, service.ImageIndex, service.PagePosition, service.MenuItemPosition, service.Page);
 			}
 			Controller.LoadProject(projectFilePath);
+			// The pages write defaults while the project loads; a loaded project starts clean.
+			Controller.Project.Project.DirtyFlag = false;
 			Controller.Project.Project.OnDirtyFlagChanged += delegate { wnd.SaveEnabled = Controller.Project.Project.DirtyFlag; };
 			wnd.ProjectFileName = projectFilePath;
 			wnd.WindowCaption = Controller.WorkspaceDescriptor.WorkspaceName + " - " +

@@ -15,7 +15,7 @@ namespace ProtectionStudio.Tests.Studio
 	/// The studio's start against the remote-server stand-in: the command line, the sign-in
 	/// dialog, the workspace choice and the update check, with the account of seed.sql.
 	/// </summary>
-	public class StudioTests : IClassFixture<ServerFixture>
+	public partial class StudioTests : IClassFixture<ServerFixture>
 	{
 		private readonly ServerFixture m_Fixture;
 		private readonly string m_Bin = AppDomain.CurrentDomain.BaseDirectory;

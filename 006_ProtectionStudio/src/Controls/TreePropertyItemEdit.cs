@@ -94,6 +94,8 @@ namespace ProtectionStudio.Controls
         {
             m_Edit.Bounds = SubItems[1].Bounds;
             m_Edit.Show();
+            m_Edit.BringToFront();
+            m_Edit.Focus();
         }
 
         /// <summary>

@@ -329,6 +329,12 @@ namespace ProtectionStudio2 {
             }
         }
         
+        internal static string ConnectBtn {
+            get {
+                return ResourceManager.GetString("ConnectBtn", resourceCulture);
+            }
+        }
+        
         internal static string ConnectionEstablishedMsg {
             get {
                 return ResourceManager.GetString("ConnectionEstablishedMsg", resourceCulture);
@@ -1103,6 +1109,12 @@ namespace ProtectionStudio2 {
             }
         }
         
+        internal static string LoginLabel {
+            get {
+                return ResourceManager.GetString("LoginLabel", resourceCulture);
+            }
+        }
+        
         internal static string MainFrmTitle {
             get {
                 return ResourceManager.GetString("MainFrmTitle", resourceCulture);
@@ -1361,6 +1373,12 @@ namespace ProtectionStudio2 {
             }
         }
         
+        internal static string OpenBtn {
+            get {
+                return ResourceManager.GetString("OpenBtn", resourceCulture);
+            }
+        }
+        
         internal static string OperationWasCanceled {
             get {
                 return ResourceManager.GetString("OperationWasCanceled", resourceCulture);
@@ -1376,6 +1394,12 @@ namespace ProtectionStudio2 {
         internal static string ParameterNotFound {
             get {
                 return ResourceManager.GetString("ParameterNotFound", resourceCulture);
+            }
+        }
+        
+        internal static string PasswordLabel {
+            get {
+                return ResourceManager.GetString("PasswordLabel", resourceCulture);
             }
         }
         
@@ -1514,6 +1538,12 @@ namespace ProtectionStudio2 {
         internal static string ServerIsBusyLabel {
             get {
                 return ResourceManager.GetString("ServerIsBusyLabel", resourceCulture);
+            }
+        }
+        
+        internal static string ServerLabel {
+            get {
+                return ResourceManager.GetString("ServerLabel", resourceCulture);
             }
         }
         
