@@ -1,6 +1,7 @@
 using System.Drawing;
 using System.Windows.Forms;
 using CommonLibrary;
+using Interfaces.ProtectionStudio.Client;
 
 namespace ProtectionStudio
 {
@@ -23,6 +24,19 @@ namespace ProtectionStudio
 		public static void AddResourceMessage(string key, string id, Log.MessageCategory category, params object[] args)
 		{
 			AddMessage(string.Format(ResManager.GetString(key), args), id, category);
+		}
+
+		/// <summary>
+		/// Adds a builder's one-way message: its type names the category (Information when it
+		/// names none), and a message without a value adds nothing.
+		/// </summary>
+		public static void AddBuilderMessage(BuilderOneWayMessage msg, string id)
+		{
+			Log.MessageCategory category = Log.MessageCategory.Information;
+			if (msg.MessageType != null && System.Enum.IsDefined(typeof(Log.MessageCategory), msg.MessageType))
+				category = (Log.MessageCategory)System.Enum.Parse(typeof(Log.MessageCategory), msg.MessageType);
+			if (msg.MessageValue != null)
+				AddMessage(msg.MessageValue, id, category);
 		}
 
 		/// <summary>

@@ -10,7 +10,7 @@ using CommonLibrary.Gui;
 
 namespace ProtectionStudio.Services.DiscPreparationServices
 {
-	internal class KeyExtractionService : ServiceBase
+	internal class KeyExtractionService : ServiceBase, IDisposable
 	{
 		private DriveDescriptor m_ActiveDriver;
 
@@ -31,6 +31,19 @@ namespace ProtectionStudio.Services.DiscPreparationServices
 		~KeyExtractionService()
 		{
 			Dispose();
+		}
+
+		/// <summary>
+		/// With the drive stand-in a drive is a disc image file, which must exist; the errors of
+		/// the page that runs key extraction or validation, null for other service types.
+		/// </summary>
+		public static ErrorInformation[] CheckDrive(string drive, ServiceType type, PageType page)
+		{
+			if (type != ServiceType.ExtractKey_or_ValidateKey)
+				return null;
+			if (!System.IO.File.Exists(drive))
+				return new ErrorInformation[] { new ErrorInformation("DriveError", Severity.Error, page) };
+			return new ErrorInformation[0];
 		}
 
 		public string ExecuteExtract()

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Windows.Forms;
 using CommonLibrary;
 using CommonLibrary.Gui;
@@ -108,15 +107,8 @@ namespace ProtectionStudio.Services.DiscPreparationServices
 			{
 				try
 				{
-					KeyExtractionService service = new KeyExtractionService(new DriveInformation(eDrive.Text), id);
-					try
-					{
+					using (KeyExtractionService service = new KeyExtractionService(new DriveInformation(eDrive.Text), id))
 						m_Key = service.ExecuteExtract();
-					}
-					finally
-					{
-						service.Dispose();
-					}
 					eKey.Text = m_Key;
 					// The key becomes the disc key of the Prepare ISO image page.
 					foreach (IService s in Controller.Services)
@@ -135,16 +127,9 @@ namespace ProtectionStudio.Services.DiscPreparationServices
 			return false;
 		}
 
-		/// <summary>
-		/// With the drive stand-in a drive is a disc image file, which must exist.
-		/// </summary>
 		public ErrorInformation[] CheckForErrors(ServiceType type)
 		{
-			if (type != ServiceType.ExtractKey_or_ValidateKey)
-				return null;
-			if (!File.Exists(eDrive.Text))
-				return new ErrorInformation[] { new ErrorInformation("DriveError", Severity.Error, m_GUID) };
-			return new ErrorInformation[0];
+			return KeyExtractionService.CheckDrive(eDrive.Text, type, m_GUID);
 		}
 
 		public void StopService()

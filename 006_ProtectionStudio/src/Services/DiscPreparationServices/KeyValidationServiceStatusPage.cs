@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Data;
-using System.IO;
 using System.Windows.Forms;
 using CommonLibrary;
 using CommonLibrary.Gui;
@@ -98,15 +97,8 @@ namespace ProtectionStudio.Services.DiscPreparationServices
 			{
 				try
 				{
-					KeyExtractionService service = new KeyExtractionService(new DriveInformation(eDrive.Text), m_Id);
-					try
-					{
+					using (KeyExtractionService service = new KeyExtractionService(new DriveInformation(eDrive.Text), m_Id))
 						service.ExecuteValidate();
-					}
-					finally
-					{
-						service.Dispose();
-					}
 				}
 				catch (Exception ex)
 				{
@@ -120,16 +112,9 @@ namespace ProtectionStudio.Services.DiscPreparationServices
 			return false;
 		}
 
-		/// <summary>
-		/// With the drive stand-in a drive is a disc image file, which must exist.
-		/// </summary>
 		public ErrorInformation[] CheckForErrors(ServiceType type)
 		{
-			if (type != ServiceType.ExtractKey_or_ValidateKey)
-				return null;
-			if (!File.Exists(eDrive.Text))
-				return new ErrorInformation[] { new ErrorInformation("DriveError", Severity.Error, PageType.ValidateKey) };
-			return new ErrorInformation[0];
+			return KeyExtractionService.CheckDrive(eDrive.Text, type, PageType.ValidateKey);
 		}
 
 		public void StopService()

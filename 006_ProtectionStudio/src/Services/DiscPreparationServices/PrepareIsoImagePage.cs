@@ -139,7 +139,7 @@ namespace ProtectionStudio.Services.DiscPreparationServices
 
 			DiscImageProtectionJob job = new DiscImageProtectionJob(ServiceBase.m_WorkspaceId);
 			job.BuilderMessage += new GenericBuilderServiceClient.OnBuilderMessage(BuilderMessageFunc);
-			job.BuilderOneWayMessage += new GenericBuilderServiceClient.OnBuilderOneWayMessage(BuilderOneWayMessageFunc);
+			job.BuilderOneWayMessage += delegate(BuilderOneWayMessage msg) { InformationManager.AddBuilderMessage(msg, m_ProcessId); };
 			new Connection().Server.Execute(job);
 			if (m_Error != null)
 			{
@@ -213,18 +213,6 @@ namespace ProtectionStudio.Services.DiscPreparationServices
 			}
 			msg.Xml = "<Packet><Type>Response</Type><Image><response><Status>" + status + "</Status><Data>" + data + "</Data></response></Image></Packet>";
 			return msg;
-		}
-
-		/// <summary>
-		/// Logs the server's message (Message/Type the category, Message/Value the text).
-		/// </summary>
-		private void BuilderOneWayMessageFunc(BuilderOneWayMessage msg)
-		{
-			Log.MessageCategory category = Log.MessageCategory.Information;
-			if (Enum.IsDefined(typeof(Log.MessageCategory), msg.MessageType + string.Empty))
-				category = (Log.MessageCategory)Enum.Parse(typeof(Log.MessageCategory), msg.MessageType);
-			if (msg.MessageValue != null)
-				InformationManager.AddMessage(msg.MessageValue, m_ProcessId, category);
 		}
 
 		private void btnSource_Click(object sender, EventArgs e)

@@ -1,6 +1,4 @@
-using System;
 using System.IO;
-using CommonLibrary;
 using Interfaces.ProtectionSchema;
 using Interfaces.ProtectionStudio.Client;
 
@@ -27,13 +25,7 @@ namespace ProtectionStudio.Services.ToolkitServices
 			string project = Path.GetTempFileName();
 			Controller.Project.Project.BuildAndSaveProject(project, null, SerializationFlags.None);
 			GenerateTrialInfoRemoverJob job = new GenerateTrialInfoRemoverJob(m_WorkspaceId);
-			job.BuilderOneWayMessage += delegate(BuilderOneWayMessage msg)
-			{
-				Log.MessageCategory category = Log.MessageCategory.Information;
-				if (msg.MessageType != null && Enum.IsDefined(typeof(Log.MessageCategory), msg.MessageType))
-					category = (Log.MessageCategory)Enum.Parse(typeof(Log.MessageCategory), msg.MessageType);
-				InformationManager.AddMessage(msg.MessageValue, m_ServiceId, category);
-			};
+			job.BuilderOneWayMessage += delegate(BuilderOneWayMessage msg) { InformationManager.AddBuilderMessage(msg, m_ServiceId); };
 			job.ConnectionEstablished += delegate { SetSimpleMessage("ConnectionEstablishedMsg"); };
 			job.ResolveUploadedFilename += delegate(string token) { return token == ProjectTag ? project : string.Empty; };
 			job.UploadStart += delegate(string token, string filename, int size) { m_Size = size; };
