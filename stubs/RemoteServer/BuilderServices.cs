@@ -13,10 +13,16 @@ using TeltaTix.SharedData;
 
 namespace RemoteServer
 {
-	public abstract class PlainBuilderService : RemotedService
+	/// <summary>
+	/// The base of the builder stand-ins (these and the disc services): the builder channel's
+	/// events, its requests and its one-way messages.
+	/// </summary>
+	public abstract class BuilderService : RemotedService
 	{
 		public event OnProcessMessageOneWay ProcessMessageOneWay;
 		public event OnProcessMessage ProcessMessage;
+
+		protected BuilderServiceEventProxy Builder { get { return (BuilderServiceEventProxy)Proxy; } }
 
 		/// <summary>
 		/// A one-way builder message of the category type (Information, Warning, Error); a job
@@ -72,29 +78,29 @@ namespace RemoteServer
 		}
 	}
 
-	public class ExecutableFilesProtectionService : PlainBuilderService, IExecutableFilesProtectionService
+	public class ExecutableFilesProtectionService : BuilderService, IExecutableFilesProtectionService
 	{
 		public void ProtectFiles() { ReceiveProject(); NotBuilt("Protecting the files"); }
 	}
 
-	public class SdkGenerationService : PlainBuilderService, ISdkGenerationService
+	public class SdkGenerationService : BuilderService, ISdkGenerationService
 	{
 		public void GenerateSdk() { ReceiveProject(); NotBuilt("Generating the SDK"); }
 	}
 
-	public class HiddenInfoRemoverGenerationService : PlainBuilderService, IHiddenInfoRemoverGenerationService
+	public class HiddenInfoRemoverGenerationService : BuilderService, IHiddenInfoRemoverGenerationService
 	{
 		public void GenerateRemover() { ReceiveProject(); NotBuilt("Generating the trial information remover"); }
 	}
 
-	public class BuildDriverUpdateService : PlainBuilderService, IBuildDriverUpdateService
+	public class BuildDriverUpdateService : BuilderService, IBuildDriverUpdateService
 	{
 		public event OnNewMessageReceived NewMessageReceived;
 
 		public void Execute() { NotBuilt("Building the driver update"); }
 	}
 
-	public class RescueCodeGenerationService : PlainBuilderService, IRescueCodeGenerationService
+	public class RescueCodeGenerationService : BuilderService, IRescueCodeGenerationService
 	{
 		public string GenerateRescueCode(string hardwareCode, string comments, int targetWorkspace)
 		{
@@ -105,7 +111,7 @@ namespace RemoteServer
 		}
 	}
 
-	public class ErrorReportValidationService : PlainBuilderService, IErrorReportValidationService
+	public class ErrorReportValidationService : BuilderService, IErrorReportValidationService
 	{
 		public string ValidateInfoBuffer(string infoBuffer, string hardwareCode, int targetWorkspace)
 		{
@@ -118,7 +124,7 @@ namespace RemoteServer
 		}
 	}
 
-	public class DiscKeyConversionService : PlainBuilderService, IDiscKeyConversionService
+	public class DiscKeyConversionService : BuilderService, IDiscKeyConversionService
 	{
 		public string ConvertDiscKey(SourceKeyOptions sourceKey, int targetWorkspaceId)
 		{
@@ -134,7 +140,7 @@ namespace RemoteServer
 		}
 	}
 
-	public class InfoBufferParserService : PlainBuilderService, IInfoBufferParserService
+	public class InfoBufferParserService : BuilderService, IInfoBufferParserService
 	{
 		public ParsedInfoBuffer ParseInfoBuffer(string infoBuffer, int targetWorkspace)
 		{

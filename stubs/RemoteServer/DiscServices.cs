@@ -10,13 +10,8 @@ using Interfaces.ProtectionStudio.Client;
 
 namespace RemoteServer
 {
-	public abstract class DiscService : RemotedService
+	public abstract class DiscService : BuilderService
 	{
-		public event OnProcessMessageOneWay ProcessMessageOneWay;
-		public event OnProcessMessage ProcessMessage;
-
-		private BuilderServiceEventProxy Builder { get { return (BuilderServiceEventProxy)Proxy; } }
-
 		/// <summary>
 		/// Sector 16 of the client's drive, or null when the drive fails.
 		/// </summary>
@@ -44,12 +39,6 @@ namespace RemoteServer
 				return Encoding.ASCII.GetString(sector, offset + 4, size - 4);
 			return null;
 		}
-
-		protected void Tell(string text)
-		{
-			Builder.OnProcessMessageOneWayProxy("<Packet><Type>Message</Type><Message><Type>Information</Type><Value>"
-				+ text + "</Value></Message></Packet>");
-		}
 	}
 
 	public class DiscKeyExtractionService : DiscService, IDiscKeyExtractionService
@@ -57,7 +46,7 @@ namespace RemoteServer
 		public string ExtractKey()
 		{
 			string key = KeyOf(ReadDescriptor());
-			Tell(key == null ? "The disc carries no key." : "Disc key extracted.");
+			Say("Information", key == null ? "The disc carries no key." : "Disc key extracted.");
 			return key;
 		}
 	}
@@ -74,7 +63,7 @@ namespace RemoteServer
 			string key = KeyOf(sector);
 			bool valid = key != null && Regex.IsMatch(key, "^[!-~]+$")
 				&& (key.Length > 128 || Encoding.ASCII.GetString(sector, 446, 128).Trim() == key);
-			Tell(key == null ? "The disc carries no key." : valid ? "The disc key is valid." : "The disc key is not well formed.");
+			Say("Information", key == null ? "The disc carries no key." : valid ? "The disc key is valid." : "The disc key is not well formed.");
 			return valid;
 		}
 	}

@@ -12,15 +12,10 @@ using Interfaces.ProtectionStudio.Client;
 
 namespace RemoteServer
 {
-	public class DiscImageProtectionService : RemotedService, IDiscImageProtectionService
+	public class DiscImageProtectionService : BuilderService, IDiscImageProtectionService
 	{
 		private const string Version = "2";
 		private static readonly object KeyLock = new object();
-
-		public event OnProcessMessageOneWay ProcessMessageOneWay;
-		public event OnProcessMessage ProcessMessage;
-
-		private BuilderServiceEventProxy Builder { get { return (BuilderServiceEventProxy)Proxy; } }
 
 		/// <summary>
 		/// Stops at the first step the client does not answer with Status 0.
@@ -37,8 +32,7 @@ namespace RemoteServer
 			for (int i = 0; i < raw.Length; i++)
 				signed[i] = (byte)(raw[i] ^ signed[raw.Length + i]);
 			if (Request("WriteSignedHash", Convert.ToBase64String(signed)) != null)
-				Builder.OnProcessMessageOneWayProxy("<Packet><Type>Message</Type><Message><Type>Information</Type><Value>Image of disc "
-					+ label + " signed with the project key of workspace " + WorkspaceId + ".</Value></Message></Packet>");
+				Say("Information", "Image of disc " + label + " signed with the project key of workspace " + WorkspaceId + ".");
 		}
 
 		/// <summary>
