@@ -804,12 +804,13 @@ namespace ProtectionStudio.MessageEditor
 
         private void Open(string filename)
         {
+            // A cancelled save prompt keeps the open document, and with it its file name; the file
+            // is read after the prompt, so a saved edit of that same file is read too.
+            if (!TryCloseDocument())
+                return;
             XmlDocument xmlDocument = new XmlDocument();
             xmlDocument.XmlResolver = null;
             xmlDocument.Load(filename);
-            // A cancelled save prompt keeps the open document, and with it its file name.
-            if (!TryCloseDocument())
-                return;
             Open(xmlDocument);
             if (!SimpleMode)
                 m_Filename = filename;

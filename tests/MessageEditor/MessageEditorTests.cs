@@ -114,6 +114,19 @@ namespace ProtectionStudio.Tests.MessageEditor
         }
 
         [Fact]
+        public void ReopeningTheEditedFileAfterSavingItShowsTheSavedEdit()
+        {
+            OpenSample();
+            Tree.SelectedNode = Node("Errors");
+            Click("miRemoveMessageGroup_Click");
+            StudioPages.GenerationTemplatesEditorServicePageTests.AnswerMessageBox("Yes");
+            typeof(MainForm).GetMethod("Open", Private, null, new[] { typeof(string) }, null).Invoke(m_Form, new object[] { Path.Combine(m_Dir, "in.xml") });
+
+            Assert.Null(Node("Errors"));
+            Assert.False(m_Form.Changed);
+        }
+
+        [Fact]
         public void AddedLanguageIsPendingInEveryMessage()
         {
             OpenSample();

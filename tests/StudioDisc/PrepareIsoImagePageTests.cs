@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Windows.Forms;
 using ProtectionStudio.Services.DiscPreparationServices;
 using ProtectionStudio.Tests.Client;
@@ -69,6 +71,17 @@ namespace ProtectionStudio.Tests.StudioDisc
 
 			Assert.Equal(new ImageProtector.ImageVolumeDescriptorNotFoundException().Message, Errors.Items[0].SubItems[1].Text);
 			Assert.False(File.Exists(Path.Combine(m_Dir, "target.iso")));
+		}
+
+		[Fact]
+		public void Run_WithNoServerListening_EndsInAServiceException()
+		{
+			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			StudioPagesFixture.SignIn(((IPEndPoint)listener.LocalEndpoint).Port);
+			listener.Stop();
+
+			Assert.Throws<ServiceException>(() => Page(StudioDiscTests.Image(m_Dir, "source.iso", 18, true), "DISC_KEY_3").ExecuteProcess());
 		}
 
 		[Fact]

@@ -45,7 +45,7 @@ namespace ProtectionStudio.Services.DiscPreparationServices
 		private ulong m_Size;
 		private bool m_Copied;
 		private ImageProtector m_Protector;
-		private ImageProtector.ProtectorException m_Error;
+		private Exception m_Error;
 
 		public PrepareIsoImagePage()
 		{
@@ -122,8 +122,8 @@ namespace ProtectionStudio.Services.DiscPreparationServices
 		}
 
 		/// <summary>
-		/// Runs the server's image protection; a protector error stops it, removes the target it
-		/// made and is thrown as a ServiceException.
+		/// Runs the server's image protection; a protector error stops it, and a failed run
+		/// removes the target it made, logs its message and throws it as a ServiceException.
 		/// </summary>
 		public void ExecuteProcess()
 		{
@@ -140,13 +140,23 @@ namespace ProtectionStudio.Services.DiscPreparationServices
 			DiscImageProtectionJob job = new DiscImageProtectionJob(ServiceBase.m_WorkspaceId);
 			job.BuilderMessage += new GenericBuilderServiceClient.OnBuilderMessage(BuilderMessageFunc);
 			job.BuilderOneWayMessage += delegate(BuilderOneWayMessage msg) { InformationManager.AddBuilderMessage(msg, m_ProcessId); };
-			new Connection().Server.Execute(job);
+			try
+			{
+				new Connection().Server.Execute(job);
+			}
+			catch (Exception ex)
+			{
+				if (m_Error == null)
+					m_Error = ex;
+			}
 			if (m_Error != null)
 			{
-				if (m_Copied)
+				// Mono's File.Copy to a folder copies into it: the folder is not a target the run made.
+				if (m_Copied && File.Exists(m_Target))
 					m_Protector.DeleteImage(m_Target);
-				InformationManager.AddMessage(m_Error.Message, m_ProcessId, Log.MessageCategory.Error);
-				throw new ServiceException(m_Error.Message);
+				string message = ResManager.GetTextByException(m_Error);
+				InformationManager.AddMessage(message, m_ProcessId, Log.MessageCategory.Error);
+				throw new ServiceException(message);
 			}
 			InformationManager.AddResourceMessage("PrepareImageCompleteMsg", m_ProcessId, Log.MessageCategory.Information);
 		}
