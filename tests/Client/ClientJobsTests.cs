@@ -23,6 +23,18 @@ namespace ProtectionStudio.Tests.Client
 		public readonly int Port;
 		private readonly Process m_Server;
 
+		/// <summary>
+		/// A loopback port nothing listens on.
+		/// </summary>
+		internal static int FreePort()
+		{
+			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+			listener.Stop();
+			return port;
+		}
+
 		public ServerFixture()
 		{
 			string cs = Environment.GetEnvironmentVariable("PS_TEST_DB") ?? "Host=127.0.0.1;Username=ps;Password=ps;Database=ps_test";
@@ -39,10 +51,7 @@ namespace ProtectionStudio.Tests.Client
 			Write("Update/ClientUpdate.txt", "update 2");
 			Write("Workdir/9002/build.log", "built");
 			Write("ClientRepository/lib.txt", "library");
-			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-			listener.Start();
-			Port = ((IPEndPoint)listener.LocalEndpoint).Port;
-			listener.Stop();
+			Port = FreePort();
 			ProcessStartInfo psi = new ProcessStartInfo("mono", string.Format("\"{0}\" {1} \"{2}\"", Path.Combine(root, "stubs/RemoteServer/bin/Debug/RemoteServer.exe"), Port, Files));
 			psi.UseShellExecute = false;
 			psi.RedirectStandardOutput = true;

@@ -56,7 +56,13 @@ namespace ProtectionStudio.Tests.MessageEditor
         {
             m_Form = new MainForm(null, null, null);
             m_Form.Show();
-            typeof(MainForm).GetMethod("Open", Private, null, new[] { typeof(string) }, null).Invoke(m_Form, new object[] { WriteSample() });
+            Open(WriteSample());
+        }
+
+        /// <summary>Opens the file as File > Open does.</summary>
+        void Open(string path)
+        {
+            typeof(MainForm).GetMethod("Open", Private, null, new[] { typeof(string) }, null).Invoke(m_Form, new object[] { path });
         }
 
         void Click(string handler)
@@ -120,7 +126,7 @@ namespace ProtectionStudio.Tests.MessageEditor
             Tree.SelectedNode = Node("Errors");
             Click("miRemoveMessageGroup_Click");
             StudioPages.GenerationTemplatesEditorServicePageTests.AnswerMessageBox("Yes");
-            typeof(MainForm).GetMethod("Open", Private, null, new[] { typeof(string) }, null).Invoke(m_Form, new object[] { Path.Combine(m_Dir, "in.xml") });
+            Open(Path.Combine(m_Dir, "in.xml"));
 
             Assert.Null(Node("Errors"));
             Assert.False(m_Form.Changed);

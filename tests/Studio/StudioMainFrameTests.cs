@@ -1,7 +1,5 @@
 using System.Globalization;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Windows.Forms;
 using ProtectionStudio.Services.FilesProtectionServices;
 using ProtectionStudio.Services.SerialNumberManagementServices;
@@ -75,10 +73,7 @@ namespace ProtectionStudio.Tests.Studio
 		[Fact]
 		public void CommandLine_WithNoServerListening_EndsWithTheServerError()
 		{
-			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-			listener.Start();
-			PSSettings.Port = ((IPEndPoint)listener.LocalEndpoint).Port;
-			listener.Stop();
+			PSSettings.Port = Client.ServerFixture.FreePort();
 			try
 			{
 				Assert.Equal((int)ExitCodes.ServerError, RunStudio("/action:Protect /login:studio.test /password:secret /host:localhost /workspace:9102"));

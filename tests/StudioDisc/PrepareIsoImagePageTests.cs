@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Windows.Forms;
 using ProtectionStudio.Services.DiscPreparationServices;
 using ProtectionStudio.Tests.Client;
@@ -76,11 +74,7 @@ namespace ProtectionStudio.Tests.StudioDisc
 		[Fact]
 		public void Run_WithNoServerListening_EndsInAServiceException()
 		{
-			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-			listener.Start();
-			StudioPagesFixture.SignIn(((IPEndPoint)listener.LocalEndpoint).Port);
-			listener.Stop();
-
+			StudioPagesFixture.SignIn(ServerFixture.FreePort());
 			Assert.Throws<ServiceException>(() => Page(StudioDiscTests.Image(m_Dir, "source.iso", 18, true), "DISC_KEY_3").ExecuteProcess());
 		}
 
