@@ -29,6 +29,7 @@ namespace Interfaces.ProtectionStudio.Client
             {
                 // Only one job per instance; a second call while one runs throws.
                 if (m_WorkerThread != null) throw new ApplicationException("Execution already in progress");
+                m_Exception = null;
                 m_RemoteClient = grc;
                 m_WorkerThread = new Thread(new ThreadStart(WorkerThreadProc));
                 m_WorkerThread.IsBackground = true;
