@@ -73,7 +73,10 @@ namespace Interfaces.ProtectionSchema
 			// A default from the other descriptor replaces this one's; a missing one leaves it
 			// unchanged.
 			if (fieldDescriptor.DefaultValue != null)
+			{
 				m_DefaultValue = fieldDescriptor.DefaultValue;
+				m_DefaultString = fieldDescriptor.m_DefaultString;
+			}
 		}
 
 		internal override string GetXmlText()
