@@ -152,7 +152,7 @@ namespace Interfaces.ProtectionSchema
 
         /// <summary>
         /// Rebuilds the Type element as text, with nested types before fields. Name and Description
-        /// are inserted without escaping. An element with no children is written self-closing.
+        /// are escaped as attribute values. An element with no children is written self-closing.
         /// </summary>
         public string GetXmlText()
         {
@@ -176,10 +176,10 @@ namespace Interfaces.ProtectionSchema
                 fields += field.GetXmlText();
             }
 
-            string res = string.Format("<Type Name=\"{0}\"", Name);
+            string res = string.Format("<Type Name=\"{0}\"", System.Security.SecurityElement.Escape(Name));
 
             if (Description != string.Empty)
-                res += string.Format(" Description=\"{0}\"", Description);
+                res += string.Format(" Description=\"{0}\"", System.Security.SecurityElement.Escape(Description));
             if (subTypes != string.Empty || fields != string.Empty)
                 res += string.Format(">{0}{1}</Type>", subTypes, fields);
             else
