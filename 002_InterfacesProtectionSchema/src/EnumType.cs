@@ -38,11 +38,11 @@ namespace Interfaces.ProtectionSchema
 				}
 				else
 				{
-					// An explicit Constant resets the counter, but the next implicit value then
-					// reuses it: Constant 5 followed by an unnumbered value gives 5 and 5, and the
-					// second Add on the index map throws.
+					// An explicit Constant resets the counter, and the next implicit value
+					// follows it: Constant 5 followed by an unnumbered value gives 5 and 6.
 					nextConstant = int.Parse(enumConstAttr.Value);
 					enumValue = nextConstant;
+					nextConstant++;
 				}
 
 				EnumValue ev = new EnumValue(enumNameAttr.Value, enumValue );
@@ -109,17 +109,17 @@ namespace Interfaces.ProtectionSchema
 		}
 
 		/// <summary>
-		/// Names and constants are written into the XML unescaped, in dictionary enumeration order.
+		/// Names are escaped as attribute values; values come in dictionary enumeration order.
 		/// </summary>
 		public string GetXmlText()
 		{
 			string res = string.Empty;
 			foreach (KeyValuePair<string, EnumValue> pair in m_StringToObjectMap)
             {
-                string log = string.Format("<Value Name=\"{0}\" Constant=\"{1}\" />", pair.Key, pair.Value.Constant);
+                string log = string.Format("<Value Name=\"{0}\" Constant=\"{1}\" />", System.Security.SecurityElement.Escape(pair.Key), pair.Value.Constant);
                 res += log;
 			}
-			string xml = string.Format("<Enum Name=\"{0}\">{1}</Enum>", Name, res);
+			string xml = string.Format("<Enum Name=\"{0}\">{1}</Enum>", System.Security.SecurityElement.Escape(Name), res);
 			return xml;
 		}
 
