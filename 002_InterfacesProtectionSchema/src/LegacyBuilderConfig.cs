@@ -167,19 +167,18 @@ namespace Interfaces.ProtectionSchema
 
 			// Collect element names to calculate the array indices
 			Hashtable nameCounters = new Hashtable();
-			// The counter is keyed by the parent's name, not the child's, so it counts every
-			// element child of source together.
+			// The counter is keyed by the child's name, so each array counts its own items.
 			foreach (XmlNode child in source.ChildNodes)
 			{
-				// Allow multiple 'same-named' base tags for the struct structure
-				if (!nameCounters.Contains(source.Name))	
-					nameCounters.Add(source.Name, 0);
-
 				XmlElement element = child as XmlElement;
 				if (element == null)
 					continue;
 				else if (element.Name == null || element.Name.Length == 0)
 					continue;
+
+				// Allow multiple 'same-named' base tags for the struct structure
+				if (!nameCounters.Contains(element.Name))	
+					nameCounters.Add(element.Name, 0);
                 XmlElement targetElement = null;
 
 				// Names beginning with a lowercase letter are treated as array items and are
@@ -188,7 +187,7 @@ namespace Interfaces.ProtectionSchema
 				if (element.Name[0] >= 'a' && element.Name[0] <= 'z')
 				{
 					// it is an array
-					int index = (int) nameCounters[source.Name];
+					int index = (int) nameCounters[element.Name];
 					// If the target has fewer items of that name, SelectSingleNode returns null
 					// and the item is appended below.
 					targetElement = (XmlElement) target.SelectSingleNode(element.Name + "[" + (index + 1) + "]");
@@ -235,7 +234,7 @@ namespace Interfaces.ProtectionSchema
 
 				// Incremented only for element children with a name; text and comment nodes
 				// returned earlier by continue.
-				nameCounters[source.Name] = ((int)nameCounters[source.Name]) + 1;
+				nameCounters[element.Name] = ((int)nameCounters[element.Name]) + 1;
 			}
 		}
 
