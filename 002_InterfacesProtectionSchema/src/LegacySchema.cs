@@ -491,13 +491,14 @@ namespace Interfaces.ProtectionSchema
 			}
 
 			/// <summary>
-			/// The copy keeps name, description and merge type but re-parents the copy to
+			/// The copy keeps name, description, visibility and merge type but re-parents the copy to
 			/// ownerType, so FullName and type resolution follow the new owner.
 			/// </summary>
 			protected Member(Member source, Type ownerType)
 			{
 				m_name = source.m_name;
 				m_description = source.m_description;
+				m_public = source.m_public;
 				m_mergeType = source.m_mergeType;
 
 				m_schema = source.m_schema;
@@ -529,6 +530,13 @@ namespace Interfaces.ProtectionSchema
 				XmlAttribute attribute = element.OwnerDocument.CreateAttribute("Name");
 				attribute.Value = m_name;
 				element.Attributes.Append(attribute);
+
+				if (m_public)
+				{
+					attribute = element.OwnerDocument.CreateAttribute("Public");
+					attribute.Value = "true";
+					element.Attributes.Append(attribute);
+				}
 
 				// merge is the default, so the attribute is written only for other values. This
 				// round-trips through the constructor.
@@ -633,7 +641,7 @@ namespace Interfaces.ProtectionSchema
 				{
 					if (subType.Name == typeName)
 						return subType;
-					if (FullName + "." + typeName == subType.FullName)
+					if (typeName.StartsWith(subType.Name + "."))
 						return subType.ResolveType(typeName.Remove(0, subType.Name.Length + 1));
 				}
 
@@ -676,7 +684,7 @@ namespace Interfaces.ProtectionSchema
 							{
 								Subtypes[destinationMemberIndex] = ((Type) sourceType.Subtypes[sourceMemberIndex]).Clone(this);
 							}
-							else
+							else if (sourceMember.MergeType == MergeType.remove)
 							{
 								Debug.Assert(sourceMember.MergeType == MergeType.remove);
 								Subtypes.RemoveAt(destinationMemberIndex);
@@ -820,7 +828,7 @@ namespace Interfaces.ProtectionSchema
 							{
 								Fields[destinationFieldIndex] = ((Field) sourceType.Fields[sourceFieldIndex]).Clone(this);
 							}
-							else
+							else if (sourceField.MergeType == MergeType.remove)
 							{
 								Debug.Assert(sourceField.MergeType == MergeType.remove);
 								Fields.RemoveAt(destinationFieldIndex);
@@ -1045,7 +1053,7 @@ namespace Interfaces.ProtectionSchema
 			public override object LoadValue(string valueString)
 			{
 				Value value;
-				if (valueString.Length == 0)
+				if (valueString == null || valueString.Length == 0)
 					throw new InvalidValueFormatException("The value is not defined");
 				if ((valueString[0] >= '0' && valueString[0] <= '9') || valueString[0] == '-')
 					value = FindValue((int) LegacySchema.LoadValue(typeof (int), valueString));
@@ -1193,7 +1201,7 @@ namespace Interfaces.ProtectionSchema
 
 			protected Field(Field source, Type ownerType) : base(source, ownerType)
 			{
-				m_type = ((ICloneable) source.m_type).Clone();
+				m_type = source.m_type;
 				if (source.m_minimum != null)
 					m_minimum = (RestrictionSimple) source.m_minimum.Clone();
 				if (source.m_maximum != null)
@@ -1911,7 +1919,7 @@ namespace Interfaces.ProtectionSchema
 				// A structure default is saved as an empty element. On reload, null text maps back
 				// to the marker.
 				if (!(m_value is TypeStructure.Default))
-					element.InnerText = m_value == null ? string.Empty : m_value.ToString();
+					element.InnerText = m_value == null ? string.Empty : Convert.ToString(m_value, CultureInfo.InvariantCulture);
 			}
 
 			public object Value
@@ -1968,7 +1976,7 @@ namespace Interfaces.ProtectionSchema
 
 			public override void OnSave(XmlElement element)
 			{
-				element.InnerText = m_value == null ? string.Empty : m_value.ToString();
+				element.InnerText = m_value == null ? string.Empty : Convert.ToString(m_value, CultureInfo.InvariantCulture);
 			}
 
 			public object Value
@@ -2042,7 +2050,7 @@ namespace Interfaces.ProtectionSchema
 				foreach (object value in m_value)
 				{
 					XmlElement childElement = element.OwnerDocument.CreateElement("Value");
-          		    childElement.InnerText = value == null ? string.Empty : value.ToString();
+          		    childElement.InnerText = value == null ? string.Empty : Convert.ToString(value, CultureInfo.InvariantCulture);
 					element.AppendChild(childElement);
 				}
 			}
