@@ -86,9 +86,8 @@ namespace Interfaces.ProtectionSchema
 		static DefaultLocalizerImpl()
 		{
 			m_DefaultLanguage = new CultureInfo (1033);
-			// CurrentLanguage must be set before any text is loaded, or LoadText throws on the
-			// null culture.
-			m_CurrentLanguage = null;
+			// CurrentLanguage starts as the default language until a caller assigns one.
+			m_CurrentLanguage = m_DefaultLanguage;
 
 			// install a localizer instance
 			Localizer.DefaultLocalizer = new LocalizerImpl ();
