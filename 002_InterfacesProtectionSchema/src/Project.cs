@@ -326,13 +326,15 @@ namespace Interfaces.ProtectionSchema
 				throw new InternalOverridesException("OverridsFileNotFound", new[] { filepath }); 
 
 			// CR and LF are both turned into newlines and doubled ones collapsed, but only one
-			// pair per run, so an empty line can still appear and will fail the path lookup.
+			// pair per run, so an empty line can still appear; such lines are skipped.
 			fileText = fileText.Replace('\r', '\n');
 			fileText = fileText.Replace("\n\n", "\n");
 			parameters = fileText.Split('\n');
 
 			foreach (string parameter in parameters)
 			{
+				if (parameter.Trim().Length == 0)
+					continue;
 				string strName = StringParser.GetStringWithoutEnd(parameter, '=').Trim(' ', ',');
 				string strValue = StringParser.GetLastSubstring(parameter, '=').Trim(' ', ',');
 
