@@ -258,6 +258,13 @@ public class ProtectionSchema
 						}
 						lastSplitPos = lastPath.LastIndexOf('/');
 					}
+					if (startNode == null)
+					{
+						string rootTypeName = childNode.Attributes["Type"].Value;
+						startNode = GetNode(XmlSchema, rootTypeName);
+						if (startNode != null)
+							curPath = rootTypeName;
+					}
 				}
 				break;
 			}
