@@ -399,7 +399,7 @@ namespace Interfaces.ProtectionSchema
 
 		internal virtual string GetXmlText()
 		{
-			string output = String.Format("<Field Name=\"{0}\" Type=\"{1}\" ", Name, Type.Name);
+			string output = String.Format("<Field Name=\"{0}\" Type=\"{1}\" ", System.Security.SecurityElement.Escape(Name), System.Security.SecurityElement.Escape(Type.Name));
 			// Mandatory and BuilderVisible are written only when they came from the XML or an
 			// override, so defaults are not written out as explicit values.
 			if (m_MandatorySet)
@@ -407,7 +407,7 @@ namespace Interfaces.ProtectionSchema
 			if (m_BuilderVisibleSet)
 				output += String.Format("BuilderVisible=\"{0}\" ", BuilderVisible);
 			if (m_Description != String.Empty)
-				output += String.Format("Description=\"{0}\" ", m_Description);
+				output += String.Format("Description=\"{0}\" ", System.Security.SecurityElement.Escape(m_Description));
 			output += "/>";
 			return output;
 		}
@@ -794,9 +794,9 @@ namespace Interfaces.ProtectionSchema
 		internal override string GetXmlText()
 		{
 			if (m_MinimumLength == 0 && m_MaximumLength == -1)
-				return base.GetXmlText().Replace("Field","Array");
+				return "<Array" + base.GetXmlText().Substring("<Field".Length);
 
-			string output = base.GetXmlText().Replace("Field", "Array");
+			string output = "<Array" + base.GetXmlText().Substring("<Field".Length);
 			// Removes only the "/" of the closing "/>", keeping the trailing space before ">", so
 			// length elements can be appended inside the Array tag.
 			output = output.Remove(output.Length - 2, 1);
