@@ -51,7 +51,9 @@ namespace TeltaTix.SharedData
 		/// </summary>
 		public override bool Equals(object obj)
 		{
-			ProgramUnit pf = (ProgramUnit)obj;
+			ProgramUnit pf = obj as ProgramUnit;
+			if ((object)pf == null)
+				return false;
 			return m_Name == pf.m_Name && m_Checksum == pf.m_Checksum && m_Directory == pf.m_Directory;
 		}
 		public static bool operator == (ProgramUnit p1, ProgramUnit p2) {return p1.Equals(p2);}
@@ -166,7 +168,7 @@ namespace TeltaTix.SharedData
 			}
 			// The directory itself is added after its contents. A stored entry is reused only if
 			// its kind matches.
-			string tempFileName = Full2RelativePath(info.FullName, relativeName);
+			string tempFileName = Full2RelativePath(info.FullName, relativeName).ToLower();
 			if (ht.ContainsKey(tempFileName) && ((ProgramUnit)ht[tempFileName]).IsDirectory)
 			{
 				result.Add(ht[tempFileName]);
@@ -176,7 +178,7 @@ namespace TeltaTix.SharedData
 		}
 		protected static void ReadFileChanges(string fileName, string relativeName, Hashtable ht, ref ArrayList result)
 		{
-			string tempFileName = Full2RelativePath(fileName, relativeName);
+			string tempFileName = Full2RelativePath(fileName, relativeName).ToLower();
 			if (ht.ContainsKey(tempFileName) && !((ProgramUnit)ht[tempFileName]).IsDirectory)
 				result.Add(ht[tempFileName]);
 			else
@@ -227,6 +229,7 @@ namespace TeltaTix.SharedData
 			m_Checksum = (uint)Convert.ToUInt32(root.SelectSingleNode("Checksum").InnerText);
 			m_Directory = root.SelectSingleNode("Directory").InnerText == "1";
 			m_Name = root.SelectSingleNode("Name").InnerText;
+			m_CachedName = m_Name;
 		}
 	}
 }
