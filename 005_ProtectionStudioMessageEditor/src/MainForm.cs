@@ -774,7 +774,7 @@ namespace ProtectionStudio.MessageEditor
         {
             // Nested groups are walked so that the pending counts of all messages beneath are
             // reduced before the group node is removed.
-            foreach (TreeNode node in parentNode.Nodes)
+            foreach (TreeNode node in new ArrayList(parentNode.Nodes))
             {
                 if (node.Tag is Message)
                     RemoveMessage((Message)node.Tag);
@@ -888,7 +888,7 @@ namespace ProtectionStudio.MessageEditor
                         m_TodoLanguages[languageCompactName] = todoMessageCounter;
                     }
                 }
-                else if (xmlMessageNode.Name != "Condition")
+                else if (xmlMessageNode.Name != "Condition" && xmlMessageNode.NodeType != XmlNodeType.Comment)
                 {
                     TreeNode treeMessageGroupNode = Tree.AddNode(tbParent, xmlMessageNode.Name, false, (int) NodeImage.EmptyNode);
                     string condition = string.Empty;
