@@ -366,7 +366,8 @@ namespace ProtectionStudio.MessageEditor
             else
             {
                 errorProvider.SetError(tbName, string.Empty);
-                m_Editor.UnlockControls();
+                if( Validator.IsValidMessageId(tbMessageId.Text) && Validator.IsValidMessageComment(tbComment.Text) )
+                    m_Editor.UnlockControls();
             }
             
         }
@@ -385,7 +386,8 @@ namespace ProtectionStudio.MessageEditor
             else
             {
                 errorProvider.SetError(tbMessageId, string.Empty);
-                m_Editor.UnlockControls();
+                if( Validator.IsValidMessageName(tbName.Text) && Validator.IsValidMessageComment(tbComment.Text) )
+                    m_Editor.UnlockControls();
             }
             
         }
@@ -404,7 +406,8 @@ namespace ProtectionStudio.MessageEditor
             else
             {
                 errorProvider.SetError(tbComment, string.Empty);
-                m_Editor.UnlockControls();
+                if( Validator.IsValidMessageName(tbName.Text) && Validator.IsValidMessageId(tbMessageId.Text) )
+                    m_Editor.UnlockControls();
             }
         }
 
