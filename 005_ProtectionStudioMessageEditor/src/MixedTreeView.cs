@@ -93,15 +93,15 @@ namespace ProtectionStudio.MessageEditor
     {
       try
       {
-        int hNode = tvDraw.nmcd.dwItemSpec.ToInt32();
+        System.IntPtr hNode = tvDraw.nmcd.dwItemSpec;
         // A zero item handle carries no node to look up.
-        if( 0 == hNode )
+        if( System.IntPtr.Zero == hNode )
         {
           msg.Result = (IntPtr)CDRF_DODEFAULT;
           return;
         }
 
-        TreeNode tvNode = TreeNode.FromHandle( this, (System.IntPtr)hNode );
+        TreeNode tvNode = TreeNode.FromHandle( this, hNode );
         if( null == tvNode )
         {
           msg.Result = (IntPtr)CDRF_DODEFAULT;
@@ -112,7 +112,7 @@ namespace ProtectionStudio.MessageEditor
         if( null != tv )
         {
           if( false == m_CheckableNodes.Contains( tvNode ) )
-            UnckeckNode( tvNode.Handle.ToInt32() );
+            UnckeckNode( tvNode.Handle );
         }
       }
       finally
@@ -123,15 +123,15 @@ namespace ProtectionStudio.MessageEditor
 
     /// <summary>
     /// Sets the state image index to 0, which removes the check box image for that item; handles
-    /// that are not positive are ignored.
+    /// that are zero are ignored.
     /// </summary>
-    private void UnckeckNode( int hItem )
+    private void UnckeckNode( System.IntPtr hItem )
     {
-      if( 0 < hItem )
+      if( System.IntPtr.Zero != hItem )
       {
         WinApi.TVITEM tvItem = new WinApi.TVITEM();
         tvItem.mask = TVIF_STATE | TVIF_HANDLE;
-        tvItem.hItem = (System.IntPtr)hItem;
+        tvItem.hItem = hItem;
         tvItem.stateMask = TVIS_STATEIMAGEMASK;
         tvItem.state = 0;	// unchecking it
         // The structure goes through unmanaged memory because TVM_SETITEM takes a pointer to it;
