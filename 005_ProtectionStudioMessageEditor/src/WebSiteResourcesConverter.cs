@@ -340,6 +340,7 @@ namespace ProtectionStudio.MessageEditor
             // A single counter across all sections keeps Ids unique in the catalogue. The 27th
             // message gets 0x1A.
             int idCounter = 0x00;
+            xmlWriter.WriteStartElement ("Messages");
             foreach (string secName in sections.Keys)
             {
               Hashtable idsHash = (Hashtable)sections[secName];
@@ -379,6 +380,8 @@ namespace ProtectionStudio.MessageEditor
                 xmlWriter.WriteEndElement ();
 
             }
+            
+            xmlWriter.WriteEndElement ();
             
             xmlWriter.WriteEndElement ();
             
