@@ -144,7 +144,7 @@ namespace ProtectionStudio
 				{
 					int majorVersion = Convert.ToInt32(verSplitter[0]);
 					int minorVersion = Convert.ToInt32(verSplitter[1]);
-					result = majorVersion >= 5 && minorVersion >= 50;
+					result = majorVersion > 5 || (majorVersion == 5 && minorVersion >= 50);
 				}
 				catch (Exception)
 				{
