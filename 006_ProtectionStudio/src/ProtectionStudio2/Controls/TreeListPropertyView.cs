@@ -143,6 +143,7 @@ namespace ProtectionStudio2.Controls
 
 		public void ClearAll()
 		{
+			HidePropertiesIfNecessary();
 			Items.Clear();
 			m_ItemWhithProperty = null;
 
