@@ -24,7 +24,7 @@ namespace ProtectionStudio.Services.DiscPreparationServices
 
 		public void Dispose()
 		{
-			m_ActiveDriver.Dispose();
+			if (m_ActiveDriver != null) m_ActiveDriver.Dispose();
 			System.GC.SuppressFinalize(this);
 		}
 
