@@ -164,6 +164,7 @@ namespace ProtectionStudio.Services.DiscPreparationServices
 		{
 			if( disposing )
 			{
+				Log.NewLogEvent -= new Log.OnLogDebugEvent(OnNewLogEvent);
 				if(components != null)
 				{
 					components.Dispose();
