@@ -653,6 +653,10 @@ namespace ProtectionStudio.Services.FilesProtectionServices {
         gbKeySettings.Enabled = false;
         gbKeySettings.Visible = false;
       }
+      else {
+        gbKeySettings.Enabled = true;
+        gbKeySettings.Visible = true;
+      }
       BooleanField demoModeEnabled = proj.GetBooleanField("Settings/Binding/Hardware/DemoMode");
       demoModeEnabled.AttachControl(ckbDemoMode, this.components);
       this.ckbDemoMode.Tag = demoModeEnabled;
