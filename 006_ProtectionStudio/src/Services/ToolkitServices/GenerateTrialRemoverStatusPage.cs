@@ -150,6 +150,8 @@ namespace ProtectionStudio.Services.ToolkitServices
 		{
 			if( disposing )
 			{
+				Log.NewLogEvent -= new Log.OnLogDebugEvent(OnNewLogEvent);
+				InformationManager.PercentChange -= new OnPercentChange(PercentChange);
 				if(components != null)
 				{
 					components.Dispose();
