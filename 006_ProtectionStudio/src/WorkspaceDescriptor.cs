@@ -187,8 +187,9 @@ namespace ProtectionStudio
 			}
 
 			m_Actions.Clear();
-			// Permissions of unknown type are skipped. m_Actions is rebuilt on each call, but
-			// m_Permissions is never cleared, so its entries persist across calls.
+			m_Permissions.Clear();
+			// Permissions of unknown type are skipped. m_Actions and m_Permissions are rebuilt
+			// on each call.
 			foreach (EffectivePermission ep in aw.EffectivePermissions)
 			{
 				if (permTypes.ContainsKey(ep.fkPermissionType))
