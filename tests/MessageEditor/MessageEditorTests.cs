@@ -117,6 +117,13 @@ namespace ProtectionStudio.Tests.MessageEditor
             Assert.Equal("0x0419", doc.SelectSingleNode("Messages/Languages/L_RU_RU/Id").InnerText);
             Assert.False(m_Form.Changed);
             Assert.Equal("Russian (Russia) (1)", Node("Russian (Russia) (1)").Text);
+
+            // a comment between the entries is no group, and the file still saves
+            string commented = Path.Combine(m_Dir, "commented.xml");
+            File.WriteAllText(commented, Sample.Replace("<Errors>", "<!--faults--><Errors>"));
+            Open(commented);
+            Assert.Null(Node("#comment"));
+            typeof(MainForm).GetMethod("Save", Private).Invoke(m_Form, new object[] { output });
         }
 
         [Fact]
@@ -175,6 +182,14 @@ namespace ProtectionStudio.Tests.MessageEditor
             Assert.NotNull(Node("English (United States) (0)"));
             Assert.NotNull(Node("Russian (Russia) (1)"));
             Assert.Null(Document().SelectSingleNode("//msgNewMessage"));
+
+            // a removed group takes the counts of each of its messages with it
+            Tree.SelectedNode = Node("Errors");
+            Click("miAddMessage_Click");
+            Tree.SelectedNode = Node("Errors");
+            Click("miRemoveMessageGroup_Click");
+            Assert.NotNull(Node("English (United States) (0)"));
+            Assert.NotNull(Node("Russian (Russia) (1)"));
         }
 
         [Fact]
@@ -236,6 +251,8 @@ namespace ProtectionStudio.Tests.MessageEditor
             id.Text = "x1";
             Assert.False(Tree.Enabled);
             Assert.Equal("Invalid value", Field<ErrorProvider>(panel, "errorProvider").GetError(id));
+            Field<Control>(panel, "tbComment").Text = "note";
+            Assert.False(Tree.Enabled);
             id.Text = "7";
             Assert.True(Tree.Enabled);
             Assert.Equal("0x00000007", Document().SelectSingleNode("Messages/Messages/msgHello/Id").InnerText);

@@ -106,6 +106,10 @@ namespace ProtectionStudio.Tests.ProtectionSchema
             Assert.Throws<ArgumentException>(() => port.Value = 600);
             Assert.Equal(80u, port.Value);
             Assert.Throws<ArgumentException>(() => project.ReadUInt32Field("Settings/Net/Nothing"));
+
+            // a value without a constant follows the one before it
+            Project implicitSafe = new Project(Write("implicit.xml", SchemaXml.Replace("Safe\" Constant=\"2\"", "Safe\"")), Write("internal_templates.xml", OverridesXml), Write("groups.xml", GroupsXml));
+            Assert.Equal("Safe", implicitSafe.ReadEnumField("Settings/Mode").IndexToObjectMap[2].String);
         }
 
         [Fact]
@@ -117,6 +121,8 @@ namespace ProtectionStudio.Tests.ProtectionSchema
             Assert.Equal(7u, project.ReadUInt32Field("Settings/Net/Port").Value);
             Assert.Equal(2, project.ReadEnumField("Settings/Mode").Value.Constant);
             Assert.False(project.ReadBooleanField("Settings/Enabled").Value);
+            project.LoadOverridesFromFile(Write("ending.txt", "Settings/Net/Port=9\n"));
+            Assert.Equal(9u, project.ReadUInt32Field("Settings/Net/Port").Value);
             Assert.Throws<InternalOverridesException>(() => project.LoadOverridesFromFile(Write("bad.txt", "Settings/Nothing=1")));
             Assert.Throws<InternalOverridesException>(() => project.LoadOverridesFromFile(Write("bad2.txt", "Settings/Mode=Slow")));
         }
