@@ -20,8 +20,7 @@ namespace Interfaces.ProtectionStudio.Client
 
         public override void GetPropertiesForNewContext(IConstructionCallMessage ctor)
         {
-            IContextProperty prop = new ClientExceptionFilterContextProperty();
-            ctor.ContextProperties.Add(prop);
+            ctor.ContextProperties.Add(new ClientExceptionFilterContextProperty());
         }
 
         public override bool IsContextOK(Context ctx, IConstructionCallMessage ctorMsg)
@@ -100,8 +99,7 @@ namespace Interfaces.ProtectionStudio.Client
         /// </summary>
         public IMessageCtrl AsyncProcessMessage(IMessage msg, IMessageSink replySink)
         {
-            IMessageCtrl msgCtrl = m_NextSink.AsyncProcessMessage(msg, replySink);
-            return msgCtrl;
+            return m_NextSink.AsyncProcessMessage(msg, replySink);
         }
 
         /// <summary>

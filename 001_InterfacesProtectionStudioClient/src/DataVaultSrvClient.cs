@@ -189,20 +189,20 @@ namespace Interfaces.ProtectionStudio.Client
 		/// Both message handlers are attached before the base attach and detached the same way, so
 		/// the two must stay in step.
 		/// </summary>
-		protected override void AttachProxy(RemotedServiceEventProxy gep)
+		protected override void AttachProxy(RemotedServiceEventProxy eventProxy)
 		{
-			BuilderServiceEventProxy proxy = (BuilderServiceEventProxy)gep;
+			BuilderServiceEventProxy proxy = (BuilderServiceEventProxy)eventProxy;
 			proxy.Attach(new OnProcessMessageOneWay(DoProcessOneWayMessage));
 			proxy.Attach(new OnProcessMessage(DoProcessMessage));
-			base.AttachProxy(gep);
+			base.AttachProxy(eventProxy);
 		}
 
-		protected override void DetachProxy(RemotedServiceEventProxy gep)
+		protected override void DetachProxy(RemotedServiceEventProxy eventProxy)
 		{
-			BuilderServiceEventProxy proxy = (BuilderServiceEventProxy)gep;
+			BuilderServiceEventProxy proxy = (BuilderServiceEventProxy)eventProxy;
 			proxy.Detach(new OnProcessMessageOneWay(DoProcessOneWayMessage));
 			proxy.Detach(new OnProcessMessage(DoProcessMessage));
-			base.DetachProxy(gep);
+			base.DetachProxy(eventProxy);
 		}
 
 		/// <summary>
@@ -455,20 +455,20 @@ namespace Interfaces.ProtectionStudio.Client
 			get { return typeof(BuildDriverUpdateServiceEventProxy); }
 		}
 
-		protected override void AttachProxy(RemotedServiceEventProxy gep)
+		protected override void AttachProxy(RemotedServiceEventProxy eventProxy)
 		{
-			BuildDriverUpdateServiceEventProxy proxy = (BuildDriverUpdateServiceEventProxy)gep;
+			BuildDriverUpdateServiceEventProxy proxy = (BuildDriverUpdateServiceEventProxy)eventProxy;
 			// The subscriber list is handed to the proxy as it stands now. Handlers added to
 			// NewMessageReceived after attach do not reach the proxy.
 			proxy.Attach(NewMessageReceivedEvent);
-			base.AttachProxy(gep);
+			base.AttachProxy(eventProxy);
 		}
 
-		protected override void DetachProxy(RemotedServiceEventProxy gep)
+		protected override void DetachProxy(RemotedServiceEventProxy eventProxy)
 		{
-			BuildDriverUpdateServiceEventProxy proxy = (BuildDriverUpdateServiceEventProxy)gep;
+			BuildDriverUpdateServiceEventProxy proxy = (BuildDriverUpdateServiceEventProxy)eventProxy;
 			proxy.Detach(NewMessageReceivedEvent);
-			base.DetachProxy(gep);
+			base.DetachProxy(eventProxy);
 		}
 
 		public override object ExecuteJob()

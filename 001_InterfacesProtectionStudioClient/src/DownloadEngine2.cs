@@ -67,7 +67,7 @@ namespace Interfaces.ProtectionStudio.Client
 			{
 				// Transfers at most 100000 bytes per request; for example 250000 bytes take
 				// 100000, 100000 and 50000.
-				int toDownload = Math.Min(100000, size - pos);
+				int toDownload = Math.Min(FileOperations.ChunkSize, size - pos);
 				byte[] data = m_Reader.GetPortion(pos, toDownload);
 				// The whole returned buffer is written at pos, assuming the reader returned the
 				// full length.

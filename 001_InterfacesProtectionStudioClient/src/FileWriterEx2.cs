@@ -151,15 +151,15 @@ namespace Interfaces.ProtectionStudio.Client
 
     private void ReplaceInUseFile(string name)
     {
-      string newFile = name;
+      string targetFile = name;
       // Strips ".new", so "a.dll.new" becomes "a.dll.replace".
-      if(newFile.EndsWith(".new"))
-          newFile = newFile.Substring(0, newFile.Length - 4);
-      string trashBinFile = newFile + ".replace";
+      if(targetFile.EndsWith(".new"))
+          targetFile = targetFile.Substring(0, targetFile.Length - 4);
+      string replacementFile = targetFile + ".replace";
       // Only one pending replacement is kept; an older one is deleted.
-      if(File.Exists(trashBinFile))
-        File.Delete(trashBinFile);
-      File.Move(name, trashBinFile);
+      if(File.Exists(replacementFile))
+        File.Delete(replacementFile);
+      File.Move(name, replacementFile);
     }
 
     private void DoProgress(int pos)

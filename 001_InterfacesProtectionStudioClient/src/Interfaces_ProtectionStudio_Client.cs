@@ -83,7 +83,7 @@ namespace Interfaces.ProtectionStudio.Client
         /// <summary>
         /// The given program units are the reference set the repository is synchronized against.
         /// </summary>
-        void SynchronizeRepository(ProgramUnit[] ethalon);
+        void SynchronizeRepository(ProgramUnit[] referenceUnits);
 
         event OnReplicateStart ReplicateStart;
 

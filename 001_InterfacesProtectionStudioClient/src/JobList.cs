@@ -39,8 +39,7 @@ namespace Interfaces.ProtectionStudio.Client
     {
       // The service returns the list as a string, which FullWorkspaceInfo parses.
       string result = ((IListAssignedWorkspacesService)IRemotedService).GetAssignedWorkspaces();
-      FullWorkspaceInfo result2 = new FullWorkspaceInfo (result, m_SendFullInfo);
-      return result2;
+      return new FullWorkspaceInfo (result, m_SendFullInfo);
     }
 	}
 
@@ -212,20 +211,20 @@ namespace Interfaces.ProtectionStudio.Client
 
 		#region Private methods
 
-        protected override void AttachProxy(RemotedServiceEventProxy gep)
+        protected override void AttachProxy(RemotedServiceEventProxy eventProxy)
 		{
 			// Subscribes the current handler lists; handlers added to UpdateStart/UpdateEnd later
 			// do not reach an attached proxy.
-			base.AttachProxy (gep);
-            UpdateServiceEventProxy p = (UpdateServiceEventProxy)gep;
+			base.AttachProxy (eventProxy);
+            UpdateServiceEventProxy p = (UpdateServiceEventProxy)eventProxy;
 			p.Attach(onUpdateStart);
 			p.Attach(onUpdateEnd);
 		}
 
-        protected override void DetachProxy(RemotedServiceEventProxy gep)
+        protected override void DetachProxy(RemotedServiceEventProxy eventProxy)
 		{
-			base.DetachProxy (gep);
-            UpdateServiceEventProxy p = (UpdateServiceEventProxy)gep;
+			base.DetachProxy (eventProxy);
+            UpdateServiceEventProxy p = (UpdateServiceEventProxy)eventProxy;
 			p.Detach(onUpdateStart);
 			p.Detach(onUpdateEnd);
 		}

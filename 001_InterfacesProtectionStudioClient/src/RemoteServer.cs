@@ -23,14 +23,14 @@ namespace Interfaces.ProtectionStudio.Client
             m_ServerInfo = si;
         }
 
-        public object Execute(RemotedServiceClient grc)
+        public object Execute(RemotedServiceClient client)
         {
             lock (_threadLock)
             {
                 // Only one job per instance; a second call while one runs throws.
                 if (m_WorkerThread != null) throw new ApplicationException("Execution already in progress");
                 m_Exception = null;
-                m_RemoteClient = grc;
+                m_RemoteClient = client;
                 m_WorkerThread = new Thread(new ThreadStart(WorkerThreadProc));
                 m_WorkerThread.IsBackground = true;
                 m_WorkerThread.Name = "RemoteServer worker thread";

@@ -57,8 +57,8 @@ namespace Interfaces.ProtectionStudio.Client
 			{				
 				WaitForChecksum();
 				m_ConnectionInfo.ClientFiles = m_ClientFiles;
-				if (m_ChechsumException != null)
-					throw m_ChechsumException;
+				if (m_ChecksumException != null)
+					throw m_ChecksumException;
 			}
 			else
 				m_ConnectionInfo.ClientFiles = null;
@@ -101,29 +101,29 @@ namespace Interfaces.ProtectionStudio.Client
 		{
 			add
 			{
-				EventHandler onmce;
+				EventHandler fn;
 				EventHandler comparand;
 				do
 				{
-					onmce = ConnectedCore;
-					EventHandler value2 = (EventHandler) Delegate.Combine(onmce, value);
-					comparand = onmce;
-					onmce = Interlocked.CompareExchange<EventHandler>(ref ConnectedCore, value2, comparand);
+					fn = ConnectedCore;
+					EventHandler value2 = (EventHandler) Delegate.Combine(fn, value);
+					comparand = fn;
+					fn = Interlocked.CompareExchange<EventHandler>(ref ConnectedCore, value2, comparand);
 				}
-				while (onmce != comparand);
+				while (fn != comparand);
 			}
 			remove
 			{
-				EventHandler onmce;
+				EventHandler fn;
 				EventHandler comparand;
 				do
 				{
-					onmce = ConnectedCore;
-					EventHandler value2 = (EventHandler) Delegate.Remove(onmce, value);
-					comparand = onmce;
-					onmce = Interlocked.CompareExchange<EventHandler>(ref ConnectedCore, value2, comparand);
+					fn = ConnectedCore;
+					EventHandler value2 = (EventHandler) Delegate.Remove(fn, value);
+					comparand = fn;
+					fn = Interlocked.CompareExchange<EventHandler>(ref ConnectedCore, value2, comparand);
 				}
-				while (onmce != comparand);
+				while (fn != comparand);
 			}
 		}
 
@@ -417,18 +417,18 @@ namespace Interfaces.ProtectionStudio.Client
 			info.SendAllSchemas = false;
 		}
 
-		protected virtual void AttachProxy(RemotedServiceEventProxy gep)
+		protected virtual void AttachProxy(RemotedServiceEventProxy eventProxy)
 		{
-			gep.Attach(new OnDownloadFileStart(DownloadFileStart));
-			gep.Attach(new OnDownloadFileEnd(DownloadFileEnd));			
-			gep.Attach(new OnUploadFile(UploadFile));
+			eventProxy.Attach(new OnDownloadFileStart(DownloadFileStart));
+			eventProxy.Attach(new OnDownloadFileEnd(DownloadFileEnd));			
+			eventProxy.Attach(new OnUploadFile(UploadFile));
 		}
 
-		protected virtual void DetachProxy(RemotedServiceEventProxy gep)
+		protected virtual void DetachProxy(RemotedServiceEventProxy eventProxy)
 		{
-			gep.Detach(new OnDownloadFileStart(DownloadFileStart));
-			gep.Detach(new OnDownloadFileEnd(DownloadFileEnd));			
-			gep.Detach(new OnUploadFile(UploadFile));
+			eventProxy.Detach(new OnDownloadFileStart(DownloadFileStart));
+			eventProxy.Detach(new OnDownloadFileEnd(DownloadFileEnd));			
+			eventProxy.Detach(new OnUploadFile(UploadFile));
 		}
 
 		static RemotedServiceClient()
@@ -442,7 +442,7 @@ namespace Interfaces.ProtectionStudio.Client
 		private static bool m_ChecksumCompleted = false;
 
 
-		private static Exception m_ChechsumException = null;
+		private static Exception m_ChecksumException = null;
 
 		private static void WaitForChecksum()
 		{
@@ -472,7 +472,7 @@ namespace Interfaces.ProtectionStudio.Client
 			}
 			catch (Exception ex)
 			{
-				m_ChechsumException = ex;
+				m_ChecksumException = ex;
 			}
 			lock (_lockFiles)
 			{

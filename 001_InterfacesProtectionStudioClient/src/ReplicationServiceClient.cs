@@ -38,18 +38,18 @@ namespace Interfaces.ProtectionStudio.Client
 		/// The proxy handler is attached before the base attach runs. DetachProxy removes the same
 		/// handler, which it can do because delegates on the same method and target compare equal.
 		/// </summary>
-		protected override void AttachProxy(RemotedServiceEventProxy gep)
+		protected override void AttachProxy(RemotedServiceEventProxy eventProxy)
 		{
-			ReplicationServiceEventProxy proxy = (ReplicationServiceEventProxy)gep;
+			ReplicationServiceEventProxy proxy = (ReplicationServiceEventProxy)eventProxy;
 			proxy.Attach(new OnProcessing(DoPrepareData));
-			base.AttachProxy(gep);
+			base.AttachProxy(eventProxy);
 		}
 
-		protected override void DetachProxy(RemotedServiceEventProxy gep)
+		protected override void DetachProxy(RemotedServiceEventProxy eventProxy)
 		{
-			ReplicationServiceEventProxy proxy = (ReplicationServiceEventProxy)gep;
+			ReplicationServiceEventProxy proxy = (ReplicationServiceEventProxy)eventProxy;
 			proxy.Detach(new OnProcessing(DoPrepareData));
-			base.DetachProxy(gep);
+			base.DetachProxy(eventProxy);
 		}
 		#endregion
 		#region Events

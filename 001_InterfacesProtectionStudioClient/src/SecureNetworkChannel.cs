@@ -127,9 +127,9 @@ namespace Interfaces.ProtectionStudio.Client
             }
         }
 
-        public void RegisterServiceClient(RemotedServiceClient gsc)
+        public void RegisterServiceClient(RemotedServiceClient client)
         {
-            m_CreatedServices.Add(gsc);
+            m_CreatedServices.Add(client);
         }
 
         private void Initialize()

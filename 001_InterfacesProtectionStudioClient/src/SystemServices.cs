@@ -103,10 +103,10 @@ namespace Interfaces.ProtectionStudio.Client
 
 	public class UpdateServerJob : SystemServiceClient
 	{
-		private ProgramUnit[] m_Ethalon;
-		public UpdateServerJob(ProgramUnit[] ethalon)
+		private ProgramUnit[] m_ReferenceUnits;
+		public UpdateServerJob(ProgramUnit[] referenceUnits)
 		{
-			m_Ethalon = ethalon;
+			m_ReferenceUnits = referenceUnits;
 		}
 
 		protected override Type ServiceType
@@ -121,7 +121,7 @@ namespace Interfaces.ProtectionStudio.Client
 
 		public override object ExecuteJob()
 		{
-			(IRemotedService as ISrvManagementService).SynchronizeRepository(m_Ethalon);
+			(IRemotedService as ISrvManagementService).SynchronizeRepository(m_ReferenceUnits);
 			return null;
 		}
 

@@ -246,7 +246,7 @@ namespace RemoteServer
 		public event OnReplicateEnd ReplicateEnd;
 		public event OnGetClientRepositoryFolder GetClientRepositoryFolder;
 
-		public void SynchronizeRepository(ProgramUnit[] ethalon)
+		public void SynchronizeRepository(ProgramUnit[] referenceUnits)
 		{
 			SrvManagementServiceEventProxy proxy = (SrvManagementServiceEventProxy)Proxy;
 			string folder = Path.Combine(Program.Files, "Repository");
@@ -254,7 +254,7 @@ namespace RemoteServer
 			proxy.ReplicateStartProxy();
 			string clientFolder = proxy.GetClientRepositoryFolderProxy();
 			ProgramUnit[] own = ProgramUnit.ReadDirectory(folder, false);
-			foreach (ProgramUnit unit in ethalon)
+			foreach (ProgramUnit unit in referenceUnits)
 			{
 				if (unit.IsDirectory || Array.IndexOf(own, unit) >= 0)
 					continue;
