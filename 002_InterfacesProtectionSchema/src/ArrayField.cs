@@ -181,15 +181,15 @@ namespace Interfaces.ProtectionSchema
                 // still written unless the notifier refuses.
                 if (Descriptor.MaximumLength != -1 && (Count > Descriptor.MaximumLength))
                 {
-                    FieldCollection excedent = new FieldCollection();
+                    FieldCollection excess = new FieldCollection();
                     for (int i = Descriptor.MaximumLength; i < Count; ++i)
-                        excedent.Add(m_Fields[i]);
+                        excess.Add(m_Fields[i]);
 
                     CommonLibrary.Log.LogError("Too many fields in array {0}", SchemaPath);
 
                     // A null notifier lets serialization go on after the error is logged; only an
                     // explicit refusal aborts.
-                    if ((notifier != null && !notifier.TooManyElementsInArray(this, excedent)))
+                    if ((notifier != null && !notifier.TooManyElementsInArray(this, excess)))
                         throw new OperationAbortedException();
                 }
 
@@ -223,13 +223,13 @@ namespace Interfaces.ProtectionSchema
             NotifyFieldLoading();
 
 
-            FieldCollection excedent = new FieldCollection();
+            FieldCollection excess = new FieldCollection();
 
             foreach (XmlNode node in items)
             {
                 Field itemField = Descriptor.ContainerFieldDescriptor.CreateField();
                 itemField.LoadFromXml(node, notifier);
-                excedent.Add(itemField);
+                excess.Add(itemField);
 
             }
 
@@ -239,20 +239,20 @@ namespace Interfaces.ProtectionSchema
             // uses equality, so the notifier is asked only once. For example, with a maximum of 3
             // and 5 nodes, it is asked at count 3 with 2 items left. If it agrees, both remaining
             // items are still added.
-            while (excedent.Count > 0)
+            while (excess.Count > 0)
             {
                 if (Descriptor.MaximumLength != -1 && m_Fields.Count == Descriptor.MaximumLength)
                 {
                     CommonLibrary.Log.LogError("Too many elements in array {0}", SchemaPath);
-                    if (notifier != null && !notifier.TooManyElementsInArray(this, excedent))
+                    if (notifier != null && !notifier.TooManyElementsInArray(this, excess))
                         throw new OperationAbortedException();
 
                 }
 
 
                 //Se agrega el campo restante de la cantidad permitida hasta el momento.
-                Field f = excedent[0];
-                excedent.RemoveAt(0);
+                Field f = excess[0];
+                excess.RemoveAt(0);
                 m_Fields.Add(f);
                 // During loading, FieldAdded is raised for every item whatever the batch flag, but
                 // FieldValueChanged is never raised.

@@ -50,9 +50,9 @@ namespace Interfaces.ProtectionSchema
         /// <summary>
         /// Throws if the control holds anything other than a bool.
         /// </summary>
-        public bool ControlValueToFieldValue(object comboValue)
+        public bool ControlValueToFieldValue(object controlValue)
         {
-            return (bool)comboValue;
+            return (bool)controlValue;
         }
 
         #endregion

@@ -24,13 +24,13 @@ namespace Interfaces.ProtectionSchema
         /// <summary>
         /// Class constructor
         /// </summary>
-        /// <param name="type"></param>
+        /// <param name="descriptor"></param>
         /// <remarks>Also creates all sub-fields for this field (a complete hierarchy of all subfields is created)</remarks>
-        public ComplexField(ComplexFieldDescriptor type)
-            : base(type)
+        public ComplexField(ComplexFieldDescriptor descriptor)
+            : base(descriptor)
         {
             // create a full hierarchy by walking the schema and creating all fields
-            foreach (FieldDescriptor subField in type.Fields.Values)
+            foreach (FieldDescriptor subField in descriptor.Fields.Values)
                 CreateSubField(subField);
         }
 
@@ -182,10 +182,10 @@ namespace Interfaces.ProtectionSchema
         /// </summary>
         internal override string ToString(int indent)
         {
-            string prfx = new string('\t', indent);
-            string str = prfx + "ComplexField '" + Name + "':\n" +
-                         prfx + "\tIsNull: " + IsNull + "\n" +
-                         prfx + "\tMandatory: " + Descriptor.Mandatory + "\n\n";
+            string prefix = new string('\t', indent);
+            string str = prefix + "ComplexField '" + Name + "':\n" +
+                         prefix + "\tIsNull: " + IsNull + "\n" +
+                         prefix + "\tMandatory: " + Descriptor.Mandatory + "\n\n";
 
             foreach (Field f in m_Fields.Values)
                 str += f.ToString(indent + 1);
@@ -567,8 +567,7 @@ namespace Interfaces.ProtectionSchema
         {
             // Each call builds a new SchemaPath, because resolving a path advances it and it
             // cannot be reused.
-            SchemaPath p = new SchemaPath(path);
-            return GetSimpleField(p);
+            return GetSimpleField(new SchemaPath(path));
         }
 
         /// <summary>
@@ -579,8 +578,7 @@ namespace Interfaces.ProtectionSchema
         /// <returns>The requested complex field and all the intermediate complex fields this method encounters on its way to that field</returns>
         private ComplexField ProcessComplexField(string path, ProcessFieldOptions options)
         {
-            SchemaPath p = new SchemaPath(path);
-            return ProcessComplexField(p, options);
+            return ProcessComplexField(new SchemaPath(path), options);
         }
 
         /// <summary>
@@ -592,8 +590,7 @@ namespace Interfaces.ProtectionSchema
         /// <returns>The requested simple field and all the intermediate complex fields this method encounters on its way to that field</returns>
         private SimpleField<T> ProcessSimpleField<T>(string path, ProcessFieldOptions options) where T : IComparable<T>
         {
-            SchemaPath p = new SchemaPath(path);
-            return ProcessSimpleField<T>(p, options);
+            return ProcessSimpleField<T>(new SchemaPath(path), options);
         }
 
         /// <summary>
@@ -604,8 +601,7 @@ namespace Interfaces.ProtectionSchema
         /// <returns>The requested complex field and all the intermediate complex fields this method encounters on its way to that field</returns>
         private ArrayField ProcessArrayField(string path, ProcessFieldOptions options)
         {
-            SchemaPath p = new SchemaPath(path);
-            return ProcessArrayField(p, options);
+            return ProcessArrayField(new SchemaPath(path), options);
         }
         #endregion
 

@@ -78,9 +78,9 @@ namespace Interfaces.ProtectionSchema
         /// The control value must be a proxy produced by FillCombo or FieldValueToControlValue;
         /// anything else fails the cast.
         /// </summary>
-        public EnumValue ControlValueToFieldValue(object comboValue)
+        public EnumValue ControlValueToFieldValue(object controlValue)
         {
-            return ((EnumValueProxy)comboValue).EnumValue;
+            return ((EnumValueProxy)controlValue).EnumValue;
         }
 
         #endregion

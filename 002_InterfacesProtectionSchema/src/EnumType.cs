@@ -116,8 +116,7 @@ namespace Interfaces.ProtectionSchema
 			string res = string.Empty;
 			foreach (KeyValuePair<string, EnumValue> pair in m_StringToObjectMap)
             {
-                string log = string.Format("<Value Name=\"{0}\" Constant=\"{1}\" />", System.Security.SecurityElement.Escape(pair.Key), pair.Value.Constant);
-                res += log;
+                res += string.Format("<Value Name=\"{0}\" Constant=\"{1}\" />", System.Security.SecurityElement.Escape(pair.Key), pair.Value.Constant);
 			}
 			string xml = string.Format("<Enum Name=\"{0}\">{1}</Enum>", System.Security.SecurityElement.Escape(Name), res);
 			return xml;

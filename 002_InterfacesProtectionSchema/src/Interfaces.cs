@@ -13,7 +13,7 @@ namespace Interfaces.ProtectionSchema
 	{
 		bool MissingMandatoryFieldValue(Field field);
 		bool InvalidValueForFieldSpecified(Field field, object value, FailedConstraint constraint);
-		bool TooManyElementsInArray(ArrayField field, FieldCollection excedent);
+		bool TooManyElementsInArray(ArrayField field, FieldCollection excess);
 		bool TooFewElementsInArray(ArrayField field);
 		bool InvalidComplexFieldFormat(ComplexField field, XmlNode node);
 		bool InvalidXmlFieldFound(XmlNode node);

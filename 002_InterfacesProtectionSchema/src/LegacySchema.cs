@@ -1309,8 +1309,7 @@ namespace Interfaces.ProtectionSchema
 							              m_type.GetType(), valueString), exception);
 					}
 					TestValue(value);
-					LegacyBuilderConfig.ElementSimple element = new LegacyBuilderConfig.ElementSimple(owner, m_name, value);
-					return element;
+					return new LegacyBuilderConfig.ElementSimple(owner, m_name, value);
 				}
 				else
 				{
@@ -1328,8 +1327,7 @@ namespace Interfaces.ProtectionSchema
 							              m_type.GetType(), valueString), exception);
 					}
 					TestValue(value);
-					LegacyBuilderConfig.ElementSimple element = new LegacyBuilderConfig.ElementSimple(owner, m_name, value);
-					return element;
+					return new LegacyBuilderConfig.ElementSimple(owner, m_name, value);
 				}
 			}
 

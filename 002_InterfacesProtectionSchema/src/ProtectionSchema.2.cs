@@ -232,16 +232,16 @@ public class ProtectionSchema
 
 			foreach (XmlNode childNode in startNode.ChildNodes)
 			{
-				string typename = childNode.Attributes["Name"].Value;
-				if (typename != path[index])
+				string nodeName = childNode.Attributes["Name"].Value;
+				if (nodeName != path[index])
 					continue;
 
 				found = true;
 
 				string lastPath = curPath;
 				// The last segment is the field itself, so its name is used rather than its Type.
-				string typeMame = index == path.Length - 1 ? typename : childNode.Attributes["Type"].Value;
-				curPath = curPath == string.Empty ? typeMame : curPath + '/' + typeMame;
+				string typeName = index == path.Length - 1 ? nodeName : childNode.Attributes["Type"].Value;
+				curPath = curPath == string.Empty ? typeName : curPath + '/' + typeName;
 				startNode = GetNode(XmlSchema, curPath);
 				if (startNode == null)
 				{
@@ -249,11 +249,11 @@ public class ProtectionSchema
 					while (lastSplitPos != -1)
 					{
 						lastPath = lastPath.Substring(0, lastSplitPos);
-						string currenTypeName = lastPath + '/' + childNode.Attributes["Type"].Value;
-						startNode = GetNode(XmlSchema, currenTypeName);
+						string currentTypeName = lastPath + '/' + childNode.Attributes["Type"].Value;
+						startNode = GetNode(XmlSchema, currentTypeName);
 						if (startNode != null)
 						{
-							curPath = currenTypeName;
+							curPath = currentTypeName;
 							break;
 						}
 						lastSplitPos = lastPath.LastIndexOf('/');
@@ -391,9 +391,9 @@ public class ProtectionSchema
 		foreach (XmlNode n in overrides.ChildNodes)
 		{
 			string path = GetPath(n);
-			XmlNode nn = GetNode(schema, path);
-			if (nn != null)
-				ApplyNodeRestrictions(schema, nn, n);
+			XmlNode targetNode = GetNode(schema, path);
+			if (targetNode != null)
+				ApplyNodeRestrictions(schema, targetNode, n);
 		}
 	}
 
@@ -401,19 +401,19 @@ public class ProtectionSchema
 	/// Copies attributes onto the target, overwriting equal names, then recurses into children
 	/// resolved by their full path.
 	/// </summary>
-	private void ApplyNodeRestrictions(XmlDocument schema, XmlNode targetSource, XmlNode nodeRestrictions)
+	private void ApplyNodeRestrictions(XmlDocument schema, XmlNode targetNode, XmlNode nodeRestrictions)
 	{
 		if (nodeRestrictions.Attributes != null)
 		{
 			foreach (XmlAttribute attr in nodeRestrictions.Attributes)
 			{
-				if (targetSource.Attributes[attr.Name] != null)
-					targetSource.Attributes[attr.Name].Value = attr.Value;
+				if (targetNode.Attributes[attr.Name] != null)
+					targetNode.Attributes[attr.Name].Value = attr.Value;
 				else
 				{
-					XmlAttribute newAttr = targetSource.OwnerDocument.CreateAttribute(attr.Name);
+					XmlAttribute newAttr = targetNode.OwnerDocument.CreateAttribute(attr.Name);
 					newAttr.Value = attr.Value;
-					targetSource.Attributes.Append(newAttr);
+					targetNode.Attributes.Append(newAttr);
 				}
 			}
 		}
@@ -421,9 +421,9 @@ public class ProtectionSchema
 		foreach (XmlNode n in nodeRestrictions.ChildNodes)
 		{
 			string path = GetPath(n);
-			XmlNode nn = GetNode(schema, path);
-			if (nn != null)
-				ApplyNodeRestrictions(schema, nn, n);
+			XmlNode targetChild = GetNode(schema, path);
+			if (targetChild != null)
+				ApplyNodeRestrictions(schema, targetChild, n);
 		}
 	}
 

@@ -21,9 +21,9 @@ namespace Interfaces.ProtectionSchema
 
         internal ElementFolder(XmlNode node, IFieldSelector schema)
         {
-            XmlNode tmpNode = node.SelectSingleNode("Name");
-            if (tmpNode != null)
-                m_Name = tmpNode.InnerText;
+            XmlNode nameNode = node.SelectSingleNode("Name");
+            if (nameNode != null)
+                m_Name = nameNode.InnerText;
             m_Caption = Localizer.LoadText(node, "Caption");
             m_Description = Localizer.LoadText(node, "Description");
             m_Folders = new FolderCollection(node, schema);
@@ -62,9 +62,9 @@ namespace Interfaces.ProtectionSchema
         }
 
 
-        public void VisualizeFolder(IElementFolderVisualizer vizualizer, System.ComponentModel.IContainer components)
+        public void VisualizeFolder(IElementFolderVisualizer visualizer, System.ComponentModel.IContainer components)
         {
-            PerformVisualize(vizualizer, null, components);
+            PerformVisualize(visualizer, null, components);
         }
 
         public virtual void BeginPseudoTransaction()
@@ -130,8 +130,8 @@ namespace Interfaces.ProtectionSchema
             // match deepest in the first subfolder wins.
             foreach (ElementFolder folder in m_Folders)
             {
-                Element tmp = folder.FindElement(name);
-                if (tmp != null) return tmp;
+                Element foundElement = folder.FindElement(name);
+                if (foundElement != null) return foundElement;
             }
 
             foreach (Element element in m_Elements)
@@ -158,15 +158,15 @@ namespace Interfaces.ProtectionSchema
 			}
 			for (int i = 0; i < m_Folders.Count; i++)
 			{
-				ElementFolder parent = this.m_Folders[i];
+				ElementFolder childFolder = this.m_Folders[i];
 				// A folder matching the name is removed with all its contents before its children
 				// are searched.
-				if (parent.m_Name == delName)
+				if (childFolder.m_Name == delName)
 				{
-					this.m_Folders.Remove(parent);
+					this.m_Folders.Remove(childFolder);
 					return true;
 				}
-				if (parent.RemoveElementRec(delName))return true;
+				if (childFolder.RemoveElementRec(delName))return true;
 			}
 			return false;
 		}
@@ -178,10 +178,10 @@ namespace Interfaces.ProtectionSchema
 		private bool m_OldDirtyFlag;
 		private IDirtyFlagNotifier m_DirtyFlagNotifier;
 
-		internal ElementFolderWrapper(XmlNode node, IFieldSelector schema, IDirtyFlagNotifier dirtyFlag)
+		internal ElementFolderWrapper(XmlNode node, IFieldSelector schema, IDirtyFlagNotifier dirtyFlagNotifier)
 			: base(node, schema)
 		{
-			m_DirtyFlagNotifier = dirtyFlag;
+			m_DirtyFlagNotifier = dirtyFlagNotifier;
 		}
 
 		public override void BeginPseudoTransaction()
@@ -723,10 +723,10 @@ namespace Interfaces.ProtectionSchema
 		private int m_MaximumLength=-1;
 		private FieldDescriptor m_ContainerFieldDescriptor;
 
-		internal ArrayFieldDescriptor(XmlNode node, SchemaType type, FieldDescriptor arrayFieldDescriptor)
+		internal ArrayFieldDescriptor(XmlNode node, SchemaType type, FieldDescriptor containerFieldDescriptor)
 			: base(node, type)
 		{
-			m_ContainerFieldDescriptor = arrayFieldDescriptor;
+			m_ContainerFieldDescriptor = containerFieldDescriptor;
 
 			XmlNode minimumLength = node.SelectSingleNode("MinimumLength");
 			if (minimumLength != null)

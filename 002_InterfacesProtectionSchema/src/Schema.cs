@@ -146,15 +146,13 @@ namespace Interfaces.ProtectionSchema
 			map.Add (m_RootType.Name, m_RootType);
 
 			// load the fields
-			ComplexFieldDescriptor rootd = new ComplexFieldDescriptor (fieldNode, m_RootType);
-			m_RootField = new ComplexField (rootd);
+			m_RootField = new ComplexField (new ComplexFieldDescriptor (fieldNode, m_RootType));
 		}
 
 		public override string ToString()
 		{
-			string xmlBody = String.Format
+			return String.Format
 				("<Schema>{0}{1}</Schema>", m_RootType.GetXmlText (), m_RootField.Descriptor.GetXmlText ());
-			return xmlBody;
 		}
 	}
 }

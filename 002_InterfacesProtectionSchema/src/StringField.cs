@@ -88,9 +88,9 @@ namespace Interfaces.ProtectionSchema
         /// A cast rather than ToString, so a non-string control value throws and null passes
         /// through.
         /// </summary>
-        public string ControlValueToFieldValue(object comboValue)
+        public string ControlValueToFieldValue(object controlValue)
         {
-            return (string)comboValue;
+            return (string)controlValue;
         }
 
         #endregion

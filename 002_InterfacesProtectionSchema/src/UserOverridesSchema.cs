@@ -104,14 +104,14 @@ namespace Interfaces.ProtectionSchema
 
 		private string GetUserOverrides()
 		{
-			XmlNode rot = null;
+			XmlNode root = null;
 			if (m_Parameters.Count > 0)
 			{
 				XmlNode schema = m_Parameters[0].Schema;
-				rot = schema.OwnerDocument.CreateElement(schema.Name);
+				root = schema.OwnerDocument.CreateElement(schema.Name);
 				// The wrapper type gives RecursiveMerge a common root, so fragments with the same
 				// Type or Field names merge instead of being appended side by side.
-				rot.InnerXml = @"<Type Name=""SpecialTypeForStartRecursiveMerge""><Type Name=""TSettings""/><Field Name=""Settings"" Type=""TSettings""/></Type>";
+				root.InnerXml = @"<Type Name=""SpecialTypeForStartRecursiveMerge""><Type Name=""TSettings""/><Field Name=""Settings"" Type=""TSettings""/></Type>";
 
 				string parameter = null;
 				try
@@ -119,11 +119,11 @@ namespace Interfaces.ProtectionSchema
 					foreach (CustomParameter pr in m_Parameters)
 					{
 						parameter = pr.Name;
-						XmlNode schemaNode = rot.OwnerDocument.CreateElement("temp");
+						XmlNode schemaNode = root.OwnerDocument.CreateElement("temp");
 						// Each fragment is wrapped the same way so its root matches the wrapper by
 						// Name.
 						schemaNode.InnerXml = @"<Type Name=""SpecialTypeForStartRecursiveMerge"">" + pr.Schema.InnerXml + "</Type>";
-						RecursiveMerge(rot, schemaNode);
+						RecursiveMerge(root, schemaNode);
 					}
 				}
 				catch (Exception ex)
@@ -133,17 +133,16 @@ namespace Interfaces.ProtectionSchema
 					throw new ApplicationException("Schema merging error. Bad schemas for parameter with name '" + parameter + "' in your schema config. " + ex.Message);
 				}
 				// Strips the wrapper, leaving only the merged contents under the schema root.
-				rot.InnerXml = rot.ChildNodes[0].InnerXml;
+				root.InnerXml = root.ChildNodes[0].InnerXml;
 			}
 
 			XmlDocument doc = new XmlDocument();
 			doc.LoadXml("<Schema></Schema>");
 			// With no parameters the result is an empty Schema element.
-			if (rot != null)
-				doc.DocumentElement.InnerXml = rot.InnerXml;
+			if (root != null)
+				doc.DocumentElement.InnerXml = root.InnerXml;
 
-			string res = XmlHelper.DecorateXml(doc.OuterXml);
-			return res;
+			return XmlHelper.DecorateXml(doc.OuterXml);
 		}
 
 		private Dictionary<string, FieldsCollection> LoadParameters(string filename)
@@ -231,22 +230,22 @@ namespace Interfaces.ProtectionSchema
 		/// <param name="from">Node to merge.</param>
 		private void RecursiveMerge(XmlNode to, XmlNode from)
 		{
-			foreach (XmlNode rectangeNode in to.ChildNodes)
+			foreach (XmlNode targetChild in to.ChildNodes)
 			{
-				if (rectangeNode.Name == "Type" || rectangeNode.Name == "Field")
+				if (targetChild.Name == "Type" || targetChild.Name == "Field")
 				{
 					// Type and Field children are matched by their Name attribute, which may be a
 					// slash-separated path.
-					XmlNode node = GetNode(from, rectangeNode.Attributes["Name"].Value);
+					XmlNode node = GetNode(from, targetChild.Attributes["Name"].Value);
 
 					if (node == null) { continue; }
 
-					MergeAttributes(rectangeNode, node);
-					RecursiveMerge(rectangeNode, node);
+					MergeAttributes(targetChild, node);
+					RecursiveMerge(targetChild, node);
 					// Marks the source node so CopyNotMergedNodes leaves it where it is.
 					ApplyMergedAttribute(node);
 				}
-				else if (rectangeNode.Name == "Overrides")
+				else if (targetChild.Name == "Overrides")
 				{
 					// Merge Overrides
 					XmlNode node = from.SelectSingleNode("Overrides");
@@ -254,12 +253,12 @@ namespace Interfaces.ProtectionSchema
 					{
 						// A temporary Name is added so nested Overrides can be matched by GetNode,
 						// and removed from the target after the merge.
-						ApplyNameAttribute(rectangeNode);
+						ApplyNameAttribute(targetChild);
 						ApplyNameAttribute(node);
 
-						RecursiveMerge(rectangeNode, node);
+						RecursiveMerge(targetChild, node);
 
-						rectangeNode.Attributes.Remove(rectangeNode.Attributes["Name"]);
+						targetChild.Attributes.Remove(targetChild.Attributes["Name"]);
 
 						ApplyMergedAttribute(node);
 					}
@@ -333,9 +332,9 @@ namespace Interfaces.ProtectionSchema
 		/// </summary>
 		private void ApplyNameAttribute(XmlNode target)
 		{
-			XmlAttribute mergedAttribute = target.OwnerDocument.CreateAttribute("Name");
-			mergedAttribute.Value = "Overrides";
-			target.Attributes.Append(mergedAttribute);
+			XmlAttribute nameAttribute = target.OwnerDocument.CreateAttribute("Name");
+			nameAttribute.Value = "Overrides";
+			target.Attributes.Append(nameAttribute);
 		}
 
 		/// <summary>
