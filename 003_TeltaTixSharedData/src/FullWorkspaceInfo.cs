@@ -58,9 +58,9 @@ namespace TeltaTix.SharedData
 				m_WorkspaceStaticTypes = new WorkspaceTypeCollection();
 				m_WorkspaceStaticTypes.ReadFromXml(wtsNode);
 
-				XmlNode wsNode = doc.SelectSingleNode("Root/WorkspaceStateTypes");
+				XmlNode workspaceStateTypesNode = doc.SelectSingleNode("Root/WorkspaceStateTypes");
 				m_WorkspaceStateTypes = new WorkspaceStateTypeCollection();
-				m_WorkspaceStateTypes.ReadFromXml(wsNode);
+				m_WorkspaceStateTypes.ReadFromXml(workspaceStateTypesNode);
 
 				XmlNode ptsNode = doc.SelectSingleNode("Root/PermissionTypes");
 				m_PermissionTypes = new PermissionTypeCollection();

@@ -77,7 +77,7 @@ namespace TeltaTix.SharedData
 		/// </summary>
 		/// <param name="pf"></param>
 		/// <returns></returns>
-		public bool IsSynonim(ProgramUnit pf)
+		public bool IsSynonym(ProgramUnit pf)
 		{
 			// A directory is never a synonym. For files, only the file name and checksum must
 			// match, for example "a\x.dll" and "b\x.dll".
@@ -226,7 +226,7 @@ namespace TeltaTix.SharedData
             XmlNode root = doc.DocumentElement;
 			// A missing element or a value that is not a number throws, and fields read before
 			// that point are already overwritten.
-			m_Checksum = (uint)Convert.ToUInt32(root.SelectSingleNode("Checksum").InnerText);
+			m_Checksum = Convert.ToUInt32(root.SelectSingleNode("Checksum").InnerText);
 			m_Directory = root.SelectSingleNode("Directory").InnerText == "1";
 			m_Name = root.SelectSingleNode("Name").InnerText;
 			m_CachedName = m_Name;

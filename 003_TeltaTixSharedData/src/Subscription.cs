@@ -147,9 +147,7 @@ namespace TeltaTix.SharedData
         }
       }
       
-      Subscription se = new Subscription(eventId, success, wsId, accId); 
-
-      return Add(se);
+      return Add(new Subscription(eventId, success, wsId, accId));
     }
 
     /// <summary>

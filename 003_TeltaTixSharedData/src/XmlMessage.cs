@@ -27,11 +27,11 @@ namespace TeltaTix.SharedData
             set
             {
 
-                object dim;
+                object deserialized;
                 using (StringReader stringReader = new StringReader(value))
                 {
                     XmlSerializer serializer = new XmlSerializer(this.GetType());
-                    dim = serializer.Deserialize(stringReader);
+                    deserialized = serializer.Deserialize(stringReader);
                 }
 
                 // The deserialized copy cannot replace this object, so its public properties are
@@ -40,7 +40,7 @@ namespace TeltaTix.SharedData
                 foreach (PropertyInfo property in this.GetType().GetProperties())
                 {
                     if (property.GetCustomAttributes(typeof(XmlIgnoreAttribute), true).Length == 0)
-                        property.SetValue(this, property.GetValue(dim, null), null);
+                        property.SetValue(this, property.GetValue(deserialized, null), null);
                 }
             }
         }
