@@ -28,7 +28,7 @@ namespace ProtectionStudio.MessageEditor
 			this.btnFind.Name = "btnFind";
 			this.btnFind.TabStop = false;
 			this.btnFind.UseVisualStyleBackColor = true;
-			this.btnFind.Click += new System.EventHandler(this.btnWhatFind_Click);
+			this.btnFind.Click += new System.EventHandler(this.btnFind_Click);
 			// 
 			// btnCancel
 			// 

@@ -33,7 +33,7 @@ namespace ProtectionStudio.MessageEditor
 			Close();
 		}
 
-		private void btnWhatFind_Click(object sender, EventArgs e)
+		private void btnFind_Click(object sender, EventArgs e)
 		{
 			// The text is lowercased before matching; after a hit, later clicks continue past the
 			// current node.

@@ -93,9 +93,8 @@ namespace ProtectionStudio.MessageEditor
 
         public void RefreshIcon()
         {
-            // Image 1 means no to-do messages and image 2 means some remain. TreeNode must be set
-            // before this is called.
-            int imageIndex = m_TodoMessageCounter == 0 ? 1 : 2;
+            // TreeNode must be set before this is called.
+            int imageIndex = m_TodoMessageCounter == 0 ? (int)MainForm.NodeImage.Language : (int)MainForm.NodeImage.TodoLanguage;
             if( TreeNode.ImageIndex != imageIndex ) 
                 TreeNode.SelectedImageIndex = TreeNode.ImageIndex = imageIndex;
         }

@@ -147,11 +147,11 @@ namespace ProtectionStudio.MessageEditor
             // Если useNextNode true, тогда начинаем поиск со следующего сообщения от выбранного, 
             // если вдруг текущее отмечнно как найденное и продолжаем поиск.
             // Если useNextNode false, тогда начинаем поиск заново и прерываем его в случае если нашли искомый текст.
-            m_DeflatedTree.Clear();
+            m_FlattenedTree.Clear();
             // The list is rebuilt on each call so that edits made between searches are seen. It is
             // in pre-order and also holds the root and the group nodes, which the loop below
             // skips.
-            DeflateTree(m_MessagesNode);
+            FlattenTree(m_MessagesNode);
             int i = 0;
             // SelectedNode must not be null. When a language node is selected, the search starts
             // at the top of the messages tree. Otherwise it starts at the selected group or
@@ -160,22 +160,22 @@ namespace ProtectionStudio.MessageEditor
             if ((Tree.SelectedNode.Tag is MessageGroup) || (Tree.SelectedNode.Tag is Message))
             {
                 // Ищем выбраннный узел в дереве найденных узлов
-                for (i = 0; i < m_DeflatedTree.Count; ++i)
-                    if (m_DeflatedTree[i] == Tree.SelectedNode)
+                for (i = 0; i < m_FlattenedTree.Count; ++i)
+                    if (m_FlattenedTree[i] == Tree.SelectedNode)
                         break;
                 if (useNextNode)
                 {
-                    if (i < m_DeflatedTree.Count - 1)
+                    if (i < m_FlattenedTree.Count - 1)
                         ++i;
                     else
                         return false;
                 }
             }
-            for (; i < m_DeflatedTree.Count; ++i)
-                if (m_DeflatedTree[i].Tag is Message)
+            for (; i < m_FlattenedTree.Count; ++i)
+                if (m_FlattenedTree[i].Tag is Message)
                 {
                     bool nodeIsChecked = false;
-                    Message message = (Message)m_DeflatedTree[i].Tag;
+                    Message message = (Message)m_FlattenedTree[i].Tag;
                     // Only the searched fields are lowered, so text must already be lower case.
                     // The Id is matched in decimal form, not as the hex value written to the file.
                     if ((message.Name.ToLower().IndexOf(text) != -1) ||
@@ -218,7 +218,7 @@ namespace ProtectionStudio.MessageEditor
         private MessagePanel m_MessagePanel;
         private MessageGroupPanel m_MessageGroupPanel;
         private FindForm m_FindForm;
-        private List<TreeNode> m_DeflatedTree = new List<TreeNode>();
+        private List<TreeNode> m_FlattenedTree = new List<TreeNode>();
         private TreeNode m_LanguagesNode;
         private TreeNode m_MessagesNode;
         #endregion
@@ -436,8 +436,7 @@ namespace ProtectionStudio.MessageEditor
 
         private void mniAbout_Click(object sender, EventArgs e)
         {
-            AboutForm about = new AboutForm();
-            about.ShowDialog();
+            new AboutForm().ShowDialog();
         }
 
         #endregion
@@ -448,10 +447,9 @@ namespace ProtectionStudio.MessageEditor
         {
             if (saveFileDialog.ShowDialog() == DialogResult.OK)
             {
-                MsgCompiler messageCompiler = new MsgCompiler();
                 // This uses the same dialog as Save As, so its default extension is "xml" here
                 // too.
-                messageCompiler.CompileMessages(GenerateXmlDocument(), saveFileDialog.FileName);
+                new MsgCompiler().CompileMessages(GenerateXmlDocument(), saveFileDialog.FileName);
             }
         }
 
@@ -862,15 +860,15 @@ namespace ProtectionStudio.MessageEditor
             Tree.SelectedNode = m_LanguagesNode;
         }
 
-        private void CreateMessageTree(TreeNode tbParent, XmlNodeList childs)
+        private void CreateMessageTree(TreeNode parentNode, XmlNodeList childNodes)
         {
-            foreach (XmlNode xmlMessageNode in childs)
+            foreach (XmlNode xmlMessageNode in childNodes)
                 if (xmlMessageNode.Name.StartsWith("msg"))
                 {
                     if (xmlMessageNode.NodeType == XmlNodeType.Comment)
                         continue;
                     Message message = new Message(xmlMessageNode, m_LanguageCompactNames);
-                    TreeNode treeMessageNode = Tree.AddNode(tbParent, message.Name, false, (int) NodeImage.Message);
+                    TreeNode treeMessageNode = Tree.AddNode(parentNode, message.Name, false, (int) NodeImage.Message);
 
                     treeMessageNode.Tag = message;
                     message.TreeNode = treeMessageNode;
@@ -890,7 +888,7 @@ namespace ProtectionStudio.MessageEditor
                 }
                 else if (xmlMessageNode.Name != "Condition" && xmlMessageNode.NodeType != XmlNodeType.Comment)
                 {
-                    TreeNode treeMessageGroupNode = Tree.AddNode(tbParent, xmlMessageNode.Name, false, (int) NodeImage.EmptyNode);
+                    TreeNode treeMessageGroupNode = Tree.AddNode(parentNode, xmlMessageNode.Name, false, (int) NodeImage.EmptyNode);
                     string condition = string.Empty;
                     // Condition is optional; a group without one gets an empty string.
                     if (xmlMessageNode.SelectSingleNode("./Condition") != null)
@@ -916,16 +914,16 @@ namespace ProtectionStudio.MessageEditor
         private XmlDocument GenerateXmlDocument(bool forWeb)
         {
             XmlDocument doc = new XmlDocument();
-            XmlNode tbRootNode = doc.CreateElement("Messages");
-            doc.AppendChild(tbRootNode);
+            XmlNode rootNode = doc.CreateElement("Messages");
+            doc.AppendChild(rootNode);
 
-            XmlNode tbLanguagesNode = doc.CreateElement("Languages");
-            tbRootNode.AppendChild(tbLanguagesNode);
+            XmlNode languagesNode = doc.CreateElement("Languages");
+            rootNode.AppendChild(languagesNode);
 
             foreach (TreeNode node in m_LanguagesNode.Nodes)
             {
                 Language language = (Language) node.Tag;
-                XmlNode languageNode = CreateAndAddXmlNode(doc, tbLanguagesNode, language.CompactName, "");
+                XmlNode languageNode = CreateAndAddXmlNode(doc, languagesNode, language.CompactName, "");
                 // The Id is written as four hex digits, e.g. LCID 1033 becomes 0x0409.
                 CreateAndAddXmlNode(doc, languageNode, "Id", string.Format("0x{0:X4}", language.Id));
                 CreateAndAddXmlNode(doc, languageNode, "EnglishName", language.EnglishName);
@@ -934,7 +932,7 @@ namespace ProtectionStudio.MessageEditor
                 CreateAndAddXmlNode(doc, languageNode, "Valid", language.Valid.ToString());
             }
 
-            AppendMessageNode(doc, tbRootNode, m_MessagesNode, forWeb);
+            AppendMessageNode(doc, rootNode, m_MessagesNode, forWeb);
 
             return doc;
         }
@@ -1078,9 +1076,7 @@ namespace ProtectionStudio.MessageEditor
             cmiRemoveMessage.Visible = false;
             cmiRemoveMessageGroup.Visible = false;
 
-            bool simpleMode = SimpleMode;
-
-            if (!simpleMode)
+            if (!SimpleMode)
             {
                 cmiSeparator.Visible = false;
                 if ((Tree.SelectedNode.Tag is Messages) || (Tree.SelectedNode.Tag is MessageGroup) || (Tree.SelectedNode.Tag is Message))
@@ -1167,17 +1163,17 @@ namespace ProtectionStudio.MessageEditor
         //-------------------------------------------------------------------------
         #region Search
         //-------------------------------------------------------------------------
-        private void DeflateTree(TreeNode parentNode)
+        private void FlattenTree(TreeNode parentNode)
         {
             // Message nodes have no children in the tree, so only groups and the root are
             // descended.
             if (parentNode.Tag is Message)
-                m_DeflatedTree.Add(parentNode);
+                m_FlattenedTree.Add(parentNode);
             else
             {
-                m_DeflatedTree.Add(parentNode);
+                m_FlattenedTree.Add(parentNode);
                 foreach (TreeNode node in parentNode.Nodes)
-                    DeflateTree(node);
+                    FlattenTree(node);
             }
         }
         #endregion

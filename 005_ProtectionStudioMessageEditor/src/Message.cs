@@ -38,8 +38,8 @@ namespace ProtectionStudio.MessageEditor
 			XmlNode comment = node.SelectSingleNode("comment()");
 			if (comment != null) OldComment = comment != null ? comment.InnerText : string.Empty;
 
-			XmlNode ncomment = node.SelectSingleNode("Comment");
-			if (ncomment != null) NewComment = ncomment != null ? ncomment.InnerText : string.Empty;
+			XmlNode newComment = node.SelectSingleNode("Comment");
+			if (newComment != null) NewComment = newComment != null ? newComment.InnerText : string.Empty;
 
 			Id = System.Convert.ToInt32(node.SelectSingleNode("Id").InnerText.Substring(2), 16);
 			// Only child elements whose name starts with L_ are read as translations.
@@ -61,8 +61,7 @@ namespace ProtectionStudio.MessageEditor
 
 		public void RefreshIcon()
 		{
-			// Image 5 when nothing is left to translate, otherwise 6.
-			TreeNode.ImageIndex = TreeNode.SelectedImageIndex = (0 == Todo.Count) ? 5 : 6;
+			TreeNode.ImageIndex = TreeNode.SelectedImageIndex = (0 == Todo.Count) ? (int)MainForm.NodeImage.Message : (int)MainForm.NodeImage.TodoMessage;
 		}
 
 		public static string PrepareForLoad(string s)

@@ -99,8 +99,7 @@ namespace ProtectionStudio.MessageEditor
 		
 		void tbMessage_Validating(object sender, System.ComponentModel.CancelEventArgs e)
 		{
-			bool isValid = Validator.IsValidMessageText (tbMessage.Text);
-			if (!isValid)
+			if (!Validator.IsValidMessageText (tbMessage.Text))
 			{
 				if (e != null) e.Cancel = true;
 				// Editor controls stay locked until the text passes validation again.

@@ -9,14 +9,14 @@ namespace ProtectionStudio.MessageEditor
 {
   /// <summary>
   /// Tree view where only nodes registered through AddNode with checkable set keep a check box;
-  /// every other node has its state image cleared after it is drawn.
+  /// every other node has its state image cleared as it is drawn.
   /// </summary>
   public class MixedTreeView : TreeView
   {
     private const int WS_HSCROLL = 0x00100000;
     private const int OCM_NOTIFY = 0x204E;
     private const int CDDS_PREPAINT = 0x00000001;
-    private const int CDDS_ITEMPOSTPAINT = 0x00010001;
+    private const int CDDS_ITEMPREPAINT = 0x00010001;
     private const int CDRF_DODEFAULT = 0x00000000;
     private const int CDRF_NOTIFYITEMDRAW = 0x00000020;
     private const uint TVIF_STATE = 0x0008;
@@ -77,7 +77,7 @@ namespace ProtectionStudio.MessageEditor
           WinApi.NMTVCUSTOMDRAW tvDraw = (WinApi.NMTVCUSTOMDRAW)m.GetLParam(typeof(WinApi.NMTVCUSTOMDRAW));
           if( tvDraw.nmcd.dwDrawStage == CDDS_PREPAINT )
             m.Result = (IntPtr)CDRF_NOTIFYITEMDRAW;
-          else if( tvDraw.nmcd.dwDrawStage == CDDS_ITEMPOSTPAINT )
+          else if( tvDraw.nmcd.dwDrawStage == CDDS_ITEMPREPAINT )
             TreeViewCustomDraw( ref m, tvDraw );
         }
       }
@@ -112,7 +112,7 @@ namespace ProtectionStudio.MessageEditor
         if( null != tv )
         {
           if( false == m_CheckableNodes.Contains( tvNode ) )
-            UnckeckNode( tvNode.Handle );
+            UncheckNode( tvNode.Handle );
         }
       }
       finally
@@ -125,7 +125,7 @@ namespace ProtectionStudio.MessageEditor
     /// Sets the state image index to 0, which removes the check box image for that item; handles
     /// that are zero are ignored.
     /// </summary>
-    private void UnckeckNode( System.IntPtr hItem )
+    private void UncheckNode( System.IntPtr hItem )
     {
       if( System.IntPtr.Zero != hItem )
       {

@@ -31,7 +31,7 @@ namespace ProtectionStudio.MessageEditor
             /// </summary>
             public static ArrayList ExtractStringBlocks (string filename)
             {
-                const char MAGIC_SYMBOL = ';';
+                const char COMMENT_SYMBOL = ';';
                 
                 ArrayList stringArray = new ArrayList ();
                 
@@ -46,7 +46,7 @@ namespace ProtectionStudio.MessageEditor
                     // reports this zero-based index.
                     ++lineIndex;
                     strIn = strIn.Trim(new char[]{' ', '\n', '\r', '\t'});
-                    if (strIn.Length == 0 || strIn[0] == MAGIC_SYMBOL)
+                    if (strIn.Length == 0 || strIn[0] == COMMENT_SYMBOL)
                       continue;
                       
                     //look for section
@@ -66,7 +66,7 @@ namespace ProtectionStudio.MessageEditor
                         // Everything after the first '=' is kept, so further '=' signs stay in the
                         // value.
                         string strValue = strIn.Substring (len + 1, strIn.Length - (len+1));
-                        strValue = TrimQuot (strValue);
+                        strValue = TrimQuotes (strValue);
 
                         stringArray.Add (new StringBlock (curSection, strName, strValue));
                       }
@@ -109,7 +109,7 @@ namespace ProtectionStudio.MessageEditor
             /// a"b. A value with fewer than two quotes makes Substring throw
             /// ArgumentOutOfRangeException.
             /// </summary>
-            private static string TrimQuot (string value)
+            private static string TrimQuotes (string value)
             {
                int pos1 = value.IndexOf ('"') + 1;
                int pos2 = value.LastIndexOf ('"');
@@ -176,7 +176,7 @@ namespace ProtectionStudio.MessageEditor
             ArrayList rusStringArray = StringBlock.ExtractStringBlocks (directoryName + "\\resources.rus");
             ArrayList engStringArray = StringBlock.ExtractStringBlocks (directoryName + "\\resources.eng");
             ArrayList chiStringArray = StringBlock.ExtractStringBlocks (directoryName + "\\resources.chi");
-            ArrayList jspStringArray = StringBlock.ExtractStringBlocks (directoryName + "\\resources.jap");
+            ArrayList japStringArray = StringBlock.ExtractStringBlocks (directoryName + "\\resources.jap");
 
             //Rearrange blocks
             Hashtable sectionHash = new Hashtable ();
@@ -184,7 +184,7 @@ namespace ProtectionStudio.MessageEditor
             Rearrange (ref sectionHash, rusStringArray, "L_Russian");
             Rearrange (ref sectionHash, engStringArray, "L_English");
             Rearrange (ref sectionHash, chiStringArray, "L_Chinese");
-            Rearrange (ref sectionHash, jspStringArray, "L_Japan");
+            Rearrange (ref sectionHash, japStringArray, "L_Japan");
 
             // Writes to resources.xml in the current working directory, not in directoryName.
             WriteXml (sectionHash, languageHash);
@@ -290,7 +290,7 @@ namespace ProtectionStudio.MessageEditor
             public void WriteString (string stringName, string stringValue)
             {
                 // Removes the three-character "msg" prefix that WriteXml added. Values are not
-                // escaped, but TrimQuot reads up to the last quote, so inner quotes survive a
+                // escaped, but TrimQuotes reads up to the last quote, so inner quotes survive a
                 // round trip.
                 m_StreamWriter.WriteLine (string.Format ("{0} = \"{1}\"", stringName.Remove (0, 3), stringValue));
             }
