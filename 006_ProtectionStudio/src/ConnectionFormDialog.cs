@@ -147,7 +147,7 @@ namespace ProtectionStudio
 			node.Tag = item;
 			if (item.Id != -1 && item.State != WorkspaceState.Normal)
 				node.ForeColor = SystemColors.GrayText;
-			foreach (WorkspaceItem child in item.Childs)
+			foreach (WorkspaceItem child in item.Children)
 				node.Nodes.Add(CreateNode(child));
 			return node;
 		}

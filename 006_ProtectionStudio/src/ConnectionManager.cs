@@ -90,8 +90,7 @@ namespace ProtectionStudio
 				// directory.
 				if (args.ProjectFilePath != string.Empty)
 				{
-					FileInfo fileInfo = new FileInfo(args.ProjectFilePath);
-					m_Dialog.ProjectPath = fileInfo.FullName;
+					m_Dialog.ProjectPath = new FileInfo(args.ProjectFilePath).FullName;
 				}
 
 				m_Dialog.SaveConnectionParams += new OnSaveConnectionParams(SaveConnectParamsRealization);
@@ -116,19 +115,18 @@ namespace ProtectionStudio
 		/// The requested host always comes first. When any server may be used, every other saved
 		/// server follows in dictionary order, and the requested host is never repeated.
 		/// </summary>
-		private static string[] GetHostes(string host ,bool useAnyServer)
+		private static string[] GetHosts(string host ,bool useAnyServer)
 		{
-			List<string> hostes = new List<string>();
-			hostes.Add(host);
+			List<string> hosts = new List<string>();
+			hosts.Add(host);
 			if (useAnyServer)
 			{
-				Dictionary<string, string> servers = PSSettings.ServerList;
-				foreach(KeyValuePair<string,string> kvp in servers)
+				foreach(KeyValuePair<string,string> kvp in PSSettings.ServerList)
 				{
-					if(kvp.Key != host) hostes.Add(kvp.Key);
+					if(kvp.Key != host) hosts.Add(kvp.Key);
 				}
 			}
-			return hostes.ToArray();
+			return hosts.ToArray();
 		}
 
 		private static bool IsWorkspaceAvailable(string builderVersion)
@@ -210,11 +208,11 @@ namespace ProtectionStudio
 					return;
 				
 				AssignedWorkspace assignedWork = null;
-				foreach (AssignedWorkspace wors in m_WorkspaceInfo.AssignedWorkspaces)
+				foreach (AssignedWorkspace workspace in m_WorkspaceInfo.AssignedWorkspaces)
 				{
-					if (wors.Id == args.WorkspaceId)
+					if (workspace.Id == args.WorkspaceId)
 					{
-						assignedWork = wors;
+						assignedWork = workspace;
 						break;
 					}
 				}
@@ -226,8 +224,8 @@ namespace ProtectionStudio
 					m_ExitCode = ExitCodes.WorkspaceIdError;
 					return;
 				}
-				bool recsult = BeginReceiveInfoRealization(host, args.Login, args.Password, assignedWork);
-				if (!recsult)
+				bool received = BeginReceiveInfoRealization(host, args.Login, args.Password, assignedWork);
+				if (!received)
 				{
 					m_ExitCode = ExitCodes.WorkspaceDataError;
 					return;
@@ -291,7 +289,7 @@ namespace ProtectionStudio
 			}			
 		}
 
-		private static void SaveServers(string host, string name)
+		private static void SaveServer(string host, string name)
 		{
 			// The localized placeholder name for a new server is saved as an empty name.
 			if(name == ResManager.GetString("NewSeverName"))
@@ -312,7 +310,7 @@ namespace ProtectionStudio
 		{
 			string host, name;
 			SplitServerName(server, out host, out name);			
-			SaveServers(host, name.Trim(new char[]{' '}));
+			SaveServer(host, name.Trim(new char[]{' '}));
 			SaveAccount(login, password);
 			return host;
 		}		
@@ -324,12 +322,12 @@ namespace ProtectionStudio
 		private static string BeginConnectRealization(string server, string login, string password, bool cyclicConnect)
 		{	
 			string host;
-			string [] hostes = GetHostes(server, cyclicConnect);
+			string [] hosts = GetHosts(server, cyclicConnect);
 			string serviceId = ResManager.GetString("ConnectionServiceId");
 			ConnectionService session = new ConnectionService(serviceId);
 			try
 			{
-				host = session.Execute(hostes, login, password);
+				host = session.Execute(hosts, login, password);
 				m_WorkspaceInfo = session.WorkspaceInfo;
 				m_ExitCode = session.ExitCode;
 			}
@@ -390,9 +388,9 @@ namespace ProtectionStudio
 			if (m_WorkspaceInfo.AssignedWorkspaces.Count == 1)
 			{
 				WorkspaceItem iNode = m_WorkspaceNodes[0];
-				while (iNode.Childs.Count != 0)
+				while (iNode.Children.Count != 0)
 				{
-					iNode = iNode.Childs[0];
+					iNode = iNode.Children[0];
 				}
 				if (iNode.State == WorkspaceState.Normal)
 					m_SingleWorkspace = m_WorkspaceInfo.AssignedWorkspaces[0];
@@ -418,7 +416,7 @@ namespace ProtectionStudio
 					if (parentNodes[j].Name == path[i])
 					{
 						parent = parentNodes[j];
-						parentNodes = parentNodes[j].Childs;
+						parentNodes = parentNodes[j].Children;
 						// Setting j to -1 marks the segment as found, so the check below does not
 						// create folders.
 						j = -1;
@@ -453,7 +451,7 @@ namespace ProtectionStudio
 			{
 				t = new WorkspaceItem();
 				t.Name = names[i];
-				topParent.Childs.Add(t);
+				topParent.Children.Add(t);
 				topParent = t;
 			}
 			return t;
@@ -470,7 +468,7 @@ namespace ProtectionStudio
 			node.Type = (WorkspaceType)aw.fkWorkspaceType;
 			if (parentNode != null)
 			{				
-				parentNode.Childs.Add(node);
+				parentNode.Children.Add(node);
 			}
 			else
 			{
@@ -598,7 +596,7 @@ namespace ProtectionStudio
 		/// <summary>
 		/// Searches the startup folder and its direct subfolders only, without going deeper.
 		/// </summary>
-		private static FileInfo[] GetFilesInStarupPath(string searchPattern)
+		private static FileInfo[] GetFilesInStartupPath(string searchPattern)
 		{
 			List<string> directories = new List<string>();
 			List<FileInfo> files = new List<FileInfo>();
@@ -636,7 +634,7 @@ namespace ProtectionStudio
 
 		private static void RemoveFilesRealization()
 		{
-			FileInfo[] files = GetFilesInStarupPath("*.remove");
+			FileInfo[] files = GetFilesInStartupPath("*.remove");
 			int count;			
 			
 			foreach (FileInfo file in files)

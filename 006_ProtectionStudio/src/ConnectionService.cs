@@ -33,7 +33,7 @@ namespace ProtectionStudio
         /// after an account error or any other failure. An empty host array leaves the loop at once
         /// and indexes past the end.
         /// </summary>
-        public string Execute(string[] host, string login, string password)
+        public string Execute(string[] hosts, string login, string password)
         {
             ServerInfo info = new ServerInfo();
             info.Port = Port;
@@ -44,16 +44,16 @@ namespace ProtectionStudio
             info.ClientVersion = VersionHelper.GetVersion();
 		    int i;
             RemoteServer remoteServer = null;
-		    for(i = 0; i < host.Length; i++)
+		    for(i = 0; i < hosts.Length; i++)
 		    {
                 try
                 {
                     // Announces the host before connecting so the log shows which host a later
                     // error belongs to.
-                    InformationManager.AddResourceMessage("BeginConnectLabel", m_ServiceId, MessageCategory.Information, host[i]);
-                    info.Host = host[i];
+                    InformationManager.AddResourceMessage("BeginConnectLabel", m_ServiceId, MessageCategory.Information, hosts[i]);
+                    info.Host = hosts[i];
                     remoteServer = new RemoteServer(info);
-                    ListAssignedWorkspacesJob lawj = new ListAssignedWorkspacesJob(true, new int[] { 3 });
+                    ListAssignedWorkspacesJob lawj = new ListAssignedWorkspacesJob(true, new int[] { (int)Interfaces.Common.WorkspaceType.Project });
 			        lawj.ConnectionEstablished += new EventHandler(lawj_ConnectionEstablished);
 			        m_WorkspaceInfo = (FullWorkspaceInfo)remoteServer.Execute(lawj);
                     m_ExitCode = ExitCodes.None;
@@ -73,9 +73,9 @@ namespace ProtectionStudio
                         m_ExitCode = ExitCodes.ServerError;
                         // On the last host there is nothing left to try, so the failure falls
                         // through to the error path below.
-                        if (i != host.Length - 1)
+                        if (i != hosts.Length - 1)
                         {
-                            InformationManager.AddResourceMessage("ServerIsBusyLabel", m_ServiceId, MessageCategory.Information, host[i]);
+                            InformationManager.AddResourceMessage("ServerIsBusyLabel", m_ServiceId, MessageCategory.Information, hosts[i]);
                             continue;
                         }
                     }
@@ -92,7 +92,7 @@ namespace ProtectionStudio
             }
             if (i == -1)
                 return string.Empty;
-		    return host[i];			
+		    return hosts[i];			
 	    }
 
 	    private void lawj_ConnectionEstablished(object sender, EventArgs args)

@@ -10,7 +10,7 @@ namespace ProtectionStudio
 	/// Connection callbacks that take the password in plain strings.
 	/// </summary>
 	internal delegate string OnBeginConnect( string server, string login, string password, bool cyclicConnect );
-	internal delegate bool OnBeginReceiveInfo( string hostes, string login, string password, AssignedWorkspace aw );
+	internal delegate bool OnBeginReceiveInfo( string host, string login, string password, AssignedWorkspace aw );
 	internal delegate UpdateResult OnBeginUpdate( string host, string login, string password, int workspaceId );
 	/// <summary>
 	/// Raised by a service; args are untyped, so sender and handler must agree on their order and

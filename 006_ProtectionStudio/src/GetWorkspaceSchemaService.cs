@@ -55,7 +55,7 @@ namespace ProtectionStudio
         /// The server-side name is ignored, so every schema file is saved as the workspace id plus
         /// ".xml", e.g. workspace 42 gives path + "\\42.xml".
         /// </summary>
-        private string ResolveDownloadedFilename(string filname)
+        private string ResolveDownloadedFilename(string filename)
         {
             return m_Path  + string.Format("\\{0}.xml", m_WorkspaceId);
         }

@@ -194,7 +194,7 @@ namespace ProtectionStudio
             get { return GetString("MessageBoxTitleDefault"); }
         }
 
-        public static string ConfimCloseFloatPageText
+        public static string ConfirmCloseFloatPageText
         {
             get { return GetString("CloseFloatPageText"); }
         }

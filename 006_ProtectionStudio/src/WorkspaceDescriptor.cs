@@ -146,8 +146,8 @@ namespace ProtectionStudio
 		}
 
 		/// <summary>
-		/// Account must be set before this call, because GetRole reads m_Account.Id. m_Roles and
-		/// m_Assignments are assigned first because GetRole runs last and uses both.
+		/// Account must be set before this call, because ParseRoles reads m_Account.Id. m_Roles and
+		/// m_Assignments are assigned first because ParseRoles runs last and uses both.
 		/// </summary>
 		public void ParseWorkspaceInfo(AssignedWorkspace aw, FullWorkspaceInfo wi)
 		{
@@ -174,7 +174,7 @@ namespace ProtectionStudio
 
 			m_Features = aw.Features;
 			
-			GetRole();	
+			ParseRoles();	
 		}
 
 		private void ParsePermissions(AssignedWorkspace aw, FullWorkspaceInfo wi)
@@ -201,8 +201,7 @@ namespace ProtectionStudio
 				}
 			}
 
-			StringComparer stringComparer = new StringComparer();
-			m_Actions.Sort(stringComparer);
+			m_Actions.Sort(new StringComparer());
 		}
 
 		public void ParseModelInfo(LicensingModelsCollection models)
@@ -219,7 +218,7 @@ namespace ProtectionStudio
 		/// Only roles assigned to the current account go into m_RolesId. m_RolesById lists every
 		/// role type, and a duplicate Id throws.
 		/// </summary>
-		private void GetRole()
+		private void ParseRoles()
 		{
 			m_RolesById.Clear();
 			m_RolesId.Clear();

@@ -8,7 +8,7 @@ namespace ProtectionStudio
 	{
 		//common
 		public WorkspaceItem Parent = null;
-		public List<WorkspaceItem> Childs = new List<WorkspaceItem>();
+		public List<WorkspaceItem> Children = new List<WorkspaceItem>();
 		public string Name = string.Empty;
 		public string SchemaName = string.Empty;
 		public string Container = string.Empty;

@@ -251,8 +251,7 @@ namespace ProtectionStudio.Controls
 		public virtual Point GetVGridEndPoint()
 		{
 			Rectangle Rect = GetBounds(ItemBoundsPortion.Icon);
-			Point l_Point = new Point(Rect.X + Rect.Width / 2, Rect.Y + Rect.Height / 2);
-			return l_Point;
+			return new Point(Rect.X + Rect.Width / 2, Rect.Y + Rect.Height / 2);
 		}
 
 		/// <summary>

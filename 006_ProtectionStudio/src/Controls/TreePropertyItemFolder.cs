@@ -15,7 +15,7 @@ namespace ProtectionStudio.Controls
 	{		
 		const int ExpandBoxSize = 8;
 		
-		private List<TreePropertyItemBase> m_Childs = new List<TreePropertyItemBase>();
+		private List<TreePropertyItemBase> m_Children = new List<TreePropertyItemBase>();
 		private bool m_Expanded = true;
 		private int m_ExpImageIndex = -1;
 		private int m_ColImageIndex = -1;
@@ -33,7 +33,7 @@ namespace ProtectionStudio.Controls
 		{
 			get 
 			{
-				return m_Childs;
+				return m_Children;
 			}
 		}
 
@@ -96,7 +96,7 @@ namespace ProtectionStudio.Controls
 			{ 
 				base.Flags = value;
 				// Only children present now receive the flags; children added later do not.
-				foreach (TreePropertyItemBase obj in m_Childs)
+				foreach (TreePropertyItemBase obj in m_Children)
 				{
 					obj.Flags = value;
 				}
@@ -148,9 +148,9 @@ namespace ProtectionStudio.Controls
 		/// <param name="item">Property element item</param>
 		public bool IsLast(TreePropertyItemBase item)
 		{
-			int index = m_Childs.IndexOf(item);
+			int index = m_Children.IndexOf(item);
 			// An item that is not a child returns false.
-			return index != -1 ? index == m_Childs.Count - 1 : false; 
+			return index != -1 ? index == m_Children.Count - 1 : false; 
 		}
 
 		/// <summary>

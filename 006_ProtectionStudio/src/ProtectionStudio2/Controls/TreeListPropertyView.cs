@@ -24,7 +24,7 @@ namespace ProtectionStudio2.Controls
 		/// Only when true do raw scroll messages hide the editor; elsewhere the begin and end
 		/// scroll notifications handle it.
 		/// </summary>
-		private bool m_CatchCsrollMessages			= false;
+		private bool m_CatchScrollMessages			= false;
 
 		/// <summary>
 		/// Root folders only; children are reached through PropertyChildItems.
@@ -36,7 +36,7 @@ namespace ProtectionStudio2.Controls
 		/// <summary>
 		/// Row whose inline editor is currently shown, or null when none is shown.
 		/// </summary>
-		TreePropertyItemBase m_ItemWhithProperty= null;
+		TreePropertyItemBase m_ItemWithProperty= null;
 		#endregion
 
 		#region constructor
@@ -47,7 +47,7 @@ namespace ProtectionStudio2.Controls
 			m_GridLinesPen.DashStyle = System.Drawing.Drawing2D.DashStyle.Dot;
 
 			// True only on Windows major version 5, minor version 0.
-			m_CatchCsrollMessages = Environment.OSVersion.Version.Major == 5 && Environment.OSVersion.Version.Minor == 0;			
+			m_CatchScrollMessages = Environment.OSVersion.Version.Major == 5 && Environment.OSVersion.Version.Minor == 0;			
 		}
 		#endregion
 
@@ -81,12 +81,12 @@ namespace ProtectionStudio2.Controls
 
 		private void BeginUpdateOverride()
 		{
-			// Turns redrawing off until EndUpdateOverrride turns it back on; the calls must be
+			// Turns redrawing off until EndUpdateOverride turns it back on; the calls must be
 			// paired or the list stops painting.
 			WinApi.SendMessage( Handle, WM_SETREDRAW, (IntPtr)0, IntPtr.Zero );
 		}
 
-		private void EndUpdateOverrride()
+		private void EndUpdateOverride()
 		{
 			WinApi.SendMessage( Handle, WM_SETREDRAW, (IntPtr)1, IntPtr.Zero );
 		}
@@ -94,9 +94,9 @@ namespace ProtectionStudio2.Controls
 		//add all items on shown list
 		private void MapAllItems()
 		{
-			foreach ( TreePropertyItemFolder parrent in m_TreeItems )
+			foreach ( TreePropertyItemFolder parent in m_TreeItems )
 			{
-				AddItemInList( parrent );	
+				AddItemInList( parent );	
 			}
 		}
 
@@ -129,7 +129,7 @@ namespace ProtectionStudio2.Controls
 			// empty list.
 			MapAllItems();
 			UpdateColumnsWidth();
-			EndUpdateOverrride();
+			EndUpdateOverride();
 		}
 
 		private void UpdateColumnsWidth()
@@ -145,7 +145,7 @@ namespace ProtectionStudio2.Controls
 		{
 			HidePropertiesIfNecessary();
 			Items.Clear();
-			m_ItemWhithProperty = null;
+			m_ItemWithProperty = null;
 
 			m_ArrayItems.Clear();
 			m_TreeItems.Clear();
@@ -156,9 +156,9 @@ namespace ProtectionStudio2.Controls
 			// Buffer rebuilt in full tree order, so Items can be replaced with one AddRange.
 			m_ArrayItems.Clear();
 
-			foreach ( TreePropertyItemFolder parrent in m_TreeItems )
+			foreach ( TreePropertyItemFolder parent in m_TreeItems )
 			{
-				ExpandAllRecursion( parrent );
+				ExpandAllRecursion( parent );
 			}
 			
 			BeginUpdateOverride();
@@ -166,7 +166,7 @@ namespace ProtectionStudio2.Controls
 			Items.Clear();
 			Items.AddRange( m_ArrayItems.ToArray() );
 			
-			EndUpdateOverrride();
+			EndUpdateOverride();
 		}
 
 		private void ExpandAllRecursion( TreePropertyItemBase item )
@@ -186,9 +186,9 @@ namespace ProtectionStudio2.Controls
 
 		public void CollapseAll()
 		{
-			foreach ( TreePropertyItemFolder parrent in m_TreeItems )
+			foreach ( TreePropertyItemFolder parent in m_TreeItems )
 			{
-				CollapseAllRecursion( parrent );
+				CollapseAllRecursion( parent );
 			}
 
 			BeginUpdateOverride();
@@ -205,7 +205,7 @@ namespace ProtectionStudio2.Controls
 				}
 			}
 
-			EndUpdateOverrride();
+			EndUpdateOverride();
 		}
 
 		//update all expand state for item
@@ -322,8 +322,8 @@ namespace ProtectionStudio2.Controls
 						continue;
 
 					// Index of the last child; -1 means an empty folder with no line to draw.
-					int cnt = folderItem.PropertyChildItems.Count - 1;
-					if ( cnt == -1 )
+					int lastIndex = folderItem.PropertyChildItems.Count - 1;
+					if ( lastIndex == -1 )
 						continue;
 
 					Point p1 = folderItem.GetStartVGridPoint();
@@ -331,7 +331,7 @@ namespace ProtectionStudio2.Controls
 					if ( p1.X >= Columns[0].Width-1 )
 						continue;
 					
-					TreePropertyItemBase child = folderItem.PropertyChildItems[cnt];
+					TreePropertyItemBase child = folderItem.PropertyChildItems[lastIndex];
 					Point p2 = child.GetVGridEndPoint();
 					// Keeps the line vertical, running down to the last child's row.
 					p2.X = p1.X;
@@ -429,8 +429,7 @@ namespace ProtectionStudio2.Controls
 			if ( folderItem.Expanded )
 			{
 				folderItem.Expanded = false;
-				int begin = folderItem.Index;
-				int idx = begin+1;
+				int idx = folderItem.Index+1;
 				// Removes following rows until one is at or above the folder's depth; RemoveAt
 				// shifts the rest, so idx stays put.
 				while ( idx < Items.Count )
@@ -447,7 +446,7 @@ namespace ProtectionStudio2.Controls
 				InsertChildItems( folderItem );		
 			}		
 			RedrawItems( folderItem.Index, folderItem.Index, true );
-			EndUpdateOverrride();
+			EndUpdateOverride();
 		}
 
 		//recursion insert items in list
@@ -484,7 +483,7 @@ namespace ProtectionStudio2.Controls
 				return;
 
 			item.ShowControl();
-			m_ItemWhithProperty = item;
+			m_ItemWithProperty = item;
 		}
 
 		/// <summary>
@@ -492,7 +491,7 @@ namespace ProtectionStudio2.Controls
 		/// </summary>
 		public bool HidePropertiesIfNecessary()
 		{
-			if ( m_ItemWhithProperty == null )
+			if ( m_ItemWithProperty == null )
 				return false;
 			
 			HideProperty();
@@ -501,8 +500,8 @@ namespace ProtectionStudio2.Controls
 
 		private void HideProperty()
 		{
-			m_ItemWhithProperty.HideControl();
-			m_ItemWhithProperty = null;
+			m_ItemWithProperty.HideControl();
+			m_ItemWithProperty = null;
 		}
 		#endregion		
 		#endregion
@@ -569,7 +568,7 @@ namespace ProtectionStudio2.Controls
 		{
 			base.OnLostFocus (e);
 			// Focus moving into the editor itself must not hide it.
-			if ( m_ItemWhithProperty != null && m_ItemWhithProperty.Control != null && ! m_ItemWhithProperty.Control.Focused )
+			if ( m_ItemWithProperty != null && m_ItemWithProperty.Control != null && ! m_ItemWithProperty.Control.Focused )
 				HidePropertiesIfNecessary();
 		}
 
@@ -644,7 +643,7 @@ namespace ProtectionStudio2.Controls
 				case WinApi.WindowMessages.WM_HSCROLL:
 				case WinApi.WindowMessages.WM_VSCROLL:
 				case WinApi.WindowMessages.WM_MOUSEWHEEL:
-					if ( m_CatchCsrollMessages )
+					if ( m_CatchScrollMessages )
 				{
 					HidePropertiesIfNecessary();
 				}
