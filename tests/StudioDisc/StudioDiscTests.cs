@@ -104,9 +104,9 @@ namespace ProtectionStudio.Tests.StudioDisc
 		[Fact]
 		public void ValidatesDiscLabel()
 		{
-			Assert.True(DiscLavelValidator.CheckDiscLabel("GAME_DISC_01"));
-			Assert.False(DiscLavelValidator.CheckDiscLabel("Game disc-1"));
-			Assert.Equal("ab_cdefghijklmn", DiscLavelValidator.ValidateDiscLabel("a-b_cdefghijklmnop"));
+			Assert.True(DiscLabelValidator.CheckDiscLabel("GAME_DISC_01"));
+			Assert.False(DiscLabelValidator.CheckDiscLabel("Game disc-1"));
+			Assert.Equal("ab_cdefghijklmn", DiscLabelValidator.ValidateDiscLabel("a-b_cdefghijklmnop"));
 		}
 
 		/// <summary>

@@ -22,21 +22,21 @@ namespace ProtectionStudio.Services
         /// </summary>
         public INode InsertNode(INode parentNode, ControlType controlType)
         {
-            TreePropertyItemFolder node = parentNode as TreePropertyItemFolder;
+            TreePropertyItemFolder parentFolder = parentNode as TreePropertyItemFolder;
 
             if (controlType == ControlType.Edit || controlType == ControlType.SaveDialog)
             {                
-                TreePropertyItemEdit _nodeT = new TreePropertyItemEdit(controlType == ControlType.SaveDialog);
-                _nodeT.ImageIndex = 2;
-                m_list.AddItem(node, _nodeT);
-                return _nodeT;
+                TreePropertyItemEdit item = new TreePropertyItemEdit(controlType == ControlType.SaveDialog);
+                item.ImageIndex = 2;
+                m_list.AddItem(parentFolder, item);
+                return item;
             }
             else if (controlType == ControlType.Combo)
             {                
-                TreePropertyItemCombo _nodeT = new TreePropertyItemCombo(System.Windows.Forms.ComboBoxStyle.DropDownList);
-                _nodeT.ImageIndex = 2;
-                m_list.AddItem(node, _nodeT);
-                return _nodeT;
+                TreePropertyItemCombo item = new TreePropertyItemCombo(System.Windows.Forms.ComboBoxStyle.DropDownList);
+                item.ImageIndex = 2;
+                m_list.AddItem(parentFolder, item);
+                return item;
             }
             else if (controlType == ControlType.DateTimePicker || controlType == ControlType.DateTimePicker_Extended)
             {
@@ -50,20 +50,20 @@ namespace ProtectionStudio.Services
                     formatString = "dd-MM-yyyy HH:mm:ss";
                 }
 
-                TreePropertyItemDateTime _nodeT = new TreePropertyItemDateTime(format, formatString);
-                _nodeT.ImageIndex = 2;
-                m_list.AddItem(node, _nodeT);
-                return _nodeT;
+                TreePropertyItemDateTime item = new TreePropertyItemDateTime(format, formatString);
+                item.ImageIndex = 2;
+                m_list.AddItem(parentFolder, item);
+                return item;
             }
             else if (controlType == ControlType.Folder)
             {
-                TreePropertyItemFolder _nodeT = new TreePropertyItemFolder();
+                TreePropertyItemFolder item = new TreePropertyItemFolder();
                 // Folders switch icon between collapsed (0) and expanded (1); leaf rows use icon
                 // 2.
-                _nodeT.CollapseImageIndex = 0;
-                _nodeT.ExpandImageIndex = 1;
-                m_list.AddItem(node, _nodeT);
-                return _nodeT;
+                item.CollapseImageIndex = 0;
+                item.ExpandImageIndex = 1;
+                m_list.AddItem(parentFolder, item);
+                return item;
             }
             else if (controlType == ControlType.Line)
             {

@@ -480,7 +480,7 @@ namespace ProtectionStudio.Services.DiscPreparationServices
         /// field already in disc byte order and are converted back on read.
         /// </summary>
         [StructLayout(LayoutKind.Sequential, Pack = 1)]
-            protected class Endianess : Format
+            protected class Endianness : Format
         {
             /// <summary>
             /// Swaps the two bytes, for example 0x1234 becomes 0x3412.
@@ -563,7 +563,7 @@ namespace ProtectionStudio.Services.DiscPreparationServices
         /// Two-byte field stored little-endian on disc, whatever the host byte order.
         /// </summary>
         [StructLayout(LayoutKind.Sequential, Pack = 1)]
-            protected class LeUInt16 : Endianess
+            protected class LeUInt16 : Endianness
         {
             protected ushort m_value;
 
@@ -586,7 +586,7 @@ namespace ProtectionStudio.Services.DiscPreparationServices
         }
 
         [StructLayout(LayoutKind.Sequential, Pack = 1)]
-            protected class LeUInt32 : Endianess
+            protected class LeUInt32 : Endianness
         {
             protected uint m_value;
 
@@ -609,7 +609,7 @@ namespace ProtectionStudio.Services.DiscPreparationServices
         }
 
         [StructLayout(LayoutKind.Sequential, Pack = 1)]
-            protected class BeUInt16 : Endianess
+            protected class BeUInt16 : Endianness
         {
             protected ushort m_value;
 
@@ -635,7 +635,7 @@ namespace ProtectionStudio.Services.DiscPreparationServices
         /// Four-byte field stored big-endian on disc, as the M path table locations require.
         /// </summary>
         [StructLayout(LayoutKind.Sequential, Pack = 1)]
-            protected class BeUInt32 : Endianess
+            protected class BeUInt32 : Endianness
         {
             protected uint m_value;
 
@@ -986,13 +986,13 @@ namespace ProtectionStudio.Services.DiscPreparationServices
 
                 protected BeLeUInt32 m_pathTableSize;
 
-                protected LeUInt32 m_locationOfOccurenceOfTypeLPathTable;
+                protected LeUInt32 m_locationOfOccurrenceOfTypeLPathTable;
 
-                protected LeUInt32 m_locationOfOptionalOccurenceOfTypeLPathTable;
+                protected LeUInt32 m_locationOfOptionalOccurrenceOfTypeLPathTable;
 
-                protected BeUInt32 m_locationOfOccurenceOfTypeMPathTable;
+                protected BeUInt32 m_locationOfOccurrenceOfTypeMPathTable;
 
-                protected BeUInt32 m_locationOfOptionalOccurenceOfTypeMPathTable;
+                protected BeUInt32 m_locationOfOptionalOccurrenceOfTypeMPathTable;
 
                 [MarshalAs(UnmanagedType.ByValArray, SizeConst = 34)]
                 protected byte[] m_directoryRecordForRootDirectory;
@@ -1052,10 +1052,10 @@ namespace ProtectionStudio.Services.DiscPreparationServices
                     m_volumeSequenceNumber = new BeLeUInt16();
                     m_logicalBlockSize = new BeLeUInt16();
                     m_pathTableSize = new BeLeUInt32();
-                    m_locationOfOccurenceOfTypeLPathTable = new LeUInt32();
-                    m_locationOfOptionalOccurenceOfTypeLPathTable = new LeUInt32();
-                    m_locationOfOccurenceOfTypeMPathTable = new BeUInt32();
-                    m_locationOfOptionalOccurenceOfTypeMPathTable = new BeUInt32();
+                    m_locationOfOccurrenceOfTypeLPathTable = new LeUInt32();
+                    m_locationOfOptionalOccurrenceOfTypeLPathTable = new LeUInt32();
+                    m_locationOfOccurrenceOfTypeMPathTable = new BeUInt32();
+                    m_locationOfOptionalOccurrenceOfTypeMPathTable = new BeUInt32();
                     m_directoryRecordForRootDirectory = new byte[34];
                     VolumeSetIdentifier = new string(' ', 128);
                     PublisherIdentifier = new string(' ', 128);
@@ -1187,51 +1187,51 @@ namespace ProtectionStudio.Services.DiscPreparationServices
                     }
                 }
 
-                public uint LocationOfOccurenceOfTypeLPathTable
+                public uint LocationOfOccurrenceOfTypeLPathTable
                 {
                     get
                     {
-                        return m_locationOfOccurenceOfTypeLPathTable.Value;
+                        return m_locationOfOccurrenceOfTypeLPathTable.Value;
                     }
                     set
                     {
-                        m_locationOfOccurenceOfTypeLPathTable.Value = value;
+                        m_locationOfOccurrenceOfTypeLPathTable.Value = value;
                     }
                 }
 
-                public uint LocationOfOptionalOccurenceOfTypeLPathTable
+                public uint LocationOfOptionalOccurrenceOfTypeLPathTable
                 {
                     get
                     {
-                        return m_locationOfOptionalOccurenceOfTypeLPathTable.Value;
+                        return m_locationOfOptionalOccurrenceOfTypeLPathTable.Value;
                     }
                     set
                     {
-                        m_locationOfOptionalOccurenceOfTypeLPathTable.Value = value;
+                        m_locationOfOptionalOccurrenceOfTypeLPathTable.Value = value;
                     }
                 }
 
-                public uint LocationOfOccurenceOfTypeMPathTable
+                public uint LocationOfOccurrenceOfTypeMPathTable
                 {
                     get
                     {
-                        return m_locationOfOccurenceOfTypeMPathTable.Value;
+                        return m_locationOfOccurrenceOfTypeMPathTable.Value;
                     }
                     set
                     {
-                        m_locationOfOccurenceOfTypeMPathTable.Value = value;
+                        m_locationOfOccurrenceOfTypeMPathTable.Value = value;
                     }
                 }
 
-                public uint LocationOfOptionalOccurenceOfTypeMPathTable
+                public uint LocationOfOptionalOccurrenceOfTypeMPathTable
                 {
                     get
                     {
-                        return m_locationOfOptionalOccurenceOfTypeMPathTable.Value;
+                        return m_locationOfOptionalOccurrenceOfTypeMPathTable.Value;
                     }
                     set
                     {
-                        m_locationOfOptionalOccurenceOfTypeMPathTable.Value = value;
+                        m_locationOfOptionalOccurrenceOfTypeMPathTable.Value = value;
                     }
                 }
 
@@ -1556,13 +1556,13 @@ namespace ProtectionStudio.Services.DiscPreparationServices
 
                 protected BeLeUInt32 m_pathTableSize;
 
-                protected LeUInt32 m_locationOfOccurenceOfTypeLPathTable;
+                protected LeUInt32 m_locationOfOccurrenceOfTypeLPathTable;
 
-                protected LeUInt32 m_locationOfOptionalOccurenceOfTypeLPathTable;
+                protected LeUInt32 m_locationOfOptionalOccurrenceOfTypeLPathTable;
 
-                protected BeUInt32 m_locationOfOccurenceOfTypeMPathTable;
+                protected BeUInt32 m_locationOfOccurrenceOfTypeMPathTable;
 
-                protected BeUInt32 m_locationOfOptionalOccurenceOfTypeMPathTable;
+                protected BeUInt32 m_locationOfOptionalOccurrenceOfTypeMPathTable;
 
                 [MarshalAs(UnmanagedType.ByValArray, SizeConst = 34)]
                 protected byte[] m_directoryRecordForRootDirectory;
@@ -1617,10 +1617,10 @@ namespace ProtectionStudio.Services.DiscPreparationServices
                     m_volumeSequenceNumber = new BeLeUInt16();
                     m_logicalBlockSize = new BeLeUInt16();
                     m_pathTableSize = new BeLeUInt32();
-                    m_locationOfOccurenceOfTypeLPathTable = new LeUInt32();
-                    m_locationOfOptionalOccurenceOfTypeLPathTable = new LeUInt32();
-                    m_locationOfOccurenceOfTypeMPathTable = new BeUInt32();
-                    m_locationOfOptionalOccurenceOfTypeMPathTable = new BeUInt32();
+                    m_locationOfOccurrenceOfTypeLPathTable = new LeUInt32();
+                    m_locationOfOptionalOccurrenceOfTypeLPathTable = new LeUInt32();
+                    m_locationOfOccurrenceOfTypeMPathTable = new BeUInt32();
+                    m_locationOfOptionalOccurrenceOfTypeMPathTable = new BeUInt32();
                     m_directoryRecordForRootDirectory = new byte[34];
                     VolumeSetIdentifier = new string(' ', 128);
                     PublisherIdentifier = new string(' ', 128);
@@ -1772,51 +1772,51 @@ namespace ProtectionStudio.Services.DiscPreparationServices
                     }
                 }
 
-                public uint LocationOfOccurenceOfTypeLPathTable
+                public uint LocationOfOccurrenceOfTypeLPathTable
                 {
                     get
                     {
-                        return m_locationOfOccurenceOfTypeLPathTable.Value;
+                        return m_locationOfOccurrenceOfTypeLPathTable.Value;
                     }
                     set
                     {
-                        m_locationOfOccurenceOfTypeLPathTable.Value = value;
+                        m_locationOfOccurrenceOfTypeLPathTable.Value = value;
                     }
                 }
 
-                public uint LocationOfOptionalOccurenceOfTypeLPathTable
+                public uint LocationOfOptionalOccurrenceOfTypeLPathTable
                 {
                     get
                     {
-                        return m_locationOfOptionalOccurenceOfTypeLPathTable.Value;
+                        return m_locationOfOptionalOccurrenceOfTypeLPathTable.Value;
                     }
                     set
                     {
-                        m_locationOfOptionalOccurenceOfTypeLPathTable.Value = value;
+                        m_locationOfOptionalOccurrenceOfTypeLPathTable.Value = value;
                     }
                 }
 
-                public uint LocationOfOccurenceOfTypeMPathTable
+                public uint LocationOfOccurrenceOfTypeMPathTable
                 {
                     get
                     {
-                        return m_locationOfOccurenceOfTypeMPathTable.Value;
+                        return m_locationOfOccurrenceOfTypeMPathTable.Value;
                     }
                     set
                     {
-                        m_locationOfOccurenceOfTypeMPathTable.Value = value;
+                        m_locationOfOccurrenceOfTypeMPathTable.Value = value;
                     }
                 }
 
-                public uint LocationOfOptionalOccurenceOfTypeMPathTable
+                public uint LocationOfOptionalOccurrenceOfTypeMPathTable
                 {
                     get
                     {
-                        return m_locationOfOptionalOccurenceOfTypeMPathTable.Value;
+                        return m_locationOfOptionalOccurrenceOfTypeMPathTable.Value;
                     }
                     set
                     {
-                        m_locationOfOptionalOccurenceOfTypeMPathTable.Value = value;
+                        m_locationOfOptionalOccurrenceOfTypeMPathTable.Value = value;
                     }
                 }
 

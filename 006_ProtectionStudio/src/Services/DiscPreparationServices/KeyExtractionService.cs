@@ -12,19 +12,19 @@ namespace ProtectionStudio.Services.DiscPreparationServices
 {
 	internal class KeyExtractionService : ServiceBase, IDisposable
 	{
-		private DriveDescriptor m_ActiveDriver;
+		private DriveDescriptor m_ActiveDrive;
 
 		public KeyExtractionService(DriveInformation inf, string id)
 			: base(id)
 		{
-			m_ActiveDriver = new DriveDescriptor(inf);
+			m_ActiveDrive = new DriveDescriptor(inf);
 		}
 
 
 
 		public void Dispose()
 		{
-			if (m_ActiveDriver != null) m_ActiveDriver.Dispose();
+			if (m_ActiveDrive != null) m_ActiveDrive.Dispose();
 			System.GC.SuppressFinalize(this);
 		}
 
@@ -59,29 +59,29 @@ namespace ProtectionStudio.Services.DiscPreparationServices
 			return (bool)Execute(new DiscKeyValidationJob(ServiceBase.m_WorkspaceId));
 		}
 
-		private object Execute(GenericBuilderServiceClient keyext)
+		private object Execute(GenericBuilderServiceClient job)
 		{
-			object xml = string.Empty;
+			object result = string.Empty;
 			RemoteServer remserver = GetRemoteServer();
 
 			try
 			{
-				keyext.BuilderMessage += new GenericBuilderServiceClient.OnBuilderMessage(BuilderMessageFunc);
-				keyext.BuilderOneWayMessage += new GenericBuilderServiceClient.OnBuilderOneWayMessage(BuilderOneWayMessageFunc);
+				job.BuilderMessage += new GenericBuilderServiceClient.OnBuilderMessage(BuilderMessageFunc);
+				job.BuilderOneWayMessage += new GenericBuilderServiceClient.OnBuilderOneWayMessage(BuilderOneWayMessageFunc);
 
-				keyext.ConnectionEstablished += new EventHandler(ConnectionEstablishedFunc);
-				keyext.ResolveUploadedFilename += new RemotedServiceClient.OnResolveFilename(ResolveUploadedFilenameFunc);
-				keyext.UploadEnd += new RemotedServiceClient.OnFileOperationEnd(UploadEndFunc);
-				keyext.UploadStart += new RemotedServiceClient.OnFileOperationStart(UploadStartFunc);
+				job.ConnectionEstablished += new EventHandler(ConnectionEstablishedFunc);
+				job.ResolveUploadedFilename += new RemotedServiceClient.OnResolveFilename(ResolveUploadedFilenameFunc);
+				job.UploadEnd += new RemotedServiceClient.OnFileOperationEnd(UploadEndFunc);
+				job.UploadStart += new RemotedServiceClient.OnFileOperationStart(UploadStartFunc);
 
-				xml = remserver.Execute(keyext);
+				result = remserver.Execute(job);
 			}
 			catch (ThreadAbortException)
 			{
 				remserver.Abort();
 			}
 
-			return xml;
+			return result;
 		}
 
 		private BuilderRequestMessage BuilderMessageFunc(BuilderRequestMessage msg)
@@ -167,10 +167,10 @@ namespace ProtectionStudio.Services.DiscPreparationServices
 		private XmlDocument ProcessIoRequest(XmlDocument doc)
 		{
 			XmlDocument retdoc = null;
-			XmlNode requset = doc.FirstChild.SelectSingleNode("DiscIo/request");
-			XmlNode type = requset.SelectSingleNode("Type");
-			XmlNode cdb = requset.SelectSingleNode("Cdb");
-			XmlNode size = requset.SelectSingleNode("Size");
+			XmlNode request = doc.FirstChild.SelectSingleNode("DiscIo/request");
+			XmlNode type = request.SelectSingleNode("Type");
+			XmlNode cdb = request.SelectSingleNode("Cdb");
+			XmlNode size = request.SelectSingleNode("Size");
 			byte[] arr;
 
 			if (type.InnerXml == "In")
@@ -186,7 +186,7 @@ namespace ProtectionStudio.Services.DiscPreparationServices
 			}
 			else if (type.InnerXml == "Sequence")
 			{
-				XmlNode readCount = requset.SelectSingleNode("ReadCount");
+				XmlNode readCount = request.SelectSingleNode("ReadCount");
 				int rc = Convert.ToInt32(readCount.InnerXml);
 				retdoc = ProcessSectorSequence(ref doc, rc);
 			}
@@ -203,8 +203,8 @@ namespace ProtectionStudio.Services.DiscPreparationServices
 			XmlNode lstsectors = doc.FirstChild.SelectSingleNode("DiscIo/request/Sectors");
 			foreach (XmlNode sector in lstsectors.ChildNodes)
 			{
-				uint len = Convert.ToUInt32(sector.InnerXml);
-				m_ActiveDriver.ReadSector(len, readcount);
+				uint lba = Convert.ToUInt32(sector.InnerXml);
+				m_ActiveDrive.ReadSector(lba, readcount);
 				ulong ticks = WinApi.PerformanceCounter; ;
 				XmlNode sec = retdoc.CreateElement("sector");
 				sec.InnerXml = ticks.ToString();
@@ -226,7 +226,7 @@ namespace ProtectionStudio.Services.DiscPreparationServices
 			string encoded;
 			if (IsIn)
 			{
-				ret = m_ActiveDriver.ExecuteSCSICommandUnsafe(arr, size, IsIn, out err, out lastsense);
+				ret = m_ActiveDrive.ExecuteSCSICommandUnsafe(arr, size, IsIn, out err, out lastsense);
 				encoded = Convert.ToBase64String(ret);
 
 				XmlNode node = retdoc.FirstChild.SelectSingleNode("DiscIo/response/Data");
@@ -234,7 +234,7 @@ namespace ProtectionStudio.Services.DiscPreparationServices
 			}
 			else
 			{
-				m_ActiveDriver.ExecuteSCSICommandUnsafe(arr, size, IsIn, out err, out lastsense);
+				m_ActiveDrive.ExecuteSCSICommandUnsafe(arr, size, IsIn, out err, out lastsense);
 			}
 
 			XmlNode error = retdoc.FirstChild.SelectSingleNode("DiscIo/response/Status");

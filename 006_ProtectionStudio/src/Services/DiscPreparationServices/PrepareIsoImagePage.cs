@@ -184,7 +184,7 @@ namespace ProtectionStudio.Services.DiscPreparationServices
 				lstErrors.Add(new ErrorInformation("WrongFieldFormat", Severity.Error, m_GUID, new string[] { labSize.Text }));
 			if (eKey.Text == string.Empty)
 				lstErrors.Add(new ErrorInformation("KeylessError", Severity.Error, m_GUID));
-			if (!DiscLavelValidator.CheckDiscLabel(eLabel.Text))
+			if (!DiscLabelValidator.CheckDiscLabel(eLabel.Text))
 				lstErrors.Add(new ErrorInformation("WrongFieldFormat", Severity.Error, m_GUID, new string[] { labLabel.Text }));
 			return lstErrors.ToArray();
 		}
@@ -243,7 +243,7 @@ namespace ProtectionStudio.Services.DiscPreparationServices
 
 		private void eLabel_Leave(object sender, EventArgs e)
 		{
-			eLabel.Text = DiscLavelValidator.ValidateDiscLabel(eLabel.Text);
+			eLabel.Text = DiscLabelValidator.ValidateDiscLabel(eLabel.Text);
 		}
 
 		private void btnPrepare_Click(object sender, EventArgs e)

@@ -66,10 +66,10 @@ namespace ProtectionStudio.Services.FilesProtectionServices {
     private PageType m_GUID = PageType.HardwareBindingOptions;
     private PageType m_ParentGUID = PageType.Settings;
 
-    private bool m_SeviceVisible = false;
+    private bool m_ServiceVisible = false;
 
     private ElementFolder m_APOFolder = null;
-    private CElementFolderVisualizer m_class = null;
+    private CElementFolderVisualizer m_Visualizer = null;
     private ProtectionSchemaInterfaces.Project _proj = null;
     private EnumField m_RegKey = null;
     private ComplexField m_TrialPeriod = null;
@@ -458,11 +458,11 @@ namespace ProtectionStudio.Services.FilesProtectionServices {
     }
 
     public bool ServiceVisible {
-      get { return m_SeviceVisible; }
+      get { return m_ServiceVisible; }
       private set {
         // The event fires only on a real change, not on every assignment.
-        if (m_SeviceVisible != value) {
-          m_SeviceVisible = value;
+        if (m_ServiceVisible != value) {
+          m_ServiceVisible = value;
           if (ServiceVisibleChanged != null)
             ServiceVisibleChanged(this);
         }
@@ -475,7 +475,7 @@ namespace ProtectionStudio.Services.FilesProtectionServices {
 
     public void Initialize(IWorkspaceDescriptor info, bool commandLineSupport) {
       this.m_Features = info.Features;
-      this.m_class = new CElementFolderVisualizer(this.tpvAdvanced);
+      this.m_Visualizer = new CElementFolderVisualizer(this.tpvAdvanced);
       // Any of these four roles makes the page active. Otherwise LoadProject and CloseProject do
       // nothing.
       m_VisibleByRole = (info.RolesId.Contains((int)RoleId.Developer) ||
@@ -678,12 +678,12 @@ namespace ProtectionStudio.Services.FilesProtectionServices {
       strField = cfSaas.GetStringField("DeactivationServiceName");
       strField.AttachControl(eDeactivationServiceName, this.components);
       eDeactivationServiceName.Tag = strField;
-      BooleanField dbf = proj.GetBooleanField("Settings/Binding/Hardware/DeactivationEnabled");
-      eDeactivationServiceName.Enabled = dbf.Value;
-      BooleanField de = cfSaas.GetBooleanField("EnabledActivationFields");
+      BooleanField deactivationEnabled = proj.GetBooleanField("Settings/Binding/Hardware/DeactivationEnabled");
+      eDeactivationServiceName.Enabled = deactivationEnabled.Value;
+      BooleanField activationFieldsEnabled = cfSaas.GetBooleanField("EnabledActivationFields");
       // The proxy group follows the schema default, and it is set only when a default exists.
-      if (de.HasDefault) {
-        gbActivationServiceProxy.Enabled = de.DefaultValue;
+      if (activationFieldsEnabled.HasDefault) {
+        gbActivationServiceProxy.Enabled = activationFieldsEnabled.DefaultValue;
       }
       // ASProtect schemas never show the activation service group.
       if (Controller.WorkspaceDescriptor.SchemaName.Contains("ASProtect"))
@@ -702,7 +702,7 @@ namespace ProtectionStudio.Services.FilesProtectionServices {
       // EndItemsChange.
       this.tpvAdvanced.ClearAll();
       this.m_APOFolder = proj.GetFolder("HardwareBindingOptions");
-      this.m_APOFolder.VisualizeFolder(this.m_class, this.components);
+      this.m_APOFolder.VisualizeFolder(this.m_Visualizer, this.components);
       this.tpvAdvanced.EndItemsChange();
     }
 

@@ -100,7 +100,7 @@ namespace ProtectionStudio.Services.SerialNumberManagementServices
 		/// Maps each change flag to its checkbox and the data controls that checkbox governs.
 		/// Filled in AttachControls, where Add throws if Model is assigned a second time.
 		/// </summary>
-		private System.Collections.Generic.Dictionary<LicensingModel.ChangeFlags, ControlsInformation> m_ChagedFields = new System.Collections.Generic.Dictionary<LicensingModel.ChangeFlags, ControlsInformation>();
+		private System.Collections.Generic.Dictionary<LicensingModel.ChangeFlags, ControlsInformation> m_ChangedFields = new System.Collections.Generic.Dictionary<LicensingModel.ChangeFlags, ControlsInformation>();
 
 		/// <summary>
 		/// Re-entry guards for the paired checkbox and picker handlers.
@@ -229,60 +229,60 @@ namespace ProtectionStudio.Services.SerialNumberManagementServices
 
 			// service info
 			// 0
-			m_ChagedFields.Add( LicensingModel.ChangeFlags.BindingLevel, new ControlsInformation( 
+			m_ChangedFields.Add( LicensingModel.ChangeFlags.BindingLevel, new ControlsInformation( 
 				ckbBindingLevel, new System.Windows.Forms.Control[] { cbBindingLevel } ) );
 			// 1
-			m_ChagedFields.Add( LicensingModel.ChangeFlags.ExecutionTime, new ControlsInformation( 
+			m_ChangedFields.Add( LicensingModel.ChangeFlags.ExecutionTime, new ControlsInformation( 
 				ckbExecutionTime, new System.Windows.Forms.Control[] { editConOperations } ) );
 			// 2
-			m_ChagedFields.Add( LicensingModel.ChangeFlags.FeatureMask, new ControlsInformation( 
+			m_ChangedFields.Add( LicensingModel.ChangeFlags.FeatureMask, new ControlsInformation( 
 				ckbFeatures, new System.Windows.Forms.Control[] { clbFeatures } ) );
 			// 3
-			m_ChagedFields.Add( LicensingModel.ChangeFlags.GeoRestrictions, new ControlsInformation( 
+			m_ChangedFields.Add( LicensingModel.ChangeFlags.GeoRestrictions, new ControlsInformation( 
 				ckbRegSettings, new System.Windows.Forms.Control[] { lvAvailable, lvSelected } ) );
 			// 4
-			m_ChagedFields.Add( LicensingModel.ChangeFlags.IsTest, new ControlsInformation( 
+			m_ChangedFields.Add( LicensingModel.ChangeFlags.IsTest, new ControlsInformation( 
 				ckbKeyType, new System.Windows.Forms.Control[] { cbKeyType } ) );
 			
 			// license info
 			// 5
-			m_ChagedFields.Add( LicensingModel.ChangeFlags.LicenseBirthDate, new ControlsInformation( 
+			m_ChangedFields.Add( LicensingModel.ChangeFlags.LicenseBirthDate, new ControlsInformation( 
 				ckbLBirthdate, new System.Windows.Forms.Control[] { dtpLBirthdate, chkActStartDate } ) );
 			// 6
-			m_ChagedFields.Add( LicensingModel.ChangeFlags.LicenseDeadline, new ControlsInformation( 
+			m_ChangedFields.Add( LicensingModel.ChangeFlags.LicenseDeadline, new ControlsInformation( 
 				ckbLDeadline, new System.Windows.Forms.Control[] { dtpLDeadline, chkActEndDate } ) );
 			// 7
-			m_ChagedFields.Add( LicensingModel.ChangeFlags.LicenseLifetimeMinutes, new ControlsInformation( 
+			m_ChangedFields.Add( LicensingModel.ChangeFlags.LicenseLifetimeMinutes, new ControlsInformation( 
 				ckbLLifeTimeChangeField, new System.Windows.Forms.Control[] { ckbLicenseLifetime } ) );
 			// 8
-			m_ChagedFields.Add( LicensingModel.ChangeFlags.MachineCount, new ControlsInformation( 
+			m_ChangedFields.Add( LicensingModel.ChangeFlags.MachineCount, new ControlsInformation( 
 				ckbMaxMachines, new System.Windows.Forms.Control[] { editMaxMachines } ) );
 			// 9
-			m_ChagedFields.Add( LicensingModel.ChangeFlags.MaxActivations, new ControlsInformation( 
+			m_ChangedFields.Add( LicensingModel.ChangeFlags.MaxActivations, new ControlsInformation( 
 				ckbMaxActivation, new System.Windows.Forms.Control[] { editMaxActivation } ) );
 			// 10
-			m_ChagedFields.Add( LicensingModel.ChangeFlags.RunCount, new ControlsInformation( 
+			m_ChangedFields.Add( LicensingModel.ChangeFlags.RunCount, new ControlsInformation( 
 				ckbMaxRuns, new System.Windows.Forms.Control[] { editMaxRuns } ) );
 			// 11
-			m_ChagedFields.Add( LicensingModel.ChangeFlags.SnLifetimeMinutes, new ControlsInformation( 
+			m_ChangedFields.Add( LicensingModel.ChangeFlags.SnLifetimeMinutes, new ControlsInformation( 
 				ckbSNLifetimeChangeField, new System.Windows.Forms.Control[] { ckbSNLifetime } ) );
 			// 12
-			m_ChagedFields.Add( LicensingModel.ChangeFlags.TimeBetweenReactivationsMinutes, new ControlsInformation( 
+			m_ChangedFields.Add( LicensingModel.ChangeFlags.TimeBetweenReactivationsMinutes, new ControlsInformation( 
 				ckbTimeBetweenReactChangeField, new System.Windows.Forms.Control[] { dhcTimeBetReactivation } ) );
 			
 			// other
 			// 13
-			m_ChagedFields.Add( LicensingModel.ChangeFlags.UserDefinedValue, new ControlsInformation( 
+			m_ChangedFields.Add( LicensingModel.ChangeFlags.UserDefinedValue, new ControlsInformation( 
 				ckbUserDefinedField, new System.Windows.Forms.Control[] { editUserDefinedField } ) );
 
 			// Sets each "may change" checkbox from the model's ChangeMask bits.
-			foreach( System.Collections.Generic.KeyValuePair<LicensingModel.ChangeFlags, ControlsInformation> pair in m_ChagedFields )
+			foreach( System.Collections.Generic.KeyValuePair<LicensingModel.ChangeFlags, ControlsInformation> pair in m_ChangedFields )
 			{
 				pair.Value.CheckBox.Checked = 
 					( (m_Model.ChangeMask & pair.Key) != 0 );
 			}
 
-			foreach( System.Collections.Generic.KeyValuePair<LicensingModel.ChangeFlags, ControlsInformation> pair in m_ChagedFields )
+			foreach( System.Collections.Generic.KeyValuePair<LicensingModel.ChangeFlags, ControlsInformation> pair in m_ChangedFields )
 			{
 				// A hidden field hides only its checkbox. A disabled field also disables the data
 				// controls listed for it.
@@ -333,7 +333,7 @@ namespace ProtectionStudio.Services.SerialNumberManagementServices
 					// lvAvailable hold a GeoRestrictionItem. DetachControls tells removed and new
 					// entries apart by this Tag type, and a Tag moves with its item between the
 					// lists.
-					itm.Tag = (GeoRestriction)(selected[geoRestriction.Id]);
+					itm.Tag = selected[geoRestriction.Id];
 				}
 				else
 				{
@@ -386,7 +386,7 @@ namespace ProtectionStudio.Services.SerialNumberManagementServices
 			}
 
 			LicensingModel.ChangeFlags newMask = 0;
-			foreach( System.Collections.Generic.KeyValuePair<LicensingModel.ChangeFlags, ControlsInformation> pair in m_ChagedFields )
+			foreach( System.Collections.Generic.KeyValuePair<LicensingModel.ChangeFlags, ControlsInformation> pair in m_ChangedFields )
 			{
 				if( pair.Value.CheckBox.Checked )
 					newMask = ( newMask | pair.Key );

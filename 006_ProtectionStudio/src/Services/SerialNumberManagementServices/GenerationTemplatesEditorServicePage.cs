@@ -64,11 +64,11 @@ namespace ProtectionStudio.Services.SerialNumberManagementServices
 
         public PageType GUID
         {
-            get { return (PageType)m_GUID; }
+            get { return m_GUID; }
         }
         public PageType ParentGUID
         {
-            get { return (PageType)m_ParentGUID; }
+            get { return m_ParentGUID; }
         }
         public int ImageIndex
         {
@@ -260,9 +260,9 @@ namespace ProtectionStudio.Services.SerialNumberManagementServices
             LicensingModel copyFrom = null;
             if (lvModelsList.SelectedItems.Count != 0)
             {
-                String cCaption = ResManager.AskNewFromTemplateText;
-                String cText = ResManager.AskNewFromTemplateTitle;
-                DialogResult result = MessageBox.Show(cCaption, cText, 
+                String messageText = ResManager.AskNewFromTemplateText;
+                String messageTitle = ResManager.AskNewFromTemplateTitle;
+                DialogResult result = MessageBox.Show(messageText, messageTitle, 
                                                       MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                 if (result == DialogResult.Yes)
                 {
@@ -340,18 +340,18 @@ namespace ProtectionStudio.Services.SerialNumberManagementServices
             // unchanged.
             if (!model.Updateable  || model.GenerationExists)
             {
-                string cCaption, cText;
+                string messageText, messageTitle;
                 if (!model.Updateable)
                 {
-                    cCaption = ResManager.ErrorUpdateText;
-                    cText = ResManager.ErrorUpdateTitle;
+                    messageText = ResManager.ErrorUpdateText;
+                    messageTitle = ResManager.ErrorUpdateTitle;
                 }
                 else
                 {
-                    cCaption = ResManager.ErrorGenerationExistText;
-                    cText = ResManager.ErrorGenerationExistTitle;
+                    messageText = ResManager.ErrorGenerationExistText;
+                    messageTitle = ResManager.ErrorGenerationExistTitle;
                 }
-                DialogResult result = MessageBox.Show(cCaption, cText,
+                DialogResult result = MessageBox.Show(messageText, messageTitle,
                                                       MessageBoxButtons.YesNo,
                                                       MessageBoxIcon.Question);
                 if (result == DialogResult.No)
@@ -409,9 +409,9 @@ namespace ProtectionStudio.Services.SerialNumberManagementServices
         /// </summary>
         private void OnDeleteModel()
         {
-            String cCaption = ResManager.ConfirmDeleteTemplateText;
-            String cText    = ResManager.ConfirmDeleteTemplateTitle;
-            DialogResult result = MessageBox.Show(cCaption, cText,
+            String messageText = ResManager.ConfirmDeleteTemplateText;
+            String messageTitle    = ResManager.ConfirmDeleteTemplateTitle;
+            DialogResult result = MessageBox.Show(messageText, messageTitle,
                                                   MessageBoxButtons.YesNo, MessageBoxIcon.Question);
             if (result == DialogResult.No)
                 return;

@@ -6,7 +6,7 @@ namespace ProtectionStudio.Services.DiscPreparationServices
 	/// <summary>
 	/// 磁盘卷标验证器
 	/// </summary>
-	internal class DiscLavelValidator
+	internal class DiscLabelValidator
 	{
 		/// <summary>
 		/// 对磁盘卷标进行检查
