@@ -120,10 +120,10 @@ namespace ProtectionStudio.Tests.Client
 		[Fact]
 		public void ListAssignedWorkspaces_ReturnsTheAccountAndItsProjects()
 		{
-			FullWorkspaceInfo info = (FullWorkspaceInfo)Execute(new ListAssignedWorkspacesJob(true, new int[] { 3 }));
+			FullWorkspaceInfo info = (FullWorkspaceInfo)Execute(new ListAssignedWorkspacesJob(true, new int[] { (int)Interfaces.Common.WorkspaceType.Project }));
 			Assert.Equal("Client Test", info.AccountInfo.UserName);
 			Assert.Contains(info.AssignedWorkspaces.Cast<AssignedWorkspace>(), w => w.Name == "Client Project");
-			Assert.All(info.AssignedWorkspaces.Cast<AssignedWorkspace>(), w => Assert.Equal(3, w.fkWorkspaceType));
+			Assert.All(info.AssignedWorkspaces.Cast<AssignedWorkspace>(), w => Assert.Equal((int)Interfaces.Common.WorkspaceType.Project, w.fkWorkspaceType));
 			Assert.NotNull(info.WorkspaceStaticTypes);
 		}
 

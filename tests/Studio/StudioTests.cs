@@ -52,11 +52,11 @@ namespace ProtectionStudio.Tests.Studio
 		public void CommandLine_GivesTheExitCodeOfEachCheck()
 		{
 			string account = "/login:studio.test /password:secret ";
-			Assert.Equal(32, RunStudio("/bogus:1"));
-			Assert.Equal(10, RunStudio("/action:Update /password:secret /host:localhost /workspace:9102"));
-			Assert.Equal(11, RunStudio("/action:Update " + account + "/workspace:9102"));
-			Assert.Equal(12, RunStudio("/action:Protect " + account + "/host:localhost /workspace:424242"));
-			Assert.Equal(0, RunStudio("/action:Update " + account + "/host:localhost /workspace:9102"));
+			Assert.Equal((int)ExitCodes.InvalidCommandLineArgument, RunStudio("/bogus:1"));
+			Assert.Equal((int)ExitCodes.AccountError, RunStudio("/action:Update /password:secret /host:localhost /workspace:9102"));
+			Assert.Equal((int)ExitCodes.ServerError, RunStudio("/action:Update " + account + "/workspace:9102"));
+			Assert.Equal((int)ExitCodes.WorkspaceIdError, RunStudio("/action:Protect " + account + "/host:localhost /workspace:424242"));
+			Assert.Equal((int)ExitCodes.None, RunStudio("/action:Update " + account + "/host:localhost /workspace:9102"));
 		}
 
 		/// <summary>
