@@ -1,4 +1,4 @@
--- Stand-in server's own functions (see Program.cs), loaded after 003_TeltaTixSharedData/sql/schema.sql.
+-- Stand-in server's own functions (see Program.cs), loaded after TeltaTix.SharedData/sql/schema.sql.
 
 -- The account of a login: its id, 0 when the password differs, -1 when no account has the login.
 CREATE OR REPLACE FUNCTION Accounts_SignIn(Login text, Password text) RETURNS int LANGUAGE sql AS $$

@@ -4,7 +4,7 @@ using Npgsql;
 namespace ProtectionStudio.Tests.SharedData
 {
     /// <summary>
-    /// The PostgreSQL test database made from 003_TeltaTixSharedData/sql/schema.sql (.ci/run creates
+    /// The PostgreSQL test database made from TeltaTix.SharedData/sql/schema.sql (.ci/run creates
     /// it); PS_TEST_DB overrides the connection string.
     /// </summary>
     static class TestDb
