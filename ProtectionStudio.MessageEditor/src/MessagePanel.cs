@@ -366,7 +366,7 @@ namespace ProtectionStudio.MessageEditor
             else
             {
                 errorProvider.SetError(tbName, string.Empty);
-                if( Validator.IsValidMessageId(tbMessageId.Text) && Validator.IsValidMessageComment(tbComment.Text) )
+                if( AreFieldsValid() )
                     m_Editor.UnlockControls();
             }
             
@@ -386,10 +386,19 @@ namespace ProtectionStudio.MessageEditor
             else
             {
                 errorProvider.SetError(tbMessageId, string.Empty);
-                if( Validator.IsValidMessageName(tbName.Text) && Validator.IsValidMessageComment(tbComment.Text) )
+                if( AreFieldsValid() )
                     m_Editor.UnlockControls();
             }
             
+        }
+
+        /// <summary>
+        /// The editor is unlocked only while name, id and comment are all valid.
+        /// </summary>
+        private bool AreFieldsValid()
+        {
+            return Validator.IsValidMessageName(tbName.Text) && Validator.IsValidMessageId(tbMessageId.Text) &&
+                Validator.IsValidMessageComment(tbComment.Text);
         }
 
         private void tbComment_Validating(object sender, System.ComponentModel.CancelEventArgs e)
@@ -406,7 +415,7 @@ namespace ProtectionStudio.MessageEditor
             else
             {
                 errorProvider.SetError(tbComment, string.Empty);
-                if( Validator.IsValidMessageName(tbName.Text) && Validator.IsValidMessageId(tbMessageId.Text) )
+                if( AreFieldsValid() )
                     m_Editor.UnlockControls();
             }
         }
