@@ -691,11 +691,11 @@ namespace ProtectionStudio
         {
             if (type == PageType.SDK)
             {
-                return GetString("AbortGenerateSDKProcessText");
+                return GetString("GenerateSDKCompleteMsg");
             }
             else if (type == PageType.ProtectFiles)
             {
-                return GetString("AbortProtectFilesProcessText");
+                return GetString("ProtectComplete");
             }
             else if (type == PageType.PrepareIsoImage)
             {
@@ -703,15 +703,15 @@ namespace ProtectionStudio
             }
             else if (type == PageType.ExtractKey)
             {                
-                return GetString("AbortExtractKeyProcessText");
+                return GetString("ExtractKeyCompleteMsg");
             }
             else if (type == PageType.ValidateKey)
             {
-                return GetString("AbortValidateKeyProcessText");
+                return GetString("ValidateKeyCompleteMsg");
             }
             else if (type == PageType.GenerateSFRemover)
             {                
-                return GetString("AbortGenerateSFRemoverProcessText");
+                return GetString("GenerateRemoverCompleteMsg");
             }
             else
             {
