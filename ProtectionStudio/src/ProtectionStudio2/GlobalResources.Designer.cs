@@ -809,6 +809,12 @@ namespace ProtectionStudio2 {
             }
         }
         
+        internal static string ExtractKeyCompleteMsg {
+            get {
+                return ResourceManager.GetString("ExtractKeyCompleteMsg", resourceCulture);
+            }
+        }
+        
         internal static string ExtractKeyFloatPageCaption {
             get {
                 return ResourceManager.GetString("ExtractKeyFloatPageCaption", resourceCulture);
@@ -1724,6 +1730,12 @@ namespace ProtectionStudio2 {
         internal static string UserDefinedFieldCaption {
             get {
                 return ResourceManager.GetString("UserDefinedFieldCaption", resourceCulture);
+            }
+        }
+        
+        internal static string ValidateKeyCompleteMsg {
+            get {
+                return ResourceManager.GetString("ValidateKeyCompleteMsg", resourceCulture);
             }
         }
         
